@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// COIN is the only member, so default(BonusType) is COIN.
+/// </summary>
+public enum BonusType {
+	COIN,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Callback that takes a single Transform argument.
+/// </summary>
+public delegate void EventHandler_Transform( Transform iTransform );

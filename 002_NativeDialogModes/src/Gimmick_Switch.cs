@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// Fires Activate once when a foot touches the trigger, until SetActive(false) re-arms it.
+/// </summary>
+public abstract class Gimmick_Switch : Gimmick_Base
+{
+	private bool mIsActive;
+
+	public bool isActive
+	{
+		get
+		{
+			return mIsActive;
+		}
+	}
+
+	public void SetActive(bool iIs)
+	{
+		mIsActive = iIs;
+	}
+
+	private void OnTriggerStay(Collider iCollider)
+	{
+		if (!mIsActive && iCollider.gameObject.layer == 8)
+		{
+			ClimbDownManager instance = ST_Singleton<ClimbDownManager>.GetInstance();
+			if (instance.player.IsHit(iCollider, HumanBodyBones.LeftToes) || instance.player.IsHit(iCollider, HumanBodyBones.RightToes))
+			{
+				// Set before Activate so one contact cannot trigger twice.
+				mIsActive = true;
+				Activate(iCollider);
+			}
+		}
+	}
+
+	private void Start()
+	{
+		mIsActive = false;
+	}
+
+	protected abstract void Activate(Collider iCollider);
+}

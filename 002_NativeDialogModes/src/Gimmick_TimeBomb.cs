@@ -1,0 +1,69 @@
+using UnityEngine;
+
+public class Gimmick_TimeBomb : Gimmick_Base
+{
+	private PlayerController mPlayer;
+
+	private float mTime;
+
+	private bool mIsActive;
+
+	/// <summary>
+	/// A chest hit arms the fuse once; later entries are ignored.
+	/// </summary>
+	private void OnTriggerEnter(Collider iCollider)
+	{
+		if (!mIsActive && iCollider.gameObject.layer == 8)
+		{
+			PlayerController player = ST_Singleton<ClimbDownManager>.GetInstance().player;
+			if (player.IsHit(iCollider, HumanBodyBones.Chest))
+			{
+				ParticleSystem componentInChildren = GetComponentInChildren<ParticleSystem>();
+				if (componentInChildren != null)
+				{
+					componentInChildren.Stop();
+				}
+				mPlayer = player;
+				mIsActive = true;
+				// Explodes 2 seconds after arming.
+				mTime = 2f;
+				Transform original = CreateEffect(16, base.transform.position);
+				Object.Destroy(original.gameObject, 3f);
+			}
+		}
+	}
+
+	private void Update()
+	{
+		if (!mIsActive)
+		{
+			return;
+		}
+		if (mTime > 0f)
+		{
+			mTime -= ST_Singleton<ST_Time>.GetInstance().GetDeltaTime();
+			return;
+		}
+		Transform original = CreateEffect(15, base.transform.position);
+		Object.Destroy(original.gameObject, 3f);
+		if (mPlayer != null)
+		{
+			if (mPlayer.IsDead())
+			{
+				return;
+			}
+			LayerMask layerMask = ST_Unity.GetLayerMask(Layer.PLAYER);
+			// Damage only if a player collider is within 2 units at the blast and the knockback is
+			// accepted.
+			bool flag = Physics.CheckSphere(base.transform.position, 2f, layerMask);
+			if (flag && mPlayer.DoKnockback(15f, base.transform.position, 3f))
+			{
+				PlayerController.Damage damage = new PlayerController.Damage(GetAttackDamage(), DamageType.HP);
+				damage.SetEffectID(GetParameter().HitEffectID);
+				mPlayer.AddCondition(damage);
+			}
+		}
+		// Disabled after the blast so it fires only once.
+		base.enabled = false;
+	}
+}

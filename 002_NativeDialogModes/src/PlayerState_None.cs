@@ -1,0 +1,7 @@
+/*
+ * 何もしない状態
+ */
+
+public class PlayerState_None : PlayerStateBase {
+
+}

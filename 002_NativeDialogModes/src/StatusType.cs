@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// HEALTH is 0, the default status type.
+/// </summary>
+public enum StatusType
+{
+	HEALTH,
+	JUMP_DISTANCE,
+	ROPE_TOUGHNESS,
+	FOOT_GRIP
+}
