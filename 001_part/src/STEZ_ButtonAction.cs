@@ -25,7 +25,7 @@ public interface STEZ_IButtonSound {
 	/// </summary>
 	/// <exception cref="">なし</exception>
 	/// <returns>SE名</returns>
-	string GetPressedSE();
+	int GetPressedSE();
 
 }
 

@@ -10,6 +10,7 @@ public class STEZ_Dialog : STEZ_Menu {
 	//	public 定義宣言
 	//======================================================================
 	public const int RESULT_NONE = -1;
+	public enum Button { OK, CANCEL, NO, YES }	//!< 結果（Buttons の添字）
 
 	//======================================================================
 	//	private 定義宣言

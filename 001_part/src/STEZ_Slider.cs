@@ -76,7 +76,7 @@ public class STEZ_Slider : MonoBehaviour {
 			float _x					= (touch.Position.x - Screen.width * 0.5f) * (basedResolution.x / Screen.width);
 			// The absolute value is the distance from the gauge start as a fraction of the gauge
 			// length.
-			mSamplingValue				= (_x - (transform.position.x + Gauge.GetStart().x)) / Gauge.GetLength();
+			mSamplingValue				= (_x - (transform.position.x + Gauge.GetStart().x)) / Gauge.GetLength(1);
 			SetValue(mSamplingValue);
 		} else {
 			mSamplingValue				= mValue;
@@ -125,7 +125,7 @@ public class STEZ_Slider : MonoBehaviour {
 		// Relative drag: the pixel delta since sampling began, scaled to based units and added to
 		// the value at that moment.
 		float x						= (touch.Position.x - mSamplingPoint.x) * (basedResolution.x / Screen.width);
-		float setValue				= x / Gauge.GetLength();
+		float setValue				= x / Gauge.GetLength(1);
 
 		SetValue(Mathf.Clamp(mSamplingValue + setValue, 0, 1));
 	}

@@ -109,7 +109,7 @@ public class ST_SceneManager : ST_Singleton<ST_SceneManager>
     }
 
     // シーン要求
-    public bool RequestScene<T_TYPE>(T_TYPE iScene, bool iIsReload)
+    public bool RequestScene<T_TYPE>(T_TYPE iScene, bool iIsReload = false)
     {
         return RequestScene(iScene.ToString(), iIsReload);
     }

@@ -183,7 +183,7 @@ public class ST_UIManager : ST_Singleton<ST_UIManager>
     /// A missing name is added with a null value even when iIsCreate is false, so a lookup alone
     /// creates a map entry.
     /// </summary>
-    public T_MENU GetMenu<T_MENU>(string iName, bool iIsCreate) where T_MENU : STEZ_Menu
+    public T_MENU GetMenu<T_MENU>(string iName, bool iIsCreate = false) where T_MENU : STEZ_Menu
     {
         // あらかじめ枠だけ作る、これは不要なメニューを後から削除する都合でここで作る必要がある
         if (mMenuMap.ContainsKey(iName) == false)

@@ -356,26 +356,26 @@ public class ClimbDownManager : ST_Singleton< ClimbDownManager > {
     // The thresholds are checked from S down to D, so the first threshold met wins. A score below
     // D gives NONE.
     if ( aScorePoint >= aCurrentStage.ScoreRankS ) {
-      return (int)Stage.ScoreRank.S;
+      return (int)ScoreRank.S;
     }
 
     if ( aScorePoint >= aCurrentStage.ScoreRankA ) {
-      return (int)Stage.ScoreRank.A;
+      return (int)ScoreRank.A;
     }
 
     if ( aScorePoint >= aCurrentStage.ScoreRankB ) {
-      return (int)Stage.ScoreRank.B;
+      return (int)ScoreRank.B;
     }
 
     if ( aScorePoint >= aCurrentStage.ScoreRankC ) {
-      return (int)Stage.ScoreRank.C;
+      return (int)ScoreRank.C;
     }
 
     if ( aScorePoint >= aCurrentStage.ScoreRankD ) {
-      return (int)Stage.ScoreRank.D;
+      return (int)ScoreRank.D;
     }
 
-    return (int)Stage.ScoreRank.NONE;
+    return (int)ScoreRank.NONE;
   }
 
   /*! @brief 財宝を追加

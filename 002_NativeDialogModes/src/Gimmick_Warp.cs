@@ -32,7 +32,7 @@ public class Gimmick_Warp : Gimmick_Base
 	{
 		int aEffectID = ((mCurrentArea != 0) ? 2 : 1);
 		Transform aEffect = CreateEffect(aEffectID, iPlayer.transform.position);
-		ST_Singleton<ST_SoundManager>.GetInstance().PlaySE(SE.GIMMICK_WARP_POINT);
+		ST_Singleton<ST_SoundManager>.GetInstance().PlaySE(SE.WARP);
 		Object.Destroy(aEffect.gameObject, 2f);
 		iPlayer.ChangeState(PlayerState.NONE, true);
 		iPlayer.ColliderEnabled(false);
@@ -60,7 +60,7 @@ public class Gimmick_Warp : Gimmick_Base
 		ST_Singleton<ClimbDownManager>.GetInstance().rope.SetVisible(true);
 		iPlayer.SetVisible(true);
 		aEffect = CreateEffect(aEffectID, base.transform.position);
-		ST_Singleton<ST_SoundManager>.GetInstance().PlaySE(SE.GIMMICK_WARP_POINT);
+		ST_Singleton<ST_SoundManager>.GetInstance().PlaySE(SE.WARP);
 		Object.Destroy(aEffect.gameObject, 2f);
 		iPlayer.ChangeState(PlayerState.LANDING, true);
 		ST_Singleton<ClimbDownManager>.GetInstance().jumpController.Reset();

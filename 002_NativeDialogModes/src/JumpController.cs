@@ -284,7 +284,7 @@ public class JumpController : MonoBehaviour
 		ST_InputManager.Touch touch = default( ST_InputManager.Touch );
 		// Waits for every finger to lift so a touch held through the reset does not start a new
 		// aim at once.
-		while ( _input.GetTouch( ref touch ) )
+		while ( _input.GetTouch( out touch ) )
 		{
 			// 触ってるあいだは待機
 			yield return null;
@@ -397,7 +397,7 @@ public class JumpController : MonoBehaviour
 
         var input = ST_Singleton<ST_InputManager>.GetInstance();
         ST_InputManager.Touch touch = default( ST_InputManager.Touch );
-        if ( input.GetTouch( ref touch ) )
+        if ( input.GetTouch( out touch ) )
         {
             if ( uiManager.IsBetween( touch.Position ) )
             {
@@ -578,16 +578,16 @@ public class JumpController : MonoBehaviour
                             mSpecialRemainingCount = myPlayer.SpecialModeCountLimit;
                             mSpecialValue = 0f;
 
-							ST_Singleton<ST_SoundManager>.GetInstance().PlaySE( SEs.UI_FERVER_START );
+							ST_Singleton<ST_SoundManager>.GetInstance().PlaySE( SE.BEGIN_PERFECT );
 
 							// スペシャルモードに入った回数
 							++mSpecialModeCount;
                         }
                         else
-                            ST_Singleton<ST_SoundManager>.GetInstance().PlaySE( SEs.JUMPGAUGE_PERFECT );
+                            ST_Singleton<ST_SoundManager>.GetInstance().PlaySE( SE.RING_PARFECT );
                     }
 					else
-						ST_Singleton<ST_SoundManager>.GetInstance().PlaySE( SEs.JUMPGAUGE_PERFECT );
+						ST_Singleton<ST_SoundManager>.GetInstance().PlaySE( SE.RING_PARFECT );
                 }
                 else // 失敗時
                 {
@@ -606,14 +606,14 @@ public class JumpController : MonoBehaviour
 
 					if ( area.Type == RingGaugeArea.GOOD )
 					{
-						ST_Singleton<ST_SoundManager>.GetInstance().PlaySE( SEs.JUMPGAUGE_GOOD );
+						ST_Singleton<ST_SoundManager>.GetInstance().PlaySE( SE.RING_GOOD );
 					}
 					else if ( area.Type == RingGaugeArea.BAD )
 					{
 						// AreaIndexを減少
 						mAreaIndex = Mathf.Max( mAreaIndex - 1, 0 );
 
-						ST_Singleton<ST_SoundManager>.GetInstance().PlaySE( SEs.JUMPGAUGE_BAD );
+						ST_Singleton<ST_SoundManager>.GetInstance().PlaySE( SE.RING_BAD );
 					}
 					else if ( area.Type == RingGaugeArea.MISS )
 					{
@@ -622,7 +622,7 @@ public class JumpController : MonoBehaviour
 
                         cdManager.player.Miss();
 
-						ST_Singleton<ST_SoundManager>.GetInstance().PlaySE( SEs.JUMPGAUGE_MISS );
+						ST_Singleton<ST_SoundManager>.GetInstance().PlaySE( SE.RING_MISS );
 					}
                 }
                 cdManager.menu.InsertJumpLog( area.Type );

@@ -274,7 +274,7 @@ public class Menu_Costume : STEZ_Menu
 			mIsPlayerPurchaseQuestion = false;
 			if(mTargetSkin != null && mTargetPlayer != null)
 			{
-				if(iDialog.GetResult() == STEZ_Dialog.Button.Yes)
+				if(iDialog.GetResult() == STEZ_Dialog.Button.YES)
 				{
 					if(mTargetSkin.Price > ST_Singleton<Coins>.GetInstance().GetPossessCount())
 					{
@@ -304,7 +304,7 @@ public class Menu_Costume : STEZ_Menu
 			mIsSkinPurchaseQuestion = false;
 			if(mTargetSkin != null)
 			{
-				if(iDialog.GetResult() == STEZ_Dialog.Button.Yes)
+				if(iDialog.GetResult() == STEZ_Dialog.Button.YES)
 				{
 					if(mTargetSkin.Price > ST_Singleton<Coins>.GetInstance().GetPossessCount())
 					{

@@ -45,7 +45,7 @@ public class Menu_DebugRender : STEZ_Menu
 			{
 				if(k < touchCount)
 				{
-					im.GetTouch(ref touch, k);
+					im.GetTouch(out touch, k);
 					Touches[k].Text = String.Format("FingerID[{0}] Phase[{1}] {2}", touch.FingerID, touch.Phase, touch.Position);
 				}
 				else

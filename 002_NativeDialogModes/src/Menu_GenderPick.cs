@@ -181,7 +181,7 @@ public class Menu_GenderPick : STEZ_Menu
 		{
 			mIsQuestion = false;
 			
-			if(mSelectedPlayer != null && iDialog.GetResult() == STEZ_Button.COMMON_YES)
+			if(mSelectedPlayer != null && iDialog.GetResult() == STEZ_Dialog.Button.YES)
 			{
 				mSelectedPlayer.SetUnlocked(true);
 				mSelectedPlayer.SetSkillLevel(mSelectedPlayer.DefaultSkillID, mSelectedPlayer.DefaultSkillLevel);

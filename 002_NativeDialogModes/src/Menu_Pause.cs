@@ -265,7 +265,7 @@ public class Menu_Pause : STEZ_Menu
         {
             // Only one question is handled per dialog; restart is checked first and its flag is
             // cleared whatever the answer.
-            if (iDialog.GetResult() == Button.YES)
+            if (iDialog.GetResult() == STEZ_Dialog.Button.YES)
             {
                 ST_Singleton<ClimbDownManager>.GetInstance().Restart();
             }
@@ -274,7 +274,7 @@ public class Menu_Pause : STEZ_Menu
         }
         else if (mIsQuitQuestion == true)
         {
-            if (iDialog.GetResult() == Button.YES)
+            if (iDialog.GetResult() == STEZ_Dialog.Button.YES)
             {
                 // Quitting leaves the climb and goes to the stage scene.
                 ST_Singleton<ClimbDownManager>.GetInstance().Finish(Scene.STAGE);

@@ -30,7 +30,7 @@ public class Menu_Shared : STEZ_Menu
 			return false;
 		}
 		STEZ_Menu aPreviousMenu = mSubMenu;
-		mSubMenu = ST_Singleton<ST_UIManager>.GetInstance().GetMenu<STEZ_Menu>(iName, iUpdateView: true);
+		mSubMenu = ST_Singleton<ST_UIManager>.GetInstance().GetMenu<STEZ_Menu>(iName, true);
 		StartCoroutine(BootSubMenuProcess(aPreviousMenu));
 		return true;
 	}

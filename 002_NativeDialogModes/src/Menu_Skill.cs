@@ -101,7 +101,7 @@ public class Menu_Skill : STEZ_Menu
 		if (mIsGradeUpQuestion)
 		{
 			mIsGradeUpQuestion = false;
-			if (iDialog.GetResult() == Button.YES)
+			if (iDialog.GetResult() == STEZ_Dialog.Button.YES)
 			{
 				// Level and price are read again because coins or level may have changed while the
 				// dialog was open.

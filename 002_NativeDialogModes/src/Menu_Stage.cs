@@ -98,7 +98,7 @@ public class Menu_Stage : STEZ_Menu
 		Stages			stages	= ST_Singleton<Stages>.GetInstance();
 
 		StageList.AutoCalculateScrollMax	= true;
-		StageList.ClearItems();
+		StageList.ClearItems(true);
 		foreach(Stage stage in stages.GetStages())
 		{
 			UI_Stage	item	= ui.Create<UI_Stage>("UI_Stage");
@@ -326,7 +326,7 @@ public class Menu_Stage : STEZ_Menu
 		if(mSelectedStage != stage)
 		{
 			// The cursor sound plays only the first time, when nothing was selected yet.
-			SE	se	= mSelectedStage != null ? SE.STAGE_SELECT : SE.CURSOR;
+			SE	se	= mSelectedStage != null ? SE.TO_STAGESELECT : SE.PAGE_SWIPE;
 			SetSelectedStage(stage);
 			OKButton.SetActive(mSelectedStage.IsUnlocked());
 
@@ -359,7 +359,7 @@ public class Menu_Stage : STEZ_Menu
 			ST_Singleton<Game>.GetInstance().SetReviewQuestion(false);
 			// Button0 is the Yes answer; the game flag is cleared either way so the question is
 			// asked once.
-			if(iDialog.GetResult() == Button.Button0)
+			if(iDialog.GetResult() == STEZ_Dialog.Button.YES)
 			{
 				ST_Singleton<Native>.GetInstance().OpenReview();
 			}

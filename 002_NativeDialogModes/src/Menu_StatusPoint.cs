@@ -106,7 +106,7 @@ public class Menu_StatusPoint : STEZ_Menu
 		if(mIsPointPurchaseQuestion)
 		{
 			mIsPointPurchaseQuestion	= false;
-			if(iDialog.GetResult() == Button.Button0)
+			if(iDialog.GetResult() == STEZ_Dialog.Button.YES)
 			{
 				StatusPoints	points	= ST_Singleton<StatusPoints>.GetInstance();
 				// The cap is checked on owned plus bought points, so a purchase that would pass

@@ -290,7 +290,7 @@ public class Menu_Store : Menu_Purchase
 			// is cleared whatever the answer.
 			if (mRestoreRequest)
 			{
-				if (iDialog.GetResult() == STEZ_ButtonDialog.Button.YES)
+				if (iDialog.GetResult() == STEZ_Dialog.Button.YES)
 				{
 					ST_Singleton<ST_PurchaseManager>.GetInstance().RestoreTransactions();
 				}
@@ -298,7 +298,7 @@ public class Menu_Store : Menu_Purchase
 			}
 			else if (mRequestProductID != null)
 			{
-				if (iDialog.GetResult() == STEZ_ButtonDialog.Button.YES)
+				if (iDialog.GetResult() == STEZ_Dialog.Button.YES)
 				{
 					Products.RequestPurchase(mRequestProductID);
 				}

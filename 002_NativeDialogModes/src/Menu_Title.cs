@@ -247,7 +247,7 @@ public class Menu_Title : STEZ_Menu
 			// On the HOME path this runs after the Feedback call above, so Feedback is called
 			// twice there.
 			ST_Singleton<TutorialManager>.GetInstance().Feedback();
-            ST_Singleton<ST_SoundManager>.GetInstance().PlaySE((int)SE.BUTTON_CANCEL);
+            ST_Singleton<ST_SoundManager>.GetInstance().PlaySE((int)SE.TITLE_START);
             // スタートボタンのフィードバックを独自に制御させる
             // 画面向きの変化やAndroidの戻るボタンで遷移が中断されるともどっちゃうから
             StartButton.GetComponentInChildren<Animation>().Play("UI_StartButtonTapFeedBack");
@@ -528,7 +528,7 @@ public class Menu_Title : STEZ_Menu
 		if (mIsRestoreQuestion)
 		{
 			// はいを選択したら購入情報復元
-			if (iDialog.GetResult() == STEZ_ButtonDialog.Button.YES)
+			if (iDialog.GetResult() == STEZ_Dialog.Button.YES)
 			{
 				ST_Singleton<ST_PurchaseManager>.GetInstance().RestoreTransactions();
 			}
@@ -538,7 +538,7 @@ public class Menu_Title : STEZ_Menu
 		else if (mIsQuitQuestion)
 		{
 			// はいを選択したら終了
-			if (iDialog.GetResult() == STEZ_ButtonDialog.Button.YES)
+			if (iDialog.GetResult() == STEZ_Dialog.Button.YES)
 			{
 				Application.Quit();
 			}
@@ -553,7 +553,7 @@ public class Menu_Title : STEZ_Menu
 			tutorialManager.SetFinish(TutorialPhase.START_QUESTION, true);
 
 			// はいを選択したらチュートリアル開始
-			if (iDialog.GetResult() == STEZ_ButtonDialog.Button.YES)
+			if (iDialog.GetResult() == STEZ_Dialog.Button.YES)
 			{
 				tutorialManager.BootTutorial();
 			}

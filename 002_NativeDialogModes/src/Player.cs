@@ -1,8 +1,6 @@
-using DeviceKit;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Gender = Definition.Gender;
 
 //--------------------
 // プレイヤー

@@ -37,14 +37,14 @@ public class PlayerBuilder : MonoBehaviour
             Transform chest = animator.GetBoneTransform(HumanBodyBones.Chest);
             // Every limb collider is put on the Player layer, so collision filtering happens by
             // layer.
-            chest.gameObject.layer = (int)PhysicsLayer.Player;
+            chest.gameObject.layer = (int)Layer.PLAYER;
             CapsuleCollider capsule = chest.gameObject.AddComponent<CapsuleCollider>();
             capsule.radius = 0.2f;
             capsule.height = 1.2f;
         }
         {   // 左手
             Transform tran = animator.GetBoneTransform(HumanBodyBones.LeftHand);
-            tran.gameObject.layer = (int)PhysicsLayer.Player;
+            tran.gameObject.layer = (int)Layer.PLAYER;
             SphereCollider sphere = tran.gameObject.AddComponent<SphereCollider>();
             sphere.radius = 0.1f;
             // The hand spheres are offset in opposite directions, left and right, by 0.03 on each
@@ -53,14 +53,14 @@ public class PlayerBuilder : MonoBehaviour
         }
         {   // 右手
             Transform tran = animator.GetBoneTransform(HumanBodyBones.RightHand);
-            tran.gameObject.layer = (int)PhysicsLayer.Player;
+            tran.gameObject.layer = (int)Layer.PLAYER;
             SphereCollider sphere = tran.gameObject.AddComponent<SphereCollider>();
             sphere.radius = 0.1f;
             sphere.center = Vector3.right * 0.03f;
         }
         {   // 左太もも
             Transform tran    = animator.GetBoneTransform(HumanBodyBones.LeftUpperLeg);
-            tran.gameObject.layer  = (int)PhysicsLayer.Player;
+            tran.gameObject.layer  = (int)Layer.PLAYER;
             CapsuleCollider capsule = tran.gameObject.AddComponent<CapsuleCollider>();
             capsule.center = Vector3.down * 0.1f;
             capsule.radius = 0.1f;
@@ -68,7 +68,7 @@ public class PlayerBuilder : MonoBehaviour
         }
         {   // 右太もも
             Transform tran    = animator.GetBoneTransform(HumanBodyBones.RightUpperLeg);
-            tran.gameObject.layer  = (int)PhysicsLayer.Player;
+            tran.gameObject.layer  = (int)Layer.PLAYER;
             CapsuleCollider capsule = tran.gameObject.AddComponent<CapsuleCollider>();
             capsule.center = Vector3.down * 0.1f;
             capsule.radius = 0.1f;
@@ -76,7 +76,7 @@ public class PlayerBuilder : MonoBehaviour
         }
         {   // 左すね
             Transform tran    = animator.GetBoneTransform(HumanBodyBones.LeftLowerLeg);
-            tran.gameObject.layer  = (int)PhysicsLayer.Player;
+            tran.gameObject.layer  = (int)Layer.PLAYER;
             CapsuleCollider capsule = tran.gameObject.AddComponent<CapsuleCollider>();
             capsule.center = Vector3.down * 0.2f;
             capsule.radius = 0.1f;
@@ -84,7 +84,7 @@ public class PlayerBuilder : MonoBehaviour
         }
         {   // 右すね
             Transform tran    = animator.GetBoneTransform(HumanBodyBones.RightLowerLeg);
-            tran.gameObject.layer  = (int)PhysicsLayer.Player;
+            tran.gameObject.layer  = (int)Layer.PLAYER;
             CapsuleCollider capsule = tran.gameObject.AddComponent<CapsuleCollider>();
             capsule.center = Vector3.down * 0.2f;
             capsule.radius = 0.1f;
@@ -92,7 +92,7 @@ public class PlayerBuilder : MonoBehaviour
         }
         {   // 左つま先
             Transform tran    = animator.GetBoneTransform(HumanBodyBones.LeftToes);
-            tran.gameObject.layer  = (int)PhysicsLayer.Player;
+            tran.gameObject.layer  = (int)Layer.PLAYER;
             CapsuleCollider capsule = tran.gameObject.AddComponent<CapsuleCollider>();
             capsule.center = (Vector3.up + Vector3.back) * 0.03f;
             capsule.radius = 0.07f;
@@ -102,7 +102,7 @@ public class PlayerBuilder : MonoBehaviour
         }
         {   // 右つま先
             Transform tran    = animator.GetBoneTransform(HumanBodyBones.RightToes);
-            tran.gameObject.layer  = (int)PhysicsLayer.Player;
+            tran.gameObject.layer  = (int)Layer.PLAYER;
             CapsuleCollider capsule = tran.gameObject.AddComponent<CapsuleCollider>();
             capsule.center = (Vector3.up + Vector3.back) * 0.03f;
             capsule.radius = 0.07f;
@@ -114,7 +114,7 @@ public class PlayerBuilder : MonoBehaviour
         GameObject triggerForCoin = new GameObject("GetArea");
         // The trigger is on the OverlapOnly layer, so it is kept apart from the limb colliders on
         // the Player layer.
-        triggerForCoin.layer = (int)PhysicsLayer.OverlapOnly;
+        triggerForCoin.layer = (int)Layer.GET_AREA;
         triggerForCoin.transform.parent        = this.transform;
         triggerForCoin.transform.localPosition = Vector3.zero;
         triggerForCoin.transform.localRotation = Quaternion.identity;

@@ -137,7 +137,7 @@ public class PlayerState_Jump : PlayerStateBase {
 			GetThis().ColliderEnabled(true);
 
 			//SE
-			ST_Singleton<ST_SoundManager>.GetInstance().PlaySE((int)SE.JUMP_FIN);
+			ST_Singleton<ST_SoundManager>.GetInstance().PlaySE((int)SE.JUMP);
 
 			// ジャンプ使用済み
 			GetThis().GetJumpQueue ().SetDone (true);

@@ -21,7 +21,7 @@ public class PlayerState_Landed : PlayerStateBase {
 		}
 
 		// SE
-		ST_Singleton <ST_SoundManager>.GetInstance ().PlaySE ((int)SE.LANDING);
+		ST_Singleton <ST_SoundManager>.GetInstance ().PlaySE ((int)SE.LANDED);
 
 		// 着地した
 		ST_Singleton <ClimbDownManager>.GetInstance ().OnLanded ();

@@ -5,6 +5,7 @@ using UnityEngine;
 /// </summary>
 public enum StatusType
 {
+	NONE = -1,
 	HEALTH,
 	JUMP_DISTANCE,
 	ROPE_TOUGHNESS,

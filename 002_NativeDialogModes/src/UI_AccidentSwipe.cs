@@ -82,7 +82,7 @@ public class UI_AccidentSwipe : MonoBehaviour {
 		mUISwipe.GetComponent<Animation>().Play( aAnimationName );
 
         // 成功失敗のSE
-		ST_Singleton<ST_SoundManager>.GetInstance().PlaySE<SE>( (mIsSuccess) ? SE.HAPPEN_JUGGLE_SUCCESS : SE.HAPPEN_JUGGLE_FAILED );
+		ST_Singleton<ST_SoundManager>.GetInstance().PlaySE<SE>( (mIsSuccess) ? SE.ACCIDENT_SUCCESS : SE.ACCIDENT_MISS );
 	}
 	#endregion
 

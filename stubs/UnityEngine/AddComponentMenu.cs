@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine.AddComponentMenu (editor only).
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute
+	{
+		public AddComponentMenu(string iMenuName) { componentMenu = iMenuName; }
+
+		public string componentMenu { get; private set; }
+	}
+}

@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.AsyncOperation: done from a given frame on.
+namespace UnityEngine
+{
+	public class AsyncOperation : YieldInstruction
+	{
+		internal int mDoneFrame;
+
+		internal AsyncOperation(int iDoneFrame) { mDoneFrame = iDoneFrame; }
+
+		public bool isDone { get { return Time.frameCount >= mDoneFrame; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public int priority { get; set; }
+		public bool allowSceneActivation { get; set; }
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.Behaviour: a component that can be enabled or disabled.
+namespace UnityEngine
+{
+	public class Behaviour : Component
+	{
+		internal bool mBehaviourEnabled = true;
+
+		public bool enabled
+		{
+			get { return mBehaviourEnabled; }
+			set
+			{
+				if (mBehaviourEnabled == value) { return; }
+				mBehaviourEnabled = value;
+				EngineLoop.EnabledChanged(this);
+			}
+		}
+
+		public bool isActiveAndEnabled
+		{
+			get { return mBehaviourEnabled && mGameObject != null && mGameObject.activeInHierarchy; }
+		}
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for UnityEngine.GUI: immediate-mode GUI state; nothing is drawn headless.
+namespace UnityEngine
+{
+	public static class GUI
+	{
+		public static Color color { get; set; } = Color.white;
+		public static int depth { get; set; }
+
+		public static void DrawTexture(Rect iPosition, Texture iImage) { }
+	}
+}
