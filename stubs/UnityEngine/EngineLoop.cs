@@ -75,6 +75,9 @@ namespace UnityEngine
 
 		public static void RegisterLevel(string iName, Action iLoad) { sLevels[iName] = iLoad; }
 
+		/// <summary>Builds an XML file in the prefab format as an inactive asset (the host's placeholder maps).</summary>
+		public static GameObject LoadPrefab(string iFile) { return PrefabLoader.Load(iFile); }
+
 		/// <summary>Steps frames until that much real (unscaled) time has passed.</summary>
 		public static void Run(float iSeconds)
 		{

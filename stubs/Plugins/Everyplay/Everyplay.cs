@@ -4,7 +4,8 @@ public static class Everyplay
 {
 	public delegate void WasClosedDelegate();
 
-	public static event WasClosedDelegate WasClosed;
+	// The recording view never opens here, so no handler is ever called.
+	public static event WasClosedDelegate WasClosed { add { } remove { } }
 
 	public static bool IsSupported()
 	{
