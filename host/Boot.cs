@@ -12,7 +12,7 @@ public static class Boot
 	{
 		"ST_GameStrings", "ServerManager", "CameraController", "Coins", "StatusPoints", "Skills", "Players",
 		"Treasures", "Stages", "Products", "DailyBonuses", "Achievements", "ScorePoints", "Gimmicks",
-		"MapLayouts", "RingGauges", "ComboTable",
+		"MapLayouts", "RingGauges", "ComboTable", "FacebookManager",
 	};
 
 	public const string ServerEndpoint = "https://game-server.example/api/v1";
@@ -21,9 +21,10 @@ public static class Boot
 
 	public static string FindRoot()
 	{
-		foreach (string aStart in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+		string aResources = EngineLoop.ResourcesRoot != null ? Path.GetDirectoryName(EngineLoop.ResourcesRoot) : null;
+		foreach (string aStart in new[] { aResources, Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
 		{
-			for (DirectoryInfo aDir = new DirectoryInfo(aStart); aDir != null; aDir = aDir.Parent)
+			for (DirectoryInfo aDir = aStart != null ? new DirectoryInfo(aStart) : null; aDir != null; aDir = aDir.Parent)
 			{
 				if (Directory.Exists(Path.Combine(aDir.FullName, "host", "Maps"))) { return aDir.FullName; }
 			}
