@@ -12,7 +12,7 @@ public static class Boot
 	{
 		"ST_GameStrings", "ServerManager", "CameraController", "Coins", "StatusPoints", "Skills", "Players",
 		"Treasures", "Stages", "Products", "DailyBonuses", "Achievements", "ScorePoints", "Gimmicks",
-		"MapLayouts", "RingGauges", "ComboTable", "FacebookManager",
+		"MapLayouts", "RingGauges", "ComboTable", "StageSelectController", "FacebookManager",
 	};
 
 	public const string ServerEndpoint = "https://game-server.example/api/v1";

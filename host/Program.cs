@@ -14,6 +14,7 @@ public static class Program
 	static string sScene = "";
 	static DateTime sSaved;
 	static Vector2 sTouch;
+	static string sWebView;
 
 	public static int Main(string[] iArgs)
 	{
@@ -56,10 +57,17 @@ public static class Program
 	static void Tap(string iName)
 	{
 		UIButton aButton = Object.FindObjectsOfType<UIButton>()
-			.Where(iButton => iButton.gameObject.activeInHierarchy && (iButton.name == iName || PathOf(iButton.transform).EndsWith("/" + iName)))
+			.Where(iButton => iButton.gameObject.activeInHierarchy && IsShown(iButton) && (iButton.name == iName || PathOf(iButton.transform).EndsWith("/" + iName)))
 			.LastOrDefault();
 		if (aButton == null) { Console.WriteLine("no control named " + iName); return; }
 		aButton.SimulatePress();
+	}
+
+	// A control of a menu that is not booted (created and dismissed, still active) is not on screen.
+	static bool IsShown(UIButton iButton)
+	{
+		STEZ_Menu aMenu = iButton.GetComponentInParent<STEZ_Menu>();
+		return aMenu == null || aMenu.IsBoot();
 	}
 
 	static string PathOf(Transform iTransform)
@@ -96,6 +104,10 @@ public static class Program
 			else if (!aIsBoot && sBooted.Remove(aMenu)) { Console.WriteLine("menu closed: " + aMenu.name); }
 		}
 		sBooted.RemoveWhere(iMenu => iMenu == null);
+		// A menu whose panel deactivates on dismiss is no longer found above.
+		Func<STEZ_Menu, bool> aIsOff = iMenu => !iMenu.gameObject.activeInHierarchy && iMenu.GetComponent<UIPanel>() != null && iMenu.GetComponent<UIPanel>().deactivateAllOnDismiss;
+		foreach (STEZ_Menu aMenu in sBooted.Where(aIsOff)) { Console.WriteLine("menu closed: " + aMenu.name); }
+		sBooted.RemoveWhere(iMenu => aIsOff(iMenu));
 
 		foreach (AudioSource aSource in Object.FindObjectsOfType<AudioSource>())
 		{
@@ -103,6 +115,10 @@ public static class Program
 			else if (!aSource.isPlaying) { sPlaying.Remove(aSource); }
 		}
 		sPlaying.RemoveWhere(iSource => iSource == null);
+
+		WebViewObject aWebView = Object.FindObjectOfType<WebViewObject>();
+		string aUrl = aWebView != null && aWebView.IsVisible ? aWebView.Url : null;
+		if (aUrl != sWebView) { Console.WriteLine(aUrl != null ? "web view: " + aUrl : "web view closed"); sWebView = aUrl; }
 
 		DateTime aSaved = File.Exists(EngineLoop.PrefsPath) ? File.GetLastWriteTimeUtc(EngineLoop.PrefsPath) : default;
 		if (aSaved != sSaved) { if (sSaved != default || aSaved != default) Console.WriteLine("saved"); sSaved = aSaved; }
@@ -114,13 +130,31 @@ public static class Program
 		foreach (STEZ_Menu aMenu in sBooted.Where(iMenu => iMenu != null && !(iMenu.transform.parent != null && iMenu.transform.parent.GetComponentInParent<STEZ_Menu>() != null)))
 		{
 			Console.WriteLine("[" + aMenu.name + "]");
-			foreach (SpriteText aText in aMenu.GetComponentsInChildren<SpriteText>().Where(iText => !iText.IsHidden() && !string.IsNullOrEmpty(iText.Text)))
+			foreach (SpriteText aText in aMenu.GetComponentsInChildren<SpriteText>().Where(iText => !iText.IsHidden() && !string.IsNullOrEmpty(iText.Text) && (iText.GetComponent<Renderer>() == null || iText.GetComponent<Renderer>().enabled)))
 			{
-				Console.WriteLine("  text " + aText.name + ": " + aText.Text.Replace("\n", " / "));
+				Console.WriteLine("  text " + PathOf(aText.transform).Substring(PathOf(aMenu.transform).Length + 1) + ": " + aText.Text.Replace("\n", " / "));
 			}
-			foreach (UIButton aButton in aMenu.GetComponentsInChildren<UIButton>())
+			foreach (STEZ_Slider aSlider in aMenu.GetComponentsInChildren<STEZ_Slider>())
 			{
-				Console.WriteLine("  button " + aButton.name + (aButton.controlIsEnabled ? "" : " (disabled)"));
+				Console.WriteLine("  slider " + aSlider.transform.parent.name + ": " + aSlider.GetValue().ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+			}
+			foreach (STEZ_Area aArea in aMenu.GetComponentsInChildren<STEZ_Area>())
+			{
+				Console.WriteLine("  scroll " + aArea.name + ": " + aArea.transform.localPosition.y.ToString("0", System.Globalization.CultureInfo.InvariantCulture));
+			}
+			foreach (STEZ_PagingList aList in aMenu.GetComponentsInChildren<STEZ_PagingList>())
+			{
+				Console.WriteLine("  page " + (aList.GetCurrentPage() + 1) + "/" + aList.GetItemCount());
+			}
+			foreach (STEZ_String aString in aMenu.GetComponentsInChildren<STEZ_String>())
+			{
+				// the characters on its locators, last slot first
+				string aShown = string.Concat(aString.Locators.Reverse().Where(iLocator => iLocator.childCount > 0 && iLocator.GetChild(0).gameObject.activeSelf).Select(iLocator => iLocator.GetChild(0).name));
+				if (aShown != "") { Console.WriteLine("  number " + PathOf(aString.transform).Substring(PathOf(aMenu.transform).Length + 1) + ": " + aShown); }
+			}
+			foreach (UIButton aButton in aMenu.GetComponentsInChildren<UIButton>().Where(iButton => !(iButton is STEZ_UIButton_NoState) && iButton.GetComponentInParent<STEZ_String>() == null))
+			{
+				Console.WriteLine("  button " + PathOf(aButton.transform).Substring(PathOf(aMenu.transform).Length + 1) + (aButton.controlIsEnabled ? "" : " (disabled)"));
 			}
 		}
 	}

@@ -5,28 +5,18 @@ using Xunit;
 // Issue 4: the game's data and progress, booted as the real start boots.
 public class DataTests
 {
-	static readonly string[] sObjects = { "ST_GameStrings", "ServerManager", "Coins", "StatusPoints", "Skills", "Players", "Treasures", "Stages", "Products", "DailyBonuses", "Achievements", "ScorePoints", "Gimmicks", "MapLayouts", "RingGauges", "ComboTable" };
-
 	// A new run with an empty save.
 	internal static void NewRun()
 	{
-		EngineLoop.Reset();
-		EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "gt-" + System.Guid.NewGuid().ToString("N") + ".prefs");
-		EngineLoop.ResourcesRoot = Path.GetFullPath(Path.Combine(Dir(), "..", "Resources"));
+		TestWorld.NewRun();
+		ClearStatics();
 		FB.SetSignedInUser(null, null, null);
-		EngineLoop.Log = s => File.AppendAllText("/tmp/gt/log.txt", s + "\n");
 	}
 
-	static string Dir([System.Runtime.CompilerServices.CallerFilePath] string iPath = "") { return Path.GetDirectoryName(iPath); }
-
-	// The boot scene: GameInitializer with its Objects, then ST_Core.
-	internal static void Boot()
+	// The boot scene as the real start loads it, one frame on.
+	internal static void Launch(Scene iStartScene = Scene.TITLE)
 	{
-		GameObject aInit = new GameObject("GameInitializer");
-		GameInitializer aGI = aInit.AddComponent<GameInitializer>();
-		aGI.StartScene = Scene.TITLE;
-		aGI.Objects = System.Array.ConvertAll(sObjects, n => Resources.Load<GameObject>("Singletons/" + n));
-		new GameObject("ST_Core").AddComponent<ST_Core>();
+		Boot.Start(iStartScene);
 		EngineLoop.Step();
 	}
 
@@ -34,14 +24,131 @@ public class DataTests
 	static void Restart()
 	{
 		EngineLoop.Reset();
-		Boot();
+		ClearStatics();
+		Launch();
+	}
+
+	// A new process would not keep the static events either.
+	static void ClearStatics()
+	{
+		ST_PurchaseManager.PurchaseSucceededEvent = i => { };
+		ST_PurchaseManager.PurchaseRefundedEvent = i => { };
+		ST_PurchaseManager.PurchaseCancelledEvent = i => { };
+		ST_PurchaseManager.PurchaseFailedEvent = i => { };
 	}
 
 	[Fact]
-	public void Boots()
+	public void ProgressSurvivesARestart()
 	{
 		NewRun();
-		Boot();
-		Assert.NotNull(ST_Singleton<Stages>.GetInstance());
+		Launch();
+		ST_Singleton<Coins>.GetInstance().AddPossessCount(1234);
+		Players aPlayers = ST_Singleton<Players>.GetInstance();
+		Player aWoman = aPlayers.GetPlayer(2);
+		aWoman.SetUnlocked(true);
+		aWoman.GetSkin(5).SetUnlocked(true);
+		aWoman.SetCurrentSkin(aWoman.GetSkin(5));
+		aPlayers.SetCurrent(aWoman);
+		ST_Singleton<StatusPoints>.GetInstance().AddTotalPoint(5);
+		ST_Singleton<StatusPoints>.GetInstance().AddUsedPoint(aWoman.GetStatus(StatusType.HEALTH).AddPoint(2));
+		aWoman.AddSkillLevel(3, 2);
+		Stage aStage = ST_Singleton<Stages>.GetInstance().GetStage(1);
+		aStage.SetCleared(true);
+		aStage.TryUpdateBestTime(42.5f);
+		aStage.TryUpdateBestScoreRank((int)ScoreRank.A);
+		aStage.SetFirstPlay(false);
+		Mission aMission = aStage.GetCurrentMissions()[1];
+		aMission.SetCleared(true);
+		aMission.AddTotalValue(7);
+		ST_Singleton<Treasures>.GetInstance().GetTreasure(1).AddAccumulatedCount(300);
+		ST_GameData.GetInstance().Save();
+
+		Restart();
+		Assert.Equal(1234, ST_Singleton<Coins>.GetInstance().GetPossessCount());
+		aPlayers = ST_Singleton<Players>.GetInstance();
+		aWoman = aPlayers.GetPlayer(2);
+		Assert.Same(aWoman, aPlayers.GetCurrent());
+		Assert.True(aWoman.IsUnlocked() && aWoman.GetSkin(5).IsUnlocked() && !aWoman.GetSkin(6).IsUnlocked());
+		Assert.Equal(5, aWoman.GetCurrentSkin().GetID());
+		Assert.Equal(2, aWoman.GetStatus(StatusType.HEALTH).GetPoint());
+		Assert.Equal(3, ST_Singleton<StatusPoints>.GetInstance().GetUsablePoint());
+		Assert.Equal(2, aWoman.GetSkillLevel(3));
+		aStage = ST_Singleton<Stages>.GetInstance().GetStage(1);
+		Assert.True(aStage.IsCleared() && !aStage.IsFirstPlay());
+		Assert.Equal(42.5f, aStage.GetBestTime());
+		Assert.Equal((int)ScoreRank.A, aStage.GetBestScoreRank());
+		Assert.Equal(1, aStage.GetClearMissionCount());
+		Assert.True(aStage.Missions[1].IsCleared());
+		Assert.Equal(7, aStage.Missions[1].GetTotalValue());
+		Assert.Equal(300, ST_Singleton<Treasures>.GetInstance().GetTreasure(1).GetAccumulatedCount());
+	}
+
+	[Fact]
+	public void StarsFromMissionsAndPurchasesUnlockTheNextStage()
+	{
+		NewRun();
+		Launch(Scene.STAGE);	// the stage select plays the unlocks
+		Stages aStages = ST_Singleton<Stages>.GetInstance();
+		Stage aThird = aStages.GetStage(3);
+		Assert.Equal(5, aThird.StarCount);
+		aStages.GetStage(1).Missions[0].SetCleared(true);
+		aStages.GetStage(1).Missions[1].SetCleared(true);
+		aStages.CheckStageUnlock();
+		Assert.True(aStages.GetStage(2).IsUnlockRequest());
+		Assert.False(aThird.IsUnlockRequest());
+		ST_PurchaseManager.PurchaseSucceededEvent("star_pack_3");	// 2 + 3 stars
+		Assert.True(EngineLoop.RunUntil(() => aThird.IsUnlocked(), 20f));
+		Assert.True(aStages.GetStage(2).IsUnlocked());
+		Assert.False(aStages.GetStage(4).IsUnlocked() || aStages.GetStage(4).IsUnlockRequest());
+	}
+
+	[Fact]
+	public void OneDailyBonusADayInOrder()
+	{
+		NewRun();
+		Launch();
+		DailyBonuses aBonuses = ST_Singleton<DailyBonuses>.GetInstance();
+		aBonuses.BootDailyBonusMenu(null);
+		Assert.Same(aBonuses.GetDailyBonus(0), aBonuses.PayDailyBonus());
+		Assert.Null(aBonuses.PayDailyBonus());
+		int aCoins = aBonuses.GetDailyBonus(0).Count;
+		Assert.Equal(aCoins, ST_Singleton<Coins>.GetInstance().GetPossessCount());
+
+		Restart();	// the same day
+		aBonuses = ST_Singleton<DailyBonuses>.GetInstance();
+		aBonuses.BootDailyBonusMenu(null);
+		Assert.Null(aBonuses.PayDailyBonus());
+
+		// The next day.
+		PlayerPrefs.SetString("DAILYBONUS_Date", System.DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
+		PlayerPrefs.Save();
+		Restart();
+		aBonuses = ST_Singleton<DailyBonuses>.GetInstance();
+		aBonuses.BootDailyBonusMenu(null);
+		Assert.Same(aBonuses.GetDailyBonus(1), aBonuses.PayDailyBonus());
+		Assert.Equal(aCoins + aBonuses.GetDailyBonus(1).Count, ST_Singleton<Coins>.GetInstance().GetPossessCount());
+	}
+
+	[Fact]
+	public void APurchaseReportedByTheManagerIsGranted()
+	{
+		NewRun();
+		Launch();
+		Products.RequestPurchase("coin_pack_10000");	// no billing here
+		EngineLoop.Run(1f);
+		Assert.False(ST_PurchaseManager.GetInstance().Is());
+		Assert.Equal(0, ST_Singleton<Coins>.GetInstance().GetPossessCount());
+
+		Products aProducts = ST_Singleton<Products>.GetInstance();
+		ST_PurchaseManager.PurchaseSucceededEvent("coin_pack_10000");
+		ST_PurchaseManager.PurchaseSucceededEvent("star_pack_3");
+		Assert.Equal(aProducts.GetProduct("coin_pack_10000").Count, ST_Singleton<Coins>.GetInstance().GetPossessCount());
+		int aStars = aProducts.GetProduct("star_pack_3").Count;
+		Assert.Equal(aStars, ST_Singleton<Game>.GetInstance().GetPurchasedStar());
+		ST_PurchaseManager.PurchaseRefundedEvent("coin_pack_10000");
+		Assert.Equal(0, ST_Singleton<Coins>.GetInstance().GetPossessCount());
+
+		Restart();	// a grant is saved at once
+		Assert.Equal(aStars, ST_Singleton<Game>.GetInstance().GetPurchasedStar());
 	}
 }

@@ -117,7 +117,7 @@ public class AccidentController : MonoBehaviour
 		{
 			StartCoroutine(FirejetProcess());
 		}
-		if (Is(Accident.SCORPION))
+		if (Is(Accident.SCORPION) || Is(Accident.SCORPION_CRYSTAL))
 		{
 			StartCoroutine(ScorpionProcess());
 		}

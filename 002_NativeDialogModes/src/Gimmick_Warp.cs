@@ -132,6 +132,6 @@ public class Gimmick_Warp : Gimmick_Base
 
 	private string GetTagName(WarpArea iArea)
 	{
-		return (mCurrentArea != 0) ? "WarpArea_B" : "WarpArea_A";
+		return (iArea != 0) ? "WarpArea_B" : "WarpArea_A";
 	}
 }

@@ -199,6 +199,7 @@ public class Menu_GenderPick : STEZ_Menu
 				
 				// Set once the unlock is done, before the scene change to HOME.
 				Game.GetInstance().SetGenderPicked(true);
+				ST_GameData.GetInstance().Save();
 				
 				//==================
 				// Change scene

@@ -27,6 +27,8 @@ public class GameServer : IDisposable
 	// The address the game's ENDPOINT_URL is rewritten to, e.g. http://127.0.0.1:5123/api/v1
 	public string BaseUrl { get; private set; }
 	public Action<string> Log = aLine => {};
+	// While set, every request is answered 503, as a server that is down.
+	public volatile bool IsDown;
 
 	public void Start()
 	{
@@ -48,6 +50,13 @@ public class GameServer : IDisposable
 			try { aContext = await mListener.GetContextAsync(); }
 			catch (Exception) { return; }
 			string aBody = new StreamReader(aContext.Request.InputStream, Encoding.UTF8).ReadToEnd();
+			if (IsDown)
+			{
+				Log($"server: {aContext.Request.HttpMethod} {aContext.Request.Url.AbsolutePath} -> 503");
+				aContext.Response.StatusCode = 503;
+				aContext.Response.Close();
+				continue;
+			}
 			string aReply;
 			lock (mUsers) { aReply = Answer(aContext.Request.HttpMethod, aContext.Request.Url.AbsolutePath, aContext.Request.QueryString, aBody); }
 			Log($"server: {aContext.Request.HttpMethod} {aContext.Request.Url.AbsolutePath} -> {aReply}");

@@ -164,7 +164,10 @@ namespace UnityEngine
 			{
 				if (!aObject.mDestroyed && iType.IsInstanceOfType(aObject)) { aResult.Add(aObject); }
 			}
-			return aResult.ToArray();
+			// An array of the asked type, as Unity makes it (callers cast it with "as T[]").
+			Object[] aTyped = (Object[])Array.CreateInstance(iType, aResult.Count);
+			aResult.CopyTo(aTyped);
+			return aTyped;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

@@ -1,0 +1,282 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Issue 10: the climb, from a stage's start to its result.
+public class ClimbTests
+{
+	static readonly List<string> sLog = new List<string>();
+
+	// Boots straight into the climb with the main tutorial done and stage iStageID selected, as Menu_Stage_Mission's Start would leave it.
+	static ClimbDownManager StartStage(int iStageID)
+	{
+		TestWorld.NewRun();
+		sLog.Clear();
+		EngineLoop.Log = iLine => { sLog.Add(iLine); System.IO.File.AppendAllText("/tmp/climb.log", iLine + "\n"); };
+		Boot.Start(Scene.CLIMB_DOWN);
+		EngineLoop.Step();
+		TutorialManager.GetInstance().SkipMainTutorial();
+		Stages aStages = Stages.GetInstance();
+		aStages.SetCurrent(aStages.GetStage(iStageID));
+		Assert.True(EngineLoop.RunUntil(() => ClimbDownManager.GetInstance() != null && ClimbDownManager.GetInstance().isPlaying, 30.0f));
+		return ClimbDownManager.GetInstance();
+	}
+
+	[Fact]
+	public void StartAStage()
+	{
+		ClimbDownManager aManager = StartStage(1);
+		Assert.NotNull(GameObject.FindWithTag("SpawnPoint"));
+		Assert.Equal(900.0f, Object.FindObjectOfType<GimmickActiveChecker>().transform.position.y);
+		WallCondition[] aWalls = Object.FindObjectsOfType<WallCondition>();
+		Assert.Equal(2, aWalls.Length);
+		Assert.All(aWalls, iWall => Assert.NotNull(iWall.GetRingGauge()));
+		Assert.Equal(3.0f, aManager.player.jumpDistMax);
+		Assert.Equal(0.0f, aManager.player.GetDamageRate());
+		Assert.NotNull(aManager.rope);
+		Assert.True(IsBooted("Menu_ClimbDown"));
+		Assert.Single(Object.FindObjectsOfType<TreasureRader>());
+
+		float aTime = aManager.GetRemainingTime();
+		Assert.InRange(aTime, 115.0f, 120.0f);
+		EngineLoop.Run(1.0f);
+		Assert.InRange(aManager.GetRemainingTime(), aTime - 1.1f, aTime - 0.9f);
+		PlayerController aPlayer = WaitReady(aManager);
+		Assert.Equal(GameObject.FindWithTag("SpawnPoint").transform.position, aPlayer.transform.position);
+	}
+
+	// Waits for the player to stand still on the wall, ready for the next aim.
+	static PlayerController WaitReady(ClimbDownManager iManager)
+	{
+		Assert.True(EngineLoop.RunUntil(() => iManager.IsGameState(GameState.JUMP) && iManager.player.IsIdle() && !iManager.jumpController.IsInReset(), 10.0f));
+		return iManager.player;
+	}
+
+	// Holds a finger on the wall at iDown below the player until the ring shrinks to iScale, then lets go.
+	static UI_JumpGauge Aim(ClimbDownManager iManager, float iDown, float iScale)
+	{
+		Vector3 aTarget = iManager.player.transform.position + Vector3.down * iDown;
+		Vector2 aScreen = iManager.cameraController.GetCamera().WorldToScreenPoint(aTarget);
+		Input.SetTouches(new Touch(0, aScreen, TouchPhase.Began));
+		UI_JumpGauge aGauge = Object.FindObjectOfType<UI_JumpGauge>();
+		Assert.True(EngineLoop.RunUntil(() => aGauge.IsPlaying(), 1.0f));
+		Assert.True(EngineLoop.RunUntil(() => aGauge.GetRingScale() <= iScale, 2.0f));
+		Input.SetTouches(new Touch(0, aScreen, TouchPhase.Ended));
+		EngineLoop.Step();
+		return aGauge;
+	}
+
+	[Fact]
+	public void AimAndJump()
+	{
+		ClimbDownManager aManager = StartStage(1);
+		PlayerController aPlayer = WaitReady(aManager);
+		Vector3 aStart = aPlayer.transform.position;
+		aPlayer.SetRopeDamage(2.0f);
+
+		Aim(aManager, 1.5f, 0.5f);
+		Assert.Equal(1, aManager.GetComboCount());
+		Assert.True(aManager.jumpController.GetSpecialModeRate() > 0.0f);
+		Assert.True(aPlayer.GetRopeDamageRate() < 0.2f);
+		Assert.True(EngineLoop.RunUntil(() => aPlayer.GetCurrentState() == PlayerState.JUMP, 1.0f));
+		aPlayer = WaitReady(aManager);
+		Assert.InRange(aPlayer.transform.position.y, aStart.y - 2.0f, aStart.y - 1.0f);
+	}
+
+	// Presses the active control of that name in the booted menu, as EZ GUI would after its raycast.
+	static void Press(string iMenu, string iButton)
+	{
+		STEZ_Menu aMenu = ST_UIManager.GetInstance().GetMenu<STEZ_Menu>(iMenu, false);
+		UIButton aFound = null;
+		foreach (UIButton aButton in aMenu.GetComponentsInChildren<UIButton>())
+		{
+			if (aButton.name == iButton) { aFound = aButton; }
+		}
+		Assert.NotNull(aFound);
+		aFound.SimulatePress();
+		EngineLoop.Step();
+	}
+
+	static bool IsBooted(string iMenu)
+	{
+		STEZ_Menu aMenu = ST_UIManager.GetInstance().GetMenu<STEZ_Menu>(iMenu, false);
+		return aMenu != null && aMenu.IsBoot() && aMenu.gameObject.activeInHierarchy;
+	}
+
+	// Three PERFECT jumps take the player from the spawn point into the goal area.
+	static void PlayToGoal(ClimbDownManager iManager)
+	{
+		for (int i = 0; i < 3 && !iManager.isGoal; ++i)
+		{
+			WaitReady(iManager);
+			Aim(iManager, 2.6f, 0.5f);
+			EngineLoop.RunUntil(() => iManager.isGoal || (iManager.player.GetCurrentState() != PlayerState.IDLE), 1.0f);
+		}
+		Assert.True(EngineLoop.RunUntil(() => iManager.isGoal, 5.0f));
+	}
+
+	[Fact]
+	public void GoalShowsTheResultsThenSavesThem()
+	{
+		ClimbDownManager aManager = StartStage(1);
+		Stage aStage = Stages.GetInstance().GetCurrent();
+		PlayToGoal(aManager);
+		Assert.Equal(3, aManager.GetGaugeAreaCount(RingGaugeArea.PERFECT));
+		Assert.True(aManager.GetTimeRecord() > 100.0f);
+		Assert.Equal(aManager.GetTimeRecord(), aStage.GetBestTime());
+		Assert.True(aManager.IsNewTimeRecord());
+
+		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Result"), 10.0f));
+		Menu_Result aResult = ST_UIManager.GetInstance().GetMenu<Menu_Result>("Menu_Result", false);
+		Assert.True(EngineLoop.RunUntil(() => aResult.Next.activeSelf && !aResult.IsProduction(), 10.0f));
+		Assert.Equal(3, aResult.PerfectLocator.GetComponentInChildren<UI_ScoreJump>() == null ? -1 : (int)typeof(UI_ScoreJump).GetField("mTotal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(aResult.PerfectLocator.GetComponentInChildren<UI_ScoreJump>()));
+		Assert.Equal(1, aResult.RankLocator.childCount);
+		Assert.True(aResult.Next.activeSelf);
+
+		Press("Menu_Result", "Next");
+		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Result_Mission"), 5.0f));
+		Menu_Result_Mission aMissions = ST_UIManager.GetInstance().GetMenu<Menu_Result_Mission>("Menu_Result_Mission", false);
+		Assert.True(EngineLoop.RunUntil(() => aMissions.StageSelect.activeSelf, 20.0f));
+		Assert.True(aStage.GetClearMissionCount() > 0);
+
+		int aCoins = Coins.GetInstance().GetPossessCount();
+		Treasure aTreasure = Treasures.GetInstance().GetTreasure(aStage.TreasureID);
+		Press("Menu_Result_Mission", "StageSelect");
+		Assert.Equal(aCoins + aStage.ClearBonus + aManager.GetCoinCount() + aTreasure.Price, Coins.GetInstance().GetPossessCount());
+		Assert.Equal(1, aTreasure.GetAccumulatedCount());
+		Assert.True(aStage.IsCleared());
+		Assert.True(EngineLoop.RunUntil(() => ST_SceneManager.GetInstance().IsCurrentScene(Scene.STAGE), 10.0f));
+
+		// What was saved comes back from the save file.
+		int aSaved = Coins.GetInstance().GetPossessCount();
+		float aBest = aStage.GetBestTime();
+		Coins.GetInstance().SetPossessCount(0);
+		aStage.SetCleared(false);
+		ST_GameData.GetInstance().Load();
+		Assert.Equal(aSaved, Coins.GetInstance().GetPossessCount());
+		Assert.True(Stages.GetInstance().GetStage(1).IsCleared());
+		Assert.Equal(aBest, Stages.GetInstance().GetStage(1).GetBestTime());
+		Assert.True(Stages.GetInstance().GetStage(1).GetClearMissionCount() > 0);
+	}
+
+	// The failed result lists its buttons once its production is over.
+	static Menu_Result_Failed WaitFailedResult(ClimbDownManager iManager, DamageType iReason)
+	{
+		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Result_Failed"), 15.0f));
+		Assert.False(iManager.isPlaying);
+		Assert.Equal(iReason, iManager.GetFailed());
+		Menu_Result_Failed aFailed = ST_UIManager.GetInstance().GetMenu<Menu_Result_Failed>("Menu_Result_Failed", false);
+		Assert.True(EngineLoop.RunUntil(() => aFailed.Retry.activeSelf && aFailed.StageSelect.activeSelf && aFailed.Home.activeSelf && !aFailed.IsProduction(), 10.0f));
+		return aFailed;
+	}
+
+	[Fact]
+	public void TheRopeWearsWithTimeAndBreaks()
+	{
+		ClimbDownManager aManager = StartStage(1);
+		PlayerController aPlayer = WaitReady(aManager);
+		float aWear = aPlayer.GetRopeDamageRate();
+		EngineLoop.Run(1.0f);
+		// (stage 0.05 + player 0.05) per second against a toughness of 10.
+		Assert.InRange(aPlayer.GetRopeDamageRate() - aWear, 0.009f, 0.011f);
+
+		aPlayer.SetRopeDamage(aPlayer.GetRopeDamageMax() - 0.05f);
+		Assert.True(EngineLoop.RunUntil(() => aPlayer.IsRopeBreak(), 1.0f));
+		Assert.True(EngineLoop.RunUntil(() => aPlayer.GetCurrentState() == PlayerState.DEAD, 3.0f));
+		WaitFailedResult(aManager, DamageType.ROPE);
+	}
+
+	[Fact]
+	public void DamageToFullHealthFailsWithHP()
+	{
+		ClimbDownManager aManager = StartStage(1);
+		PlayerController aPlayer = WaitReady(aManager);
+		aPlayer.AddCondition(new PlayerController.Damage(aPlayer.GetDamageMax() * 0.5f, DamageType.HP));
+		EngineLoop.Step();
+		Assert.Equal(0.5f, aPlayer.GetDamageRate(), 3);
+		Assert.False(aPlayer.IsDead());
+		aPlayer.AddCondition(new PlayerController.Damage(aPlayer.GetDamageMax() * 0.5f, DamageType.HP));
+		Assert.True(EngineLoop.RunUntil(() => aPlayer.IsDead(), 1.0f));
+		WaitFailedResult(aManager, DamageType.HP);
+	}
+
+	[Fact]
+	public void TimeUpFailsAndHomeSavesTheCoins()
+	{
+		ClimbDownManager aManager = StartStage(1);
+		WaitReady(aManager);
+		Aim(aManager, 2.6f, 0.5f);
+		Assert.True(EngineLoop.RunUntil(() => aManager.GetCoinCount() == 5, 3.0f));
+		aManager.AddRemainingTime(1.0f - aManager.GetRemainingTime());
+		Assert.True(EngineLoop.RunUntil(() => !aManager.isPlaying, 2.0f));
+		Assert.Equal(0.0f, aManager.GetRemainingTime());
+		Menu_Result_Failed aFailed = WaitFailedResult(aManager, DamageType.TIME);
+
+		int aCoins = Coins.GetInstance().GetPossessCount();
+		Press("Menu_Result_Failed", "Home");
+		Assert.Equal(aCoins + 5, Coins.GetInstance().GetPossessCount());
+		Assert.False(Stages.GetInstance().GetCurrent().IsCleared());
+		Assert.True(EngineLoop.RunUntil(() => ST_SceneManager.GetInstance().IsCurrentScene(Scene.HOME), 10.0f));
+	}
+
+	[Fact]
+	public void ACoinAndATreasureAreCollectedOnce()
+	{
+		ClimbDownManager aManager = StartStage(1);
+		WaitReady(aManager);
+		Aim(aManager, 2.6f, 0.5f);
+		Assert.True(EngineLoop.RunUntil(() => aManager.GetCoinCount() == 5, 3.0f));
+		WaitReady(aManager);
+		Assert.Equal(5, aManager.GetCoinCount());
+		Assert.Null(GameObject.Find("Coin"));
+
+		Aim(aManager, 2.6f, 0.5f);
+		Assert.True(EngineLoop.RunUntil(() => aManager.GetTreasureCount() == 1, 3.0f));
+		WaitReady(aManager);
+		Assert.Equal(1, aManager.GetTreasureCount());
+		Assert.Equal(5, aManager.GetCoinCount());
+	}
+
+	[Fact]
+	public void PauseStopsTheClockAndRestartOrQuitAsk()
+	{
+		ClimbDownManager aManager = StartStage(1);
+		WaitReady(aManager);
+		Press("Menu_ClimbDown", "Pause");
+		Assert.True(aManager.isPause);
+		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Pause"), 2.0f));
+		Menu_Pause aPause = ST_UIManager.GetInstance().GetMenu<Menu_Pause>("Menu_Pause", false);
+		Assert.True(EngineLoop.RunUntil(() => aPause.MissionsLocator.GetComponentInChildren<UI_Missions>() != null, 2.0f));
+		float aTime = aManager.GetRemainingTime();
+		EngineLoop.Run(1.0f);
+		Assert.Equal(aTime, aManager.GetRemainingTime());
+
+		Press("Menu_Pause", "Resume");
+		Assert.True(EngineLoop.RunUntil(() => !aManager.isPause, 2.0f));
+		EngineLoop.Run(1.0f);
+		Assert.True(aManager.GetRemainingTime() < aTime - 0.5f);
+
+		// Restart asks, then plays the stage again from its start.
+		Press("Menu_ClimbDown", "Pause");
+		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Pause"), 2.0f));
+		EngineLoop.Run(0.5f);
+		Press("Menu_Pause", "Restart");
+		Assert.True(EngineLoop.RunUntil(() => ST_UIManager.GetInstance().IsBootCommonDialog(), 2.0f));
+		EngineLoop.Run(0.5f);
+		Press("Dialog_Common", "Yes");
+		Assert.True(EngineLoop.RunUntil(() => ClimbDownManager.GetInstance() != aManager && ClimbDownManager.GetInstance() != null && ClimbDownManager.GetInstance().isPlaying, 30.0f));
+		aManager = ClimbDownManager.GetInstance();
+		Assert.InRange(aManager.GetRemainingTime(), 110.0f, 120.0f);
+
+		// Quit asks, then goes back to the stage select.
+		WaitReady(aManager);
+		Press("Menu_ClimbDown", "Pause");
+		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Pause"), 2.0f));
+		EngineLoop.Run(0.5f);
+		Press("Menu_Pause", "Quit");
+		Assert.True(EngineLoop.RunUntil(() => ST_UIManager.GetInstance().IsBootCommonDialog(), 2.0f));
+		EngineLoop.Run(0.5f);
+		Press("Dialog_Common", "Yes");
+		Assert.True(EngineLoop.RunUntil(() => ST_SceneManager.GetInstance().IsCurrentScene(Scene.STAGE), 10.0f));
+	}
+}
