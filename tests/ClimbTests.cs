@@ -1,18 +1,14 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 // Issue 10: the climb, from a stage's start to its result.
 public class ClimbTests
 {
-	static readonly List<string> sLog = new List<string>();
-
 	// Boots straight into the climb with the main tutorial done and stage iStageID selected, as Menu_Stage_Mission's Start would leave it.
 	static ClimbDownManager StartStage(int iStageID)
 	{
 		TestWorld.NewRun();
-		sLog.Clear();
-		EngineLoop.Log = iLine => { sLog.Add(iLine); System.IO.File.AppendAllText("/tmp/climb.log", iLine + "\n"); };
+		EngineLoop.Log = iLine => System.IO.File.AppendAllText("/tmp/climb.log", iLine + "\n");
 		Boot.Start(Scene.CLIMB_DOWN);
 		EngineLoop.Step();
 		TutorialManager.GetInstance().SkipMainTutorial();
@@ -48,7 +44,8 @@ public class ClimbTests
 	// Waits for the player to stand still on the wall, ready for the next aim.
 	static PlayerController WaitReady(ClimbDownManager iManager)
 	{
-		Assert.True(EngineLoop.RunUntil(() => iManager.IsGameState(GameState.JUMP) && iManager.player.IsIdle() && !iManager.jumpController.IsInReset(), 10.0f));
+		Assert.True(EngineLoop.RunUntil(() => iManager.IsGameState(GameState.JUMP) && iManager.player.IsIdle() && iManager.player.GetRequestState() == PlayerState.IDLE
+			&& iManager.jumpController.GetJumpQueueCount() == 0 && !iManager.jumpController.IsInReset(), 10.0f));
 		return iManager.player;
 	}
 
@@ -81,6 +78,29 @@ public class ClimbTests
 		Assert.True(EngineLoop.RunUntil(() => aPlayer.GetCurrentState() == PlayerState.JUMP, 1.0f));
 		aPlayer = WaitReady(aManager);
 		Assert.InRange(aPlayer.transform.position.y, aStart.y - 2.0f, aStart.y - 1.0f);
+	}
+
+	[Fact]
+	public void TheReleaseIsJudgedFromTheRingScale()
+	{
+		ClimbDownManager aManager = StartStage(1);
+		PlayerController aPlayer = WaitReady(aManager);
+		float aRope = aPlayer.GetRopeDamageRate();
+		// Ring gauge 1: PERFECT 0.44-0.56, GOOD 0.3-0.7, BAD 0.1-0.9, MISS outside.
+		Aim(aManager, 1.0f, 0.05f);
+		Assert.Equal(1, aManager.GetGaugeAreaCount(RingGaugeArea.MISS));
+		Assert.InRange(aPlayer.GetRopeDamageRate() - aRope, 0.09f, 0.11f);
+		WaitReady(aManager);
+		Aim(aManager, 1.0f, 0.25f);
+		Assert.Equal(1, aManager.GetGaugeAreaCount(RingGaugeArea.BAD));
+		WaitReady(aManager);
+		Aim(aManager, 1.0f, 0.5f);
+		Assert.Equal(1, aManager.GetComboCount());
+		WaitReady(aManager);
+		Aim(aManager, 1.0f, 0.65f);
+		Assert.Equal(1, aManager.GetGaugeAreaCount(RingGaugeArea.GOOD));
+		Assert.Equal(0, aManager.GetComboCount());
+		Assert.Equal(1, aManager.GetGaugeAreaCount(RingGaugeArea.PERFECT));
 	}
 
 	// Presses the active control of that name in the booted menu, as EZ GUI would after its raycast.
@@ -220,21 +240,27 @@ public class ClimbTests
 	}
 
 	[Fact]
-	public void ACoinAndATreasureAreCollectedOnce()
+	public void ACoinATreasureAndAnAidAreCollectedOnce()
 	{
 		ClimbDownManager aManager = StartStage(1);
-		WaitReady(aManager);
+		PlayerController aPlayer = WaitReady(aManager);
+		Assert.NotNull(Object.FindObjectOfType<AidObject>());
+		aPlayer.AddCondition(new PlayerController.Damage(aPlayer.GetDamageMax() * 0.5f, DamageType.HP));
 		Aim(aManager, 2.6f, 0.5f);
 		Assert.True(EngineLoop.RunUntil(() => aManager.GetCoinCount() == 5, 3.0f));
 		WaitReady(aManager);
 		Assert.Equal(5, aManager.GetCoinCount());
 		Assert.Null(GameObject.Find("Coin"));
+		Assert.Equal(1, aManager.GetAidCount());
+		Assert.True(aPlayer.GetDamageRate() < 0.5f);
+		Assert.Null(Object.FindObjectOfType<AidObject>());
 
 		Aim(aManager, 2.6f, 0.5f);
 		Assert.True(EngineLoop.RunUntil(() => aManager.GetTreasureCount() == 1, 3.0f));
 		WaitReady(aManager);
 		Assert.Equal(1, aManager.GetTreasureCount());
 		Assert.Equal(5, aManager.GetCoinCount());
+		Assert.Equal(1, aManager.GetAidCount());
 	}
 
 	[Fact]
