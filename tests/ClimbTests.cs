@@ -8,7 +8,7 @@ public class ClimbTests
 	static ClimbDownManager StartStage(int iStageID)
 	{
 		TestWorld.NewRun();
-		EngineLoop.Log = iLine => System.IO.File.AppendAllText("/tmp/climb.log", iLine + "\n");
+		EngineLoop.Log = iLine => { };
 		Boot.Start(Scene.CLIMB_DOWN);
 		EngineLoop.Step();
 		TutorialManager.GetInstance().SkipMainTutorial();
@@ -149,15 +149,17 @@ public class ClimbTests
 		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Result"), 10.0f));
 		Menu_Result aResult = ST_UIManager.GetInstance().GetMenu<Menu_Result>("Menu_Result", false);
 		Assert.True(EngineLoop.RunUntil(() => aResult.Next.activeSelf && !aResult.IsProduction(), 10.0f));
-		Assert.Equal(3, aResult.PerfectLocator.GetComponentInChildren<UI_ScoreJump>() == null ? -1 : (int)typeof(UI_ScoreJump).GetField("mTotal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(aResult.PerfectLocator.GetComponentInChildren<UI_ScoreJump>()));
-		Assert.Equal(1, aResult.RankLocator.childCount);
-		Assert.True(aResult.Next.activeSelf);
+		UI_ScoreJump aPerfect = aResult.PerfectLocator.GetComponentInChildren<UI_ScoreJump>();
+		Assert.Equal(3, (int)typeof(UI_ScoreJump).GetField("mTotal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(aPerfect));
+		Assert.Equal("UI_Production_Rank" + Stages.GetInstance().GetRankString(aManager.GetRank()), aResult.RankLocator.GetChild(0).name);
 
+		int aPoints = StatusPoints.GetInstance().GetTotalPoint();
 		Press("Menu_Result", "Next");
 		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Result_Mission"), 5.0f));
 		Menu_Result_Mission aMissions = ST_UIManager.GetInstance().GetMenu<Menu_Result_Mission>("Menu_Result_Mission", false);
 		Assert.True(EngineLoop.RunUntil(() => aMissions.StageSelect.activeSelf, 20.0f));
 		Assert.True(aStage.GetClearMissionCount() > 0);
+		Assert.Equal(aPoints + aStage.GetClearMissionCount(), StatusPoints.GetInstance().GetTotalPoint());
 
 		int aCoins = Coins.GetInstance().GetPossessCount();
 		Treasure aTreasure = Treasures.GetInstance().GetTreasure(aStage.TreasureID);
@@ -177,6 +179,7 @@ public class ClimbTests
 		Assert.True(Stages.GetInstance().GetStage(1).IsCleared());
 		Assert.Equal(aBest, Stages.GetInstance().GetStage(1).GetBestTime());
 		Assert.True(Stages.GetInstance().GetStage(1).GetClearMissionCount() > 0);
+		Assert.True(Stages.GetInstance().GetStage(2).IsUnlockRequest());
 	}
 
 	// The failed result lists its buttons once its production is over.

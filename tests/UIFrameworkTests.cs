@@ -323,7 +323,7 @@ public class UIFrameworkTests
 		GameObject aObject = new GameObject("String");
 		aObject.SetActive(false);
 		STEZ_String aString = aObject.AddComponent<STEZ_String>();
-		aString.ResourcePath = "UIs/Fonts/Number";
+		aString.ResourcePath = "Fonts/Number";
 		aString.IsAutoPosition = true;
 		aObject.SetActive(true);
 		aString.SetString("1:5");
