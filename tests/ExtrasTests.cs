@@ -568,7 +568,6 @@ public class ExtrasTests
 		aTutorial.SetFinish(TutorialPhase.START_QUESTION, true);
 		aTutorial.SkipMainTutorial();
 		Stage aStage = Stages.GetInstance().GetStage(5);
-		aStage.HelpIDs = new[] { 1, 2 };
 		Stages.GetInstance().SetCurrent(aStage);
 		AssertMessages("Wind", 0, 1, 2, 3);
 		AssertMessages("Slip", 0, 1);

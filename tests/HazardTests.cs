@@ -27,6 +27,7 @@ public class HazardTests
 		{
 			iStage(aStages.GetStage(iStageID));
 		}
+		aStages.GetStage(iStageID).SetFirstPlay(false);
 		aStages.SetCurrent(aStages.GetStage(iStageID));
 		Assert.True(EngineLoop.RunUntil(() => ClimbDownManager.GetInstance() != null && ClimbDownManager.GetInstance().isPlaying, 30.0f));
 		return ClimbDownManager.GetInstance();
