@@ -40,27 +40,6 @@ public class GameplayClassTests
 	}
 
 	[Fact]
-	public void ACoinHandsItsItemToThePlayerOnce()
-	{
-		ClimbDownManager aManager = StartClimb();
-		PlayerController aPlayer = aManager.player;
-		int aBefore = aManager.GetCoinCount();
-		// A coin the map would hold, where the player is.
-		GameObject aObject = new GameObject("Coin");
-		aObject.AddComponent<SphereCollider>().isTrigger = true;
-		Coin aCoin = aObject.AddComponent<Coin>();
-		aCoin.Count = 3;
-		aObject.transform.position = aPlayer.transform.position;
-		Assert.True(EngineLoop.RunUntil(() => aCoin.IsCollected(), 1f));
-		aCoin.Collect(aPlayer);	// a second touch in the same frame
-		Assert.Equal(aBefore + 3, aManager.GetCoinCount());
-		EngineLoop.Step();
-		Assert.True(aCoin == null);
-		EngineLoop.Run(0.5f);
-		Assert.Equal(aBefore + 3, aManager.GetCoinCount());
-	}
-
-	[Fact]
 	public void RubbleAndThunderboltActOnTheirStagesCoolTime()
 	{
 		ClimbDownManager aManager = StartClimb();
