@@ -172,6 +172,8 @@ public class HomeTests
 		Assert.Equal(2, aPoints.GetUsablePoint());
 		Tap(aMenu, "Status_1/Add");
 
+		// the game's next save (here the one a climb's start makes) writes them
+		ST_Singleton<ST_GameData>.GetInstance().Save();
 		EnterHome();
 		Player aMan = ST_Singleton<Players>.GetInstance().GetCurrent();
 		Assert.Equal(1, aMan.GetStatus(StatusType.JUMP_DISTANCE).GetPoint());
@@ -329,6 +331,8 @@ public class HomeTests
 		Assert.Equal(Text("ReviewMessage"), Answer("Yes"));
 		Assert.False(ST_Singleton<Game>.GetInstance().IsReviewQuestion());
 
+		// the game's next save keeps the answer
+		ST_Singleton<ST_GameData>.GetInstance().Save();
 		EnterHome();
 		Assert.False(ST_Singleton<ST_UIManager>.GetInstance().IsBootCommonDialog());
 	}

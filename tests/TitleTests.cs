@@ -246,6 +246,8 @@ public class TitleTests
 		Assert.True(EngineLoop.RunUntil(() => Booted("Dialog_Common"), 2.0f));
 		Answer(STEZ_Dialog.Button.YES);
 		Assert.True(EngineLoop.RunUntil(() => ST_SceneManager.GetInstance().GetCurrentScene() == "HOME", 10.0f));
+		// HOME's first visit of the day pays the daily bonus, which saves the game
+		Assert.True(EngineLoop.RunUntil(() => Booted("Menu_DailyBonus"), 5.0f));
 
 		// what was saved: a new run finds her picked, unlocked, with her default skin and skill
 		Launch(false);

@@ -22,12 +22,6 @@ public abstract class FacebookAPI : AsyncAPI< FacebookManager >
 	}
 
 
-	/// <summary>
-	/// SDKからの応答を取得する.
-	/// </summary>
-	protected FBResult GetResult(){ return mResult; }
-
-
 	// **************************************************
 	// AsyncAPIの実装
 	// **************************************************

@@ -199,7 +199,6 @@ public class Menu_GenderPick : STEZ_Menu
 				
 				// Set once the unlock is done, before the scene change to HOME.
 				Game.GetInstance().SetGenderPicked(true);
-				ST_GameData.GetInstance().Save();
 				
 				//==================
 				// Change scene

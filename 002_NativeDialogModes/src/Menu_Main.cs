@@ -544,7 +544,6 @@ public class Menu_Main : STEZ_Menu
 		{
 			//はいが選択されていたら
 			ST_Singleton<Game>.GetInstance().SetReviewQuestion(false);
-			ST_Singleton<ST_GameData>.GetInstance().Save();
 			if (iDialog.GetResult() == STEZ_Dialog.Button.YES)
 			{
 				ST_Singleton<Native>.GetInstance().OpenReview();

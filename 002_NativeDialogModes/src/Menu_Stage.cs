@@ -357,7 +357,7 @@ public class Menu_Stage : STEZ_Menu
 		if(mIsReviewQuestion)
 		{
 			ST_Singleton<Game>.GetInstance().SetReviewQuestion(false);
-			// Button0 is the Yes answer; the game flag is cleared either way so the question is
+			// YES opens the review; the game flag is cleared either way so the question is
 			// asked once.
 			if(iDialog.GetResult() == STEZ_Dialog.Button.YES)
 			{

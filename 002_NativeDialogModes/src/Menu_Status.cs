@@ -93,7 +93,6 @@ public class Menu_Status : STEZ_Menu
 					// Sub has no guard here; the change recorded is whatever AddPoint reports.
 					points.AddUsedPoint(status.AddPoint(-1));
 				}
-				ST_Singleton<ST_GameData>.GetInstance().Save();
 
 				mIsPressedInFrame	= true;
 				UpdateStatus();
@@ -148,7 +147,6 @@ public class Menu_Status : STEZ_Menu
 			// back to the pool.
 			points.AddUsedPoint(statuses[i].AddPoint(-statuses[i].GetPoint()));
 		}
-		ST_Singleton<ST_GameData>.GetInstance().Save();
 
 		UpdateStatus();
 	}

@@ -247,7 +247,7 @@ public class Menu_Title : STEZ_Menu
 			// On the HOME path this runs after the Feedback call above, so Feedback is called
 			// twice there.
 			ST_Singleton<TutorialManager>.GetInstance().Feedback();
-            ST_Singleton<ST_SoundManager>.GetInstance().PlaySE((int)SE.TITLE_START);
+            ST_Singleton<ST_SoundManager>.GetInstance().PlaySE((int)SE.CANCEL);
             // スタートボタンのフィードバックを独自に制御させる
             // 画面向きの変化やAndroidの戻るボタンで遷移が中断されるともどっちゃうから
             StartButton.GetComponentInChildren<Animation>().Play("UI_StartButtonTapFeedBack");

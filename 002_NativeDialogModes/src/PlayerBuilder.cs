@@ -112,7 +112,7 @@ public class PlayerBuilder : MonoBehaviour
 
         // コインの判定を運ぶトリガー
         GameObject triggerForCoin = new GameObject("GetArea");
-        // The trigger is on the OverlapOnly layer, so it is kept apart from the limb colliders on
+        // The trigger is on the GET_AREA layer, so it is kept apart from the limb colliders on
         // the Player layer.
         triggerForCoin.layer = (int)Layer.GET_AREA;
         triggerForCoin.transform.parent        = this.transform;
