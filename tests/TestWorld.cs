@@ -8,6 +8,7 @@ static class TestWorld
 	public static void NewRun([CallerFilePath] string iSource = "")
 	{
 		EngineLoop.Reset();
+		FB.SetSignedInUser(null, null, null);
 		EngineLoop.ResourcesRoot = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(iSource)), "Resources");
 		EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "fw-" + System.Guid.NewGuid().ToString("N") + ".prefs");
 	}

@@ -10,12 +10,11 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
-public class GameServer : IDisposable
+public class GameServer
 {
 	class User
 	{
 		public string AccessToken;
-		public bool Registered;
 		public Dictionary<int, int[]> Stages = new Dictionary<int, int[]>();
 	}
 
@@ -86,8 +85,8 @@ public class GameServer : IDisposable
 		User aCaller = Find(aParam("uuid"), aParam("access_token"));
 		if (iPath == "/api/v1/users" && iMethod == "POST")
 		{
+			// Sign-up: a known caller is answered with success; nothing more is kept about it.
 			if (aCaller == null) return Failure("401", "unknown user");
-			aCaller.Registered = true;
 			return JsonSerializer.Serialize(new { success = true });
 		}
 		if (!aStage.Success) return Failure("404", "not found");
@@ -118,11 +117,5 @@ public class GameServer : IDisposable
 	static string Failure(string iStatus, string iMessage)
 	{
 		return JsonSerializer.Serialize(new { success = false, status = iStatus, message = iMessage });
-	}
-
-	public void Dispose()
-	{
-		if (mListener.IsListening) mListener.Stop();
-		mListener.Close();
 	}
 }

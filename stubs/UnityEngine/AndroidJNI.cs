@@ -15,14 +15,11 @@ namespace UnityEngine
 		private static readonly List<string> sNames = new List<string>();
 
 		public static IntPtr FindClass(string iName) { return HasClass(iName) ? Handle(iName) : IntPtr.Zero; }
-		public static IntPtr ExceptionOccurred() { return IntPtr.Zero; }
 		public static void ExceptionClear() { }
-		public static void ExceptionDescribe() { }
 		public static IntPtr GetMethodID(IntPtr iClazz, string iName, string iSig) { return iClazz == IntPtr.Zero ? IntPtr.Zero : Handle(iName); }
 		public static IntPtr GetStaticFieldID(IntPtr iClazz, string iName, string iSig) { return iClazz == IntPtr.Zero ? IntPtr.Zero : Handle(iName); }
 		public static IntPtr GetStaticObjectField(IntPtr iClazz, IntPtr iFieldID) { return iFieldID; }
 		public static IntPtr NewGlobalRef(IntPtr iObj) { return iObj; }
-		public static void DeleteGlobalRef(IntPtr iObj) { }
 		public static IntPtr NewStringUTF(string iBytes) { return IntPtr.Zero; }
 		public static void CallVoidMethod(IntPtr iObj, IntPtr iMethodID, jvalue[] iArgs) { Record(iMethodID); }
 		public static bool CallBooleanMethod(IntPtr iObj, IntPtr iMethodID, jvalue[] iArgs) { Record(iMethodID); return false; }

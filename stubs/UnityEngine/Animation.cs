@@ -83,23 +83,9 @@ namespace UnityEngine
 			return true;
 		}
 
-		public bool CrossFade(string iName)
-		{
-			return Play(iName);
-		}
-
 		public void Stop()
 		{
 			foreach (AnimationState aState in States())
-			{
-				aState.Stop();
-			}
-		}
-
-		public void Stop(string iName)
-		{
-			AnimationState aState = GetState(iName, false);
-			if (aState != null)
 			{
 				aState.Stop();
 			}

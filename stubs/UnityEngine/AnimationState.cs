@@ -18,13 +18,11 @@ namespace UnityEngine
 			mWrapMode = iClip.wrapMode;
 		}
 
-		public AnimationClip clip { get { return mClip; } }
 		public string name { get { return mClip.name; } }
 		public float length { get { return mClip.length; } }
 		public float speed { get { return mSpeed; } set { mSpeed = value; } }
 		public float weight { get { return mWeight; } set { mWeight = value; } }
 		public bool enabled { get { return mEnabled; } set { mEnabled = value; } }
-		public WrapMode wrapMode { get { return mWrapMode; } set { mWrapMode = value; } }
 
 		public float time
 		{

@@ -21,12 +21,8 @@ namespace UnityEngine
 		private float mPendingTime;
 		private Dictionary<string, bool> mBools = new Dictionary<string, bool>();
 		private Dictionary<string, float> mFloats = new Dictionary<string, float>();
-		private Dictionary<string, int> mInts = new Dictionary<string, int>();
 		private HashSet<string> mTriggers = new HashSet<string>();
 		private Dictionary<AvatarIKGoal, Vector3> mIKPositions = new Dictionary<AvatarIKGoal, Vector3>();
-		private Dictionary<AvatarIKGoal, Quaternion> mIKRotations = new Dictionary<AvatarIKGoal, Quaternion>();
-		private Dictionary<AvatarIKGoal, float> mIKPositionWeights = new Dictionary<AvatarIKGoal, float>();
-		private Dictionary<AvatarIKGoal, float> mIKRotationWeights = new Dictionary<AvatarIKGoal, float>();
 
 		public float speed { get { return mSpeed; } set { mSpeed = value; } }
 		public bool applyRootMotion { get { return mApplyRootMotion; } set { mApplyRootMotion = value; } }
@@ -41,11 +37,6 @@ namespace UnityEngine
 		public void Play(string iStateName)
 		{
 			Play(iStateName, -1, float.NegativeInfinity);
-		}
-
-		public void Play(string iStateName, int iLayer)
-		{
-			Play(iStateName, iLayer, float.NegativeInfinity);
 		}
 
 		public void Play(string iStateName, int iLayer, float iNormalizedTime)
@@ -84,10 +75,10 @@ namespace UnityEngine
 		#region Parameters
 
 		public void SetTrigger(string iName) { mTriggers.Add(iName); }
-		public void ResetTrigger(string iName) { mTriggers.Remove(iName); }
 		public void SetBool(string iName, bool iValue) { mBools[iName] = iValue; }
 		public void SetFloat(string iName, float iValue) { mFloats[iName] = iValue; }
-		public void SetInteger(string iName, int iValue) { mInts[iName] = iValue; }
+		// Transitions test only bools and triggers, and nothing reads integers back: stored nowhere.
+		public void SetInteger(string iName, int iValue) { }
 
 		public bool GetBool(string iName)
 		{
@@ -99,12 +90,6 @@ namespace UnityEngine
 		{
 			float aValue;
 			return mFloats.TryGetValue(iName, out aValue) ? aValue : 0.0f;
-		}
-
-		public int GetInteger(string iName)
-		{
-			int aValue;
-			return mInts.TryGetValue(iName, out aValue) ? aValue : 0;
 		}
 
 		#endregion
@@ -130,19 +115,13 @@ namespace UnityEngine
 
 		public Quaternion GetIKRotation(AvatarIKGoal iGoal)
 		{
-			Quaternion aRotation;
-			if (mIKRotations.TryGetValue(iGoal, out aRotation))
-			{
-				return aRotation;
-			}
 			Transform aBone = FindChild(transform, iGoal.ToString());
 			return aBone != null ? aBone.rotation : transform.rotation;
 		}
 
 		public void SetIKPosition(AvatarIKGoal iGoal, Vector3 iPosition) { mIKPositions[iGoal] = iPosition; }
-		public void SetIKRotation(AvatarIKGoal iGoal, Quaternion iRotation) { mIKRotations[iGoal] = iRotation; }
-		public void SetIKPositionWeight(AvatarIKGoal iGoal, float iValue) { mIKPositionWeights[iGoal] = iValue; }
-		public void SetIKRotationWeight(AvatarIKGoal iGoal, float iValue) { mIKRotationWeights[iGoal] = iValue; }
+		// No poses are solved, so the weight has no effect.
+		public void SetIKPositionWeight(AvatarIKGoal iGoal, float iValue) { }
 
 		private static Transform FindChild(Transform iParent, string iName)
 		{

@@ -17,7 +17,6 @@ namespace UnityEngine
 		}
 
 		public float normalizedTime { get { return mNormalizedTime; } }
-		public float length { get { return string.IsNullOrEmpty(mName) ? 0.0f : 1.0f; } }
 
 		// The state's name, its "Layer.State" path, or its last part when the name holds a sub-machine path.
 		public bool IsName(string iName)

@@ -8,8 +8,5 @@ namespace UnityEngine
 		internal AsyncOperation(int iDoneFrame) { mDoneFrame = iDoneFrame; }
 
 		public bool isDone { get { return Time.frameCount >= mDoneFrame; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; }
 	}
 }

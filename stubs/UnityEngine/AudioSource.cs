@@ -7,7 +7,6 @@ namespace UnityEngine
 		[SerializeField] private float mVolume = 1.0f;
 		[SerializeField] private float mPitch = 1.0f;
 		[SerializeField] private bool mLoop = false;
-		[SerializeField] private bool mMute = false;
 		[SerializeField] private bool mPlayOnAwake = true;
 
 		private bool mIsPlaying;
@@ -18,15 +17,8 @@ namespace UnityEngine
 		public float volume { get { return mVolume; } set { mVolume = System.Math.Min(System.Math.Max(value, 0.0f), 1.0f); } }
 		public float pitch { get { return mPitch; } set { mPitch = value; } }
 		public bool loop { get { return mLoop; } set { mLoop = value; } }
-		public bool mute { get { return mMute; } set { mMute = value; } }
 		public bool playOnAwake { get { return mPlayOnAwake; } set { mPlayOnAwake = value; } }
 		public bool isPlaying { get { return mIsPlaying; } }
-
-		public float time
-		{
-			get { return mTime; }
-			set { mTime = value; }
-		}
 
 		public void Play()
 		{

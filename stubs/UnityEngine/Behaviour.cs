@@ -15,10 +15,5 @@ namespace UnityEngine
 				EngineLoop.EnabledChanged(this);
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return mBehaviourEnabled && mGameObject != null && mGameObject.activeInHierarchy; }
-		}
 	}
 }

@@ -9,30 +9,11 @@ namespace UnityEngine
 		[SerializeField] private float mNearClipPlane = 0.3f;
 		[SerializeField] private float mFarClipPlane = 1000.0f;
 		[SerializeField] private float mDepth = 0.0f;
-		[SerializeField] private int mCullingMask = -1;
 		[SerializeField] private CameraClearFlags mClearFlags = (CameraClearFlags)1;	// Skybox
-		[SerializeField] private Color mBackgroundColor = new Color(0.19f, 0.3f, 0.47f, 0.0f);
 		[SerializeField] private Rect mRect = new Rect(0.0f, 0.0f, 1.0f, 1.0f);
 		[SerializeField] private TransparencySortMode mTransparencySortMode = default(TransparencySortMode);
 
 		private float mAspect = -1.0f;	// set aspect; negative follows the screen
-
-		// The first enabled camera on an active object tagged MainCamera.
-		public static Camera main
-		{
-			get
-			{
-				foreach (Object aObject in FindObjectsOfType(typeof(Camera)))
-				{
-					Camera aCamera = (Camera)aObject;
-					if (aCamera != null && aCamera.enabled && aCamera.gameObject.activeInHierarchy && aCamera.gameObject.tag == "MainCamera")
-					{
-						return aCamera;
-					}
-				}
-				return null;
-			}
-		}
 
 		public float fieldOfView { get { return mFieldOfView; } set { mFieldOfView = value; } }
 		public bool orthographic { get { return mOrthographic; } set { mOrthographic = value; } }
@@ -40,10 +21,7 @@ namespace UnityEngine
 		public float nearClipPlane { get { return mNearClipPlane; } set { mNearClipPlane = value; } }
 		public float farClipPlane { get { return mFarClipPlane; } set { mFarClipPlane = value; } }
 		public float depth { get { return mDepth; } set { mDepth = value; } }
-		public int cullingMask { get { return mCullingMask; } set { mCullingMask = value; } }
 		public CameraClearFlags clearFlags { get { return mClearFlags; } set { mClearFlags = value; } }
-		public Color backgroundColor { get { return mBackgroundColor; } set { mBackgroundColor = value; } }
-		public Rect rect { get { return mRect; } set { mRect = value; } }
 		public TransparencySortMode transparencySortMode { get { return mTransparencySortMode; } set { mTransparencySortMode = value; } }
 
 		public float aspect

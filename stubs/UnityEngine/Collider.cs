@@ -41,16 +41,6 @@ namespace UnityEngine
 			get { return GetWorldBounds(); }
 		}
 
-		public Vector3 ClosestPointOnBounds(Vector3 iPosition)
-		{
-			return Physics.ClosestPoint(bounds, iPosition);
-		}
-
-		public bool Raycast(Ray iRay, out RaycastHit oHitInfo, float iDistance)
-		{
-			return Physics.RaycastCollider(this, iRay, iDistance, out oHitInfo);
-		}
-
 		internal virtual Bounds GetWorldBounds()
 		{
 			Vector3 aCenter;

@@ -4,10 +4,7 @@ namespace UnityEngine
 	public class Collision
 	{
 		internal Collider mCollider;
-		internal Vector3 mRelativeVelocity;
-		internal ContactPoint[] mContacts;
 
-		public Collider collider { get { return mCollider; } }
 		public Rigidbody rigidbody { get { return mCollider != null ? mCollider.attachedRigidbody : null; } }
 
 		// The other body's object, or the other collider's when it has no Rigidbody.
@@ -19,17 +16,5 @@ namespace UnityEngine
 				return aBody != null ? aBody.gameObject : (mCollider != null ? mCollider.gameObject : null);
 			}
 		}
-
-		public Transform transform
-		{
-			get
-			{
-				GameObject aObject = gameObject;
-				return aObject != null ? aObject.transform : null;
-			}
-		}
-
-		public Vector3 relativeVelocity { get { return mRelativeVelocity; } }
-		public ContactPoint[] contacts { get { return mContacts; } }
 	}
 }

@@ -15,31 +15,13 @@ namespace UnityEngine
 
 		#region Constants
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-		public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
-		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-		public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 		#endregion
 
-		public static Color Lerp(Color iA, Color iB, float iT)
-		{
-			iT = Mathf.Clamp01(iT);
-			return new Color(iA.r + (iB.r - iA.r) * iT, iA.g + (iB.g - iA.g) * iT, iA.b + (iB.b - iA.b) * iT, iA.a + (iB.a - iA.a) * iT);
-		}
-
 		#region Operators
-		public static Color operator +(Color iA, Color iB) { return new Color(iA.r + iB.r, iA.g + iB.g, iA.b + iB.b, iA.a + iB.a); }
-		public static Color operator -(Color iA, Color iB) { return new Color(iA.r - iB.r, iA.g - iB.g, iA.b - iB.b, iA.a - iB.a); }
-		public static Color operator *(Color iA, Color iB) { return new Color(iA.r * iB.r, iA.g * iB.g, iA.b * iB.b, iA.a * iB.a); }
 		public static Color operator *(Color iA, float iB) { return new Color(iA.r * iB, iA.g * iB, iA.b * iB, iA.a * iB); }
-		public static Color operator *(float iB, Color iA) { return new Color(iA.r * iB, iA.g * iB, iA.b * iB, iA.a * iB); }
-		public static Color operator /(Color iA, float iB) { return new Color(iA.r / iB, iA.g / iB, iA.b / iB, iA.a / iB); }
 
 		/// <summary>Approximate, as the engine (compared as a 4D vector).</summary>
 		public static bool operator ==(Color iA, Color iB)

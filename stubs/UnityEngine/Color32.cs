@@ -12,13 +12,6 @@ namespace UnityEngine
 
 		public static implicit operator Color(Color32 iC) { return new Color(iC.r / 255f, iC.g / 255f, iC.b / 255f, iC.a / 255f); }
 
-		public static implicit operator Color32(Color iC)
-		{
-			return new Color32(ToByte(iC.r), ToByte(iC.g), ToByte(iC.b), ToByte(iC.a));
-		}
-
-		private static byte ToByte(float iValue) { return (byte)Mathf.Round(Mathf.Clamp01(iValue) * 255f); }
-
 		public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
 	}
 }

@@ -119,15 +119,13 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Stop(MonoBehaviour iOwner, string iMethodName, IEnumerator iRoutine, Coroutine iCoroutine)
+		// StopCoroutine(name): the owner's coroutines started by that method name.
+		internal static void Stop(MonoBehaviour iOwner, string iMethodName)
 		{
+			if (iMethodName == null) { return; }
 			foreach (Coroutine aCoroutine in sRunning.ToArray())
 			{
-				if (aCoroutine.mOwner != iOwner) { continue; }
-				if ((iMethodName != null && aCoroutine.mMethodName == iMethodName) || (iRoutine != null && aCoroutine.mRoutine == iRoutine) || aCoroutine == iCoroutine)
-				{
-					Finish(aCoroutine);
-				}
+				if (aCoroutine.mOwner == iOwner && aCoroutine.mMethodName == iMethodName) { Finish(aCoroutine); }
 			}
 		}
 
@@ -156,11 +154,6 @@ namespace UnityEngine
 			sTimers.RemoveAll(aTimer => ReferenceEquals(aTimer.mOwner, iOwner) && (iMethodName == null || aTimer.mMethodName == iMethodName));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour iOwner, string iMethodName)
-		{
-			return sTimers.Exists(aTimer => ReferenceEquals(aTimer.mOwner, iOwner) && (iMethodName == null || aTimer.mMethodName == iMethodName));
-		}
-
 		// Due timers of live owners whose objects are active; a repeating one stays.
 		internal static void StepInvokes()
 		{
@@ -172,7 +165,7 @@ namespace UnityEngine
 				else { sTimers.Remove(aTimer); }
 				MethodInfo aMethod = Messages.Find(aTimer.mOwner.GetType(), aTimer.mMethodName);
 				if (aMethod == null) { Debug.LogError("Trying to Invoke method: " + aTimer.mOwner.GetType().Name + "." + aTimer.mMethodName + " couldn't be called."); continue; }
-				Messages.Invoke(aTimer.mOwner, aMethod, null, false);
+				Messages.Invoke(aTimer.mOwner, aMethod, null);
 			}
 		}
 		#endregion

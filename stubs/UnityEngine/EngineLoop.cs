@@ -52,7 +52,7 @@ namespace UnityEngine
 		}
 
 		#region Public API
-		/// <summary>A new run: every object goes at once (no callbacks), time, input, levels and caches are cleared.</summary>
+		/// <summary>A new run: every object goes at once (no callbacks), time, input, levels and caches are cleared, and Random restarts its sequence so runs repeat.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject aObject in sObjects.ToArray()) { MarkDestroyed(aObject); }
@@ -68,6 +68,7 @@ namespace UnityEngine
 			PlayerPrefs.Reset();
 			Time.Reset();
 			Input.Reset();
+			Random.seed = 0;
 			Application.sLoadedLevelName = "";
 			Application.targetFrameRate = 0;
 			Quit = false;
@@ -174,7 +175,7 @@ namespace UnityEngine
 				MonoBehaviour aBehaviour = aComponent as MonoBehaviour;
 				if (aBehaviour == null || !aBehaviour.mStarted || !IsLive(aBehaviour)) { continue; }
 				MethodInfo aMethod = Messages.Find(aBehaviour.GetType(), iMessage);
-				if (aMethod != null && aMethod.GetParameters().Length == 0) { Messages.Invoke(aBehaviour, aMethod, null, false); }
+				if (aMethod != null && aMethod.GetParameters().Length == 0) { Messages.Invoke(aBehaviour, aMethod, null); }
 			}
 		}
 		#endregion
@@ -186,10 +187,8 @@ namespace UnityEngine
 			if (iType == typeof(Transform)) { return null; }
 			foreach (RequireComponent aRequire in iType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type aRequired in new Type[] { aRequire.m_Type0, aRequire.m_Type1, aRequire.m_Type2 })
-				{
-					if (aRequired != null && iObject.GetComponent(aRequired) == null) { AddComponent(iObject, aRequired); }
-				}
+				Type aRequired = aRequire.m_Type0;
+				if (aRequired != null && iObject.GetComponent(aRequired) == null) { AddComponent(iObject, aRequired); }
 			}
 			Component aComponent = (Component)Activator.CreateInstance(iType, true);
 			Serialization.InitDefaults(aComponent);
@@ -277,11 +276,6 @@ namespace UnityEngine
 			{
 				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
 				return;
-			}
-			if (iDelay <= 0f)
-			{
-				if (aObject != null) { aObject.mPendingDestroy = true; }
-				if (aComponent != null) { aComponent.mPendingDestroy = true; }
 			}
 			sDestroys.Add(new KeyValuePair<Object, float>(iObject, Time.sTime + Math.Max(0f, iDelay)));
 		}

@@ -4,7 +4,6 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static Color color { get; set; } = Color.white;
-		public static int depth { get; set; }
 
 		public static void DrawTexture(Rect iPosition, Texture iImage) { }
 	}

@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal bool mActiveSelf = true;
 		internal bool mIsAsset;
 		internal bool mDontDestroyOnLoad;
-		internal bool mPendingDestroy;
 		private string mTag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -25,13 +24,7 @@ namespace UnityEngine
 			if (!mIsAsset) { EngineLoop.sObjects.Add(this); }
 		}
 
-		public GameObject(string iName, params Type[] iComponents) : this(iName)
-		{
-			foreach (Type aType in iComponents) { AddComponent(aType); }
-		}
-
 		public Transform transform { get { return mTransform; } }
-		public GameObject gameObject { get { return this; } }
 
 		public int layer { get; set; }
 
@@ -40,8 +33,6 @@ namespace UnityEngine
 			get { return mTag; }
 			set { mTag = value ?? "Untagged"; }
 		}
-
-		public bool CompareTag(string iTag) { return mTag == iTag; }
 
 		#region Active state
 		public bool activeSelf { get { return mActiveSelf; } }
@@ -60,13 +51,6 @@ namespace UnityEngine
 		{
 			if (mActiveSelf == value) { return; }
 			EngineLoop.ChangeHierarchy(this, () => mActiveSelf = value);
-		}
-
-		// Unity 4 (obsolete there): reads activeInHierarchy, writes SetActive.
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
 		}
 
 		public void SetActiveRecursively(bool iState)
@@ -97,12 +81,6 @@ namespace UnityEngine
 			return EngineLoop.AddComponent(this, iType);
 		}
 
-		public Component AddComponent(string iClassName)
-		{
-			Type aType = PrefabLoader.FindType(iClassName);
-			return aType != null ? AddComponent(aType) : null;
-		}
-
 		public T GetComponent<T>()
 		{
 			foreach (Component aComponent in mComponents)
@@ -121,25 +99,11 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string iType)
-		{
-			foreach (Component aComponent in mComponents)
-			{
-				if (aComponent.GetType().Name == iType && !aComponent.mDestroyed) { return aComponent; }
-			}
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> aResult = new List<T>();
 			Collect(aResult, false, true);
 			return aResult.ToArray();
-		}
-
-		public Component[] GetComponents(Type iType)
-		{
-			return Cast(iType, GetComponents<Component>());
 		}
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -150,12 +114,6 @@ namespace UnityEngine
 			return aFound.Length > 0 ? aFound[0] : default(T);
 		}
 
-		public Component GetComponentInChildren(Type iType)
-		{
-			Component[] aFound = GetComponentsInChildren(iType, false);
-			return aFound.Length > 0 ? aFound[0] : null;
-		}
-
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
 		// Depth first, this object first; inactive objects only when asked for.
@@ -164,11 +122,6 @@ namespace UnityEngine
 			List<T> aResult = new List<T>();
 			Collect(aResult, true, iIncludeInactive);
 			return aResult.ToArray();
-		}
-
-		public Component[] GetComponentsInChildren(Type iType, bool iIncludeInactive = false)
-		{
-			return Cast(iType, GetComponentsInChildren<Component>(iIncludeInactive));
 		}
 
 		public T GetComponentInParent<T>()
@@ -195,32 +148,15 @@ namespace UnityEngine
 				aChild.gameObject.Collect(oResult, true, iIncludeInactive);
 			}
 		}
-
-		private static Component[] Cast(Type iType, Component[] iComponents)
-		{
-			List<Component> aResult = new List<Component>();
-			foreach (Component aComponent in iComponents)
-			{
-				if (iType.IsInstanceOfType(aComponent)) { aResult.Add(aComponent); }
-			}
-			return aResult.ToArray();
-		}
 		#endregion
 
 		#region Shortcuts (Unity 4)
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		#endregion
 
 		#region Messages
 		public void SendMessage(string iMethodName) { SendMessage(iMethodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string iMethodName, object iValue) { SendMessage(iMethodName, iValue, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string iMethodName, SendMessageOptions iOptions) { SendMessage(iMethodName, null, iOptions); }
 
 		public void SendMessage(string iMethodName, object iValue, SendMessageOptions iOptions)
 		{
@@ -231,25 +167,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessageUpwards(string iMethodName) { SendMessageUpwards(iMethodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string iMethodName, object iValue) { SendMessageUpwards(iMethodName, iValue, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessageUpwards(string iMethodName, object iValue, SendMessageOptions iOptions)
-		{
-			bool aReceived = false;
-			for (Transform aTransform = mTransform; aTransform != null; aTransform = aTransform.parent)
-			{
-				aReceived |= Messages.Send(aTransform.gameObject, iMethodName, iValue);
-			}
-			if (!aReceived && iOptions == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + iMethodName + " has no receiver!");
-			}
-		}
-
 		public void BroadcastMessage(string iMethodName) { BroadcastMessage(iMethodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string iMethodName, object iValue) { BroadcastMessage(iMethodName, iValue, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string iMethodName, SendMessageOptions iOptions) { BroadcastMessage(iMethodName, null, iOptions); }
 
 		public void BroadcastMessage(string iMethodName, object iValue, SendMessageOptions iOptions)
 		{

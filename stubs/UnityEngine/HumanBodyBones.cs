@@ -4,10 +4,8 @@ namespace UnityEngine
 	public enum HumanBodyBones
 	{
 		Hips = 0,
-		LeftUpperLeg, RightUpperLeg, LeftLowerLeg, RightLowerLeg, LeftFoot, RightFoot,
-		Spine, Chest, Neck, Head,
-		LeftShoulder, RightShoulder, LeftUpperArm, RightUpperArm, LeftLowerArm, RightLowerArm, LeftHand, RightHand,
-		LeftToes, RightToes, LeftEye, RightEye, Jaw,
-		LastBone
+		LeftUpperLeg, RightUpperLeg, LeftLowerLeg, RightLowerLeg,
+		Spine = 7, Chest, Head = 10,
+		LeftHand = 17, RightHand, LeftToes, RightToes
 	}
 }

@@ -41,18 +41,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
-
-		public static Matrix4x4 identity
-		{
-			get
-			{
-				Matrix4x4 aM = new Matrix4x4();
-				aM.m00 = 1f; aM.m11 = 1f; aM.m22 = 1f; aM.m33 = 1f;
-				return aM;
-			}
-		}
-
 		/// <summary>Translation, rotation and scale: applies scale, then rotation, then translation.</summary>
 		public static Matrix4x4 TRS(Vector3 iPos, Quaternion iQ, Vector3 iS)
 		{
@@ -68,67 +56,12 @@ namespace UnityEngine
 			return aM;
 		}
 
-		/// <summary>The inverse (Gauss-Jordan); a singular matrix gives zero.</summary>
-		public Matrix4x4 inverse
-		{
-			get
-			{
-				double[,] aA = new double[4, 8];
-				for(int aR = 0; aR < 4; aR++) {
-					for(int aC = 0; aC < 4; aC++) { aA[aR, aC] = this[aR, aC]; }
-					aA[aR, aR + 4] = 1.0;
-				}
-				for(int aCol = 0; aCol < 4; aCol++) {
-					int aPivot = aCol;
-					for(int aR = aCol + 1; aR < 4; aR++) {
-						if(Math.Abs(aA[aR, aCol]) > Math.Abs(aA[aPivot, aCol])) { aPivot = aR; }
-					}
-					if(Math.Abs(aA[aPivot, aCol]) < 1e-12) { return zero; }
-					if(aPivot != aCol) {
-						for(int aC = 0; aC < 8; aC++) { double aT = aA[aCol, aC]; aA[aCol, aC] = aA[aPivot, aC]; aA[aPivot, aC] = aT; }
-					}
-					double aDiv = aA[aCol, aCol];
-					for(int aC = 0; aC < 8; aC++) { aA[aCol, aC] /= aDiv; }
-					for(int aR = 0; aR < 4; aR++) {
-						if(aR == aCol) { continue; }
-						double aF = aA[aR, aCol];
-						if(aF == 0.0) { continue; }
-						for(int aC = 0; aC < 8; aC++) { aA[aR, aC] -= aF * aA[aCol, aC]; }
-					}
-				}
-				Matrix4x4 aM = new Matrix4x4();
-				for(int aR = 0; aR < 4; aR++) {
-					for(int aC = 0; aC < 4; aC++) { aM[aR, aC] = (float)aA[aR, aC + 4]; }
-				}
-				return aM;
-			}
-		}
-
-		/// <summary>Full projective transform of a point (divides by w).</summary>
-		public Vector3 MultiplyPoint(Vector3 iP)
-		{
-			float aX = m00 * iP.x + m01 * iP.y + m02 * iP.z + m03;
-			float aY = m10 * iP.x + m11 * iP.y + m12 * iP.z + m13;
-			float aZ = m20 * iP.x + m21 * iP.y + m22 * iP.z + m23;
-			float aW = m30 * iP.x + m31 * iP.y + m32 * iP.z + m33;
-			aW = 1f / aW;
-			return new Vector3(aX * aW, aY * aW, aZ * aW);
-		}
-
 		public Vector3 MultiplyPoint3x4(Vector3 iP)
 		{
 			return new Vector3(
 				m00 * iP.x + m01 * iP.y + m02 * iP.z + m03,
 				m10 * iP.x + m11 * iP.y + m12 * iP.z + m13,
 				m20 * iP.x + m21 * iP.y + m22 * iP.z + m23);
-		}
-
-		public Vector3 MultiplyVector(Vector3 iV)
-		{
-			return new Vector3(
-				m00 * iV.x + m01 * iV.y + m02 * iV.z,
-				m10 * iV.x + m11 * iV.y + m12 * iV.z,
-				m20 * iV.x + m21 * iV.y + m22 * iV.z);
 		}
 
 		public static Matrix4x4 operator *(Matrix4x4 iL, Matrix4x4 iR)
@@ -142,15 +75,11 @@ namespace UnityEngine
 			return aM;
 		}
 
-		public static bool operator ==(Matrix4x4 iA, Matrix4x4 iB)
+		public bool Equals(Matrix4x4 iOther)
 		{
-			for(int aI = 0; aI < 16; aI++) { if(iA[aI] != iB[aI]) { return false; } }
+			for(int aI = 0; aI < 16; aI++) { if(this[aI] != iOther[aI]) { return false; } }
 			return true;
 		}
-
-		public static bool operator !=(Matrix4x4 iA, Matrix4x4 iB) { return !(iA == iB); }
-
-		public bool Equals(Matrix4x4 iOther) { return this == iOther; }
 		public override bool Equals(object iOther) { return (iOther is Matrix4x4) && Equals((Matrix4x4)iOther); }
 
 		public override int GetHashCode()

@@ -44,15 +44,6 @@ namespace UnityEngine
 			set { mBounds = value; }
 		}
 
-		public void Clear()
-		{
-			mVertices = new Vector3[0];
-			mUV = new Vector2[0];
-			mColors = new Color[0];
-			mTriangles = new int[0];
-			mBounds = new Bounds(Vector3.zero, Vector3.zero);
-		}
-
 		public void RecalculateBounds()
 		{
 			if (mVertices.Length == 0)

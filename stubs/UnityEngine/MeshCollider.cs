@@ -4,18 +4,11 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		[SerializeField] private Mesh mSharedMesh;
-		[SerializeField] private bool mConvex = false;
 
 		public Mesh sharedMesh
 		{
 			get { return mSharedMesh; }
 			set { mSharedMesh = value; }
-		}
-
-		public bool convex
-		{
-			get { return mConvex; }
-			set { mConvex = value; }
 		}
 
 		internal override void GetLocalBox(out Vector3 oCenter, out Vector3 oSize)

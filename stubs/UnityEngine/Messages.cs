@@ -35,10 +35,8 @@ namespace UnityEngine
 			return aMethod;
 		}
 
-		internal static bool Has(Object iTarget, string iName) { return Find(iTarget.GetType(), iName) != null; }
-
 		// Calls a message; an exception is logged, as Unity does, and the loop goes on.
-		internal static object Invoke(Object iTarget, MethodInfo iMethod, object iValue, bool iHasValue)
+		internal static object Invoke(Object iTarget, MethodInfo iMethod, object iValue)
 		{
 			ParameterInfo[] aParameters = iMethod.GetParameters();
 			object[] aArguments = null;
@@ -68,13 +66,7 @@ namespace UnityEngine
 		internal static object Call(Object iTarget, string iName)
 		{
 			MethodInfo aMethod = Find(iTarget.GetType(), iName);
-			return aMethod != null && aMethod.GetParameters().Length == 0 ? Invoke(iTarget, aMethod, null, false) : null;
-		}
-
-		internal static object Call(Object iTarget, string iName, object iValue)
-		{
-			MethodInfo aMethod = Find(iTarget.GetType(), iName);
-			return aMethod != null ? Invoke(iTarget, aMethod, iValue, true) : null;
+			return aMethod != null && aMethod.GetParameters().Length == 0 ? Invoke(iTarget, aMethod, null) : null;
 		}
 
 		// SendMessage: every script of an active object (enabled or not) that has the method.
@@ -88,7 +80,7 @@ namespace UnityEngine
 				MethodInfo aMethod = Find(aComponent.GetType(), iName);
 				if (aMethod == null) { continue; }
 				aReceived = true;
-				object aResult = Invoke(aComponent, aMethod, iValue, true);
+				object aResult = Invoke(aComponent, aMethod, iValue);
 				// A message that is a coroutine runs as one.
 				if (aResult is System.Collections.IEnumerator)
 				{

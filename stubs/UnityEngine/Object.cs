@@ -20,8 +20,6 @@ namespace UnityEngine
 			set { mName = value; }
 		}
 
-		public int GetInstanceID() { return mInstanceID; }
-
 		public override int GetHashCode() { return mInstanceID; }
 
 		public override bool Equals(object iOther)
@@ -61,32 +59,17 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object iOriginal)
 		{
-			return Serialization.Instantiate(iOriginal, null, null, null);
-		}
-
-		public static Object Instantiate(Object iOriginal, Vector3 iPosition, Quaternion iRotation)
-		{
-			return Serialization.Instantiate(iOriginal, null, iPosition, iRotation);
-		}
-
-		public static Object Instantiate(Object iOriginal, Transform iParent)
-		{
-			return Serialization.Instantiate(iOriginal, iParent, null, null);
+			return Serialization.Instantiate(iOriginal, null, null);
 		}
 
 		public static T Instantiate<T>(T iOriginal) where T : Object
 		{
-			return (T)Serialization.Instantiate(iOriginal, null, null, null);
+			return (T)Serialization.Instantiate(iOriginal, null, null);
 		}
 
 		public static T Instantiate<T>(T iOriginal, Vector3 iPosition, Quaternion iRotation) where T : Object
 		{
-			return (T)Serialization.Instantiate(iOriginal, null, iPosition, iRotation);
-		}
-
-		public static T Instantiate<T>(T iOriginal, Transform iParent) where T : Object
-		{
-			return (T)Serialization.Instantiate(iOriginal, iParent, null, null);
+			return (T)Serialization.Instantiate(iOriginal, iPosition, iRotation);
 		}
 
 		// Plain copy of an object that is neither a GameObject nor a Component (Material, Mesh, ScriptableObject...).
@@ -116,11 +99,6 @@ namespace UnityEngine
 		{
 			if (IsDead(iObject)) { return; }
 			EngineLoop.DestroyNow(iObject);
-		}
-
-		public static void DestroyImmediate(Object iObject, bool iAllowDestroyingAssets)
-		{
-			DestroyImmediate(iObject);
 		}
 
 		public static void DontDestroyOnLoad(Object iTarget)

@@ -21,17 +21,11 @@ namespace UnityEngine
 		private float mEmitCarry;
 		private List<float> mAges = new List<float>();	// remaining life of each particle
 
-		public float duration { get { return mDuration; } set { mDuration = value; } }
-		public bool loop { get { return mLoop; } set { mLoop = value; } }
-		public bool playOnAwake { get { return mPlayOnAwake; } set { mPlayOnAwake = value; } }
 		public float emissionRate { get { return mEmissionRate; } set { mEmissionRate = value; } }
 		public bool enableEmission { get { return mEnableEmission; } set { mEnableEmission = value; } }
 		public float startLifetime { get { return mStartLifetime; } set { mStartLifetime = value; } }
 		public float startSpeed { get { return mStartSpeed; } set { mStartSpeed = value; } }
-		public int maxParticles { get { return mMaxParticles; } set { mMaxParticles = value; } }
 		public bool isPlaying { get { return mIsPlaying && !mIsPaused; } }
-		public bool isPaused { get { return mIsPaused; } }
-		public bool isStopped { get { return !mIsPlaying && !mIsPaused && mAges.Count == 0; } }
 		public int particleCount { get { return mAges.Count; } }
 
 		public float time
@@ -44,7 +38,6 @@ namespace UnityEngine
 		public void Play() { Play(true); }
 		public void Stop() { Stop(true); }
 		public void Pause() { Pause(true); }
-		public void Clear() { Clear(true); }
 
 		public void Play(bool iWithChildren)
 		{
@@ -59,11 +52,6 @@ namespace UnityEngine
 		public void Pause(bool iWithChildren)
 		{
 			foreach (ParticleSystem aSystem in Family(iWithChildren)) { aSystem.PauseSelf(); }
-		}
-
-		public void Clear(bool iWithChildren)
-		{
-			foreach (ParticleSystem aSystem in Family(iWithChildren)) { aSystem.mAges.Clear(); }
 		}
 
 		private ParticleSystem[] Family(bool iWithChildren)

@@ -27,11 +27,6 @@ namespace UnityEngine
 			return Raycast(iRay.origin, iRay.direction, out oHitInfo, iMaxDistance, iLayerMask);
 		}
 
-		public static bool Raycast(Ray iRay, out RaycastHit oHitInfo, float iMaxDistance)
-		{
-			return Raycast(iRay.origin, iRay.direction, out oHitInfo, iMaxDistance, DefaultRaycastLayers);
-		}
-
 		public static bool Raycast(Vector3 iOrigin, Vector3 iDirection, out RaycastHit oHitInfo, float iMaxDistance)
 		{
 			return Raycast(iOrigin, iDirection, out oHitInfo, iMaxDistance, DefaultRaycastLayers);
@@ -70,19 +65,9 @@ namespace UnityEngine
 			return aHits.ToArray();
 		}
 
-		public static RaycastHit[] RaycastAll(Ray iRay, float iMaxDistance)
-		{
-			return RaycastAll(iRay, iMaxDistance, DefaultRaycastLayers);
-		}
-
 		public static bool CheckSphere(Vector3 iPosition, float iRadius, int iLayerMask)
 		{
 			return OverlapSphere(iPosition, iRadius, iLayerMask).Length > 0;
-		}
-
-		public static bool CheckSphere(Vector3 iPosition, float iRadius)
-		{
-			return CheckSphere(iPosition, iRadius, DefaultRaycastLayers);
 		}
 
 		public static Collider[] OverlapSphere(Vector3 iPosition, float iRadius)
@@ -200,7 +185,7 @@ namespace UnityEngine
 				return;
 			}
 			string aMessage = (iIsTrigger ? "OnTrigger" : "OnCollision") + iPhase;
-			object aArgument = iIsTrigger ? (object)iOther : MakeCollision(iThis, iOther);
+			object aArgument = iIsTrigger ? (object)iOther : MakeCollision(iOther);
 			GameObject aObject = iThis.gameObject;
 			Rigidbody aBody = iThis.attachedRigidbody;
 			aObject.SendMessage(aMessage, aArgument, SendMessageOptions.DontRequireReceiver);
@@ -210,42 +195,11 @@ namespace UnityEngine
 			}
 		}
 
-		private static Collision MakeCollision(Collider iThis, Collider iOther)
+		// The game reads only who was hit: no contact points or relative velocity are worked out.
+		private static Collision MakeCollision(Collider iOther)
 		{
-			Bounds aThis = iThis.bounds;
-			Bounds aOther = iOther.bounds;
-			Vector3 aMin = Max(Min(aThis), Min(aOther));
-			Vector3 aMax = Min(Max(aThis), Max(aOther));
-
-			// The normal points from the other box towards this one along the axis of least overlap.
-			Vector3 aDelta = aThis.center - aOther.center;
-			Vector3 aDepth = aMax - aMin;
-			Vector3 aNormal;
-			if (aDepth.x <= aDepth.y && aDepth.x <= aDepth.z)
-			{
-				aNormal = new Vector3(aDelta.x < 0.0f ? -1.0f : 1.0f, 0.0f, 0.0f);
-			}
-			else if (aDepth.y <= aDepth.z)
-			{
-				aNormal = new Vector3(0.0f, aDelta.y < 0.0f ? -1.0f : 1.0f, 0.0f);
-			}
-			else
-			{
-				aNormal = new Vector3(0.0f, 0.0f, aDelta.z < 0.0f ? -1.0f : 1.0f);
-			}
-
-			ContactPoint aContact = new ContactPoint();
-			aContact.mPoint = (aMin + aMax) * 0.5f;
-			aContact.mNormal = aNormal;
-			aContact.mThisCollider = iThis;
-			aContact.mOtherCollider = iOther;
-
-			Rigidbody aBodyThis = iThis.attachedRigidbody;
-			Rigidbody aBodyOther = iOther.attachedRigidbody;
 			Collision aCollision = new Collision();
 			aCollision.mCollider = iOther;
-			aCollision.mContacts = new ContactPoint[] { aContact };
-			aCollision.mRelativeVelocity = (aBodyThis != null ? aBodyThis.velocity : Vector3.zero) - (aBodyOther != null ? aBodyOther.velocity : Vector3.zero);
 			return aCollision;
 		}
 
@@ -268,7 +222,7 @@ namespace UnityEngine
 		}
 
 		// Slab test of the ray against the collider's world box; a ray starting inside finds nothing, as in Unity.
-		internal static bool RaycastCollider(Collider iCollider, Ray iRay, float iMaxDistance, out RaycastHit oHitInfo)
+		private static bool RaycastCollider(Collider iCollider, Ray iRay, float iMaxDistance, out RaycastHit oHitInfo)
 		{
 			oHitInfo = new RaycastHit();
 			Bounds aBounds = iCollider.bounds;
@@ -323,7 +277,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static Vector3 ClosestPoint(Bounds iBounds, Vector3 iPosition)
+		private static Vector3 ClosestPoint(Bounds iBounds, Vector3 iPosition)
 		{
 			Vector3 aMin = Min(iBounds);
 			Vector3 aMax = Max(iBounds);
@@ -343,8 +297,6 @@ namespace UnityEngine
 
 		private static Vector3 Min(Bounds iBounds) { return iBounds.center - iBounds.size * 0.5f; }
 		private static Vector3 Max(Bounds iBounds) { return iBounds.center + iBounds.size * 0.5f; }
-		private static Vector3 Min(Vector3 iA, Vector3 iB) { return new Vector3(System.Math.Min(iA.x, iB.x), System.Math.Min(iA.y, iB.y), System.Math.Min(iA.z, iB.z)); }
-		private static Vector3 Max(Vector3 iA, Vector3 iB) { return new Vector3(System.Math.Max(iA.x, iB.x), System.Math.Max(iA.y, iB.y), System.Math.Max(iA.z, iB.z)); }
 		private static float Get(Vector3 iVector, int iAxis) { return iAxis == 0 ? iVector.x : (iAxis == 1 ? iVector.y : iVector.z); }
 
 		#endregion

@@ -48,8 +48,6 @@ namespace UnityEngine
 			File.WriteAllText(aPath, aText.ToString(), new UTF8Encoding(false));
 		}
 
-		public static bool HasKey(string iKey) { return Values.ContainsKey(iKey); }
-		public static void DeleteKey(string iKey) { Values.Remove(iKey); }
 		public static void DeleteAll() { Values.Clear(); }
 
 		public static void SetInt(string iKey, int iValue) { Values[iKey] = new KeyValuePair<char, string>('i', iValue.ToString(CultureInfo.InvariantCulture)); }

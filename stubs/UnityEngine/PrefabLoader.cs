@@ -1,4 +1,4 @@
-// Engine internals: builds a prefab asset from its XML form (see design.md "Prefab XML"):
+// Engine internals: builds a prefab asset from its XML form (the prefab XML format: see README / the Resources files):
 // <GameObject name tag layer active> with component elements (attributes set fields or settable properties),
 // <Transform .../> for the object's own Transform, child <GameObject> elements, [Serializable] fields and
 // arrays of them as child elements, engine assets (AudioClip...) as child elements named after the field.

@@ -6,8 +6,6 @@ namespace UnityEngine
 {
 	public struct Quaternion : IEquatable<Quaternion>
 	{
-		public const float kEpsilon = 1e-6f;
-
 		public float x;
 		public float y;
 		public float z;
@@ -17,48 +15,7 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		public void Set(float iX, float iY, float iZ, float iW) { x = iX; y = iY; z = iZ; w = iW; }
-
 		#region Euler
-		/// <summary>Degrees; the result lies in 0..360 on each axis.</summary>
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				// 回転行列 (R = Ry * Rx * Rz) から取り出す
-				double aX = x, aY = y, aZ = z, aW = w;
-				double aM02 = 2.0 * (aX * aZ + aW * aY);
-				double aM22 = 1.0 - 2.0 * (aX * aX + aY * aY);
-				double aM10 = 2.0 * (aX * aY + aW * aZ);
-				double aM11 = 1.0 - 2.0 * (aX * aX + aZ * aZ);
-				double aM12 = 2.0 * (aY * aZ - aW * aX);
-				double aCosX = Math.Sqrt(aM10 * aM10 + aM11 * aM11);
-				float aRx = (float)Math.Atan2(-aM12, aCosX);
-				float aRy;
-				float aRz;
-				if(aCosX > 2e-4) {
-					aRy = (float)Math.Atan2(aM02, aM22);
-					aRz = (float)Math.Atan2(aM10, aM11);
-				} else {
-					// ジンバルロック: z を 0 にする
-					double aM00 = 1.0 - 2.0 * (aY * aY + aZ * aZ);
-					double aM20 = 2.0 * (aX * aZ - aW * aY);
-					aRy = (float)Math.Atan2(-aM20, aM00);
-					aRz = 0f;
-				}
-				return new Vector3(MakePositive(aRx * Mathf.Rad2Deg), MakePositive(aRy * Mathf.Rad2Deg), MakePositive(aRz * Mathf.Rad2Deg));
-			}
-			set { this = Euler(value); }
-		}
-
-		private static float MakePositive(float iDegrees)
-		{
-			float aResult = iDegrees % 360f;
-			if(aResult < 0f) { aResult += 360f; }
-			if(aResult >= 360f) { aResult -= 360f; }
-			return aResult;
-		}
-
 		public static Quaternion Euler(Vector3 iEuler) { return Euler(iEuler.x, iEuler.y, iEuler.z); }
 
 		/// <summary>Rotates z degrees about z, then x about x, then y about y.</summary>
@@ -154,21 +111,11 @@ namespace UnityEngine
 			return new Quaternion(iQ.x / aMag, iQ.y / aMag, iQ.z / aMag, iQ.w / aMag);
 		}
 
-		public void Normalize() { this = Normalize(this); }
-		public Quaternion normalized { get { return Normalize(this); } }
-
 		public static Quaternion Inverse(Quaternion iRotation)
 		{
 			float aSqr = Dot(iRotation, iRotation);
 			if(aSqr < Mathf.Epsilon) { return identity; }
 			return new Quaternion(-iRotation.x / aSqr, -iRotation.y / aSqr, -iRotation.z / aSqr, iRotation.w / aSqr);
-		}
-
-		/// <summary>Angle in degrees between two rotations.</summary>
-		public static float Angle(Quaternion iA, Quaternion iB)
-		{
-			float aDot = Math.Min(Math.Abs(Dot(iA, iB)), 1f);
-			return (aDot > 1f - kEpsilon) ? 0f : (float)Math.Acos(aDot) * 2f * Mathf.Rad2Deg;
 		}
 
 		/// <summary>Normalized linear interpolation along the shorter way; t clamped to 0..1.</summary>
@@ -180,31 +127,6 @@ namespace UnityEngine
 			float aU = 1f - iT;
 			float aV = iT * aSign;
 			return Normalize(new Quaternion(iA.x * aU + iB.x * aV, iA.y * aU + iB.y * aV, iA.z * aU + iB.z * aV, iA.w * aU + iB.w * aV));
-		}
-
-		/// <summary>Spherical interpolation along the shorter way; t clamped to 0..1.</summary>
-		public static Quaternion Slerp(Quaternion iA, Quaternion iB, float iT) { return SlerpUnclamped(iA, iB, Mathf.Clamp01(iT)); }
-
-		public static Quaternion SlerpUnclamped(Quaternion iA, Quaternion iB, float iT)
-		{
-			float aDot = Dot(iA, iB);
-			if(aDot < 0f) {
-				iB = new Quaternion(-iB.x, -iB.y, -iB.z, -iB.w);
-				aDot = -aDot;
-			}
-			if(aDot > 0.9995f) { return LerpUnclamped(iA, iB, iT); }
-			double aTheta = Math.Acos(Math.Min(aDot, 1f));
-			double aSin = Math.Sin(aTheta);
-			float aU = (float)(Math.Sin((1.0 - iT) * aTheta) / aSin);
-			float aV = (float)(Math.Sin(iT * aTheta) / aSin);
-			return Normalize(new Quaternion(iA.x * aU + iB.x * aV, iA.y * aU + iB.y * aV, iA.z * aU + iB.z * aV, iA.w * aU + iB.w * aV));
-		}
-
-		public static Quaternion RotateTowards(Quaternion iFrom, Quaternion iTo, float iMaxDegreesDelta)
-		{
-			float aAngle = Angle(iFrom, iTo);
-			if(aAngle == 0f) { return iTo; }
-			return SlerpUnclamped(iFrom, iTo, Math.Min(1f, iMaxDegreesDelta / aAngle));
 		}
 		#endregion
 
@@ -231,10 +153,6 @@ namespace UnityEngine
 				(aXY + aWZ) * iPoint.x + (1f - (aXX + aZZ)) * iPoint.y + (aYZ - aWX) * iPoint.z,
 				(aXZ - aWY) * iPoint.x + (aYZ + aWX) * iPoint.y + (1f - (aXX + aYY)) * iPoint.z);
 		}
-
-		/// <summary>Approximate, as the engine: the same rotation within a tiny tolerance.</summary>
-		public static bool operator ==(Quaternion iA, Quaternion iB) { return Dot(iA, iB) > 1f - kEpsilon; }
-		public static bool operator !=(Quaternion iA, Quaternion iB) { return !(iA == iB); }
 		#endregion
 
 		public bool Equals(Quaternion iOther) { return x.Equals(iOther.x) && y.Equals(iOther.y) && z.Equals(iOther.z) && w.Equals(iOther.w); }

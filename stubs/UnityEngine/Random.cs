@@ -29,28 +29,5 @@ namespace UnityEngine
 			if(iMax <= iMin) { return iMin; }
 			return (int)(iMin + (long)(sRandom.NextDouble() * ((long)iMax - iMin)));
 		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float aAngle = Range(0f, Mathf.PI * 2f);
-				float aRadius = Mathf.Sqrt(value);
-				return new Vector2(Mathf.Cos(aAngle) * aRadius, Mathf.Sin(aAngle) * aRadius);
-			}
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				float aZ = Range(-1f, 1f);
-				float aAngle = Range(0f, Mathf.PI * 2f);
-				float aR = Mathf.Sqrt(1f - aZ * aZ);
-				return new Vector3(aR * Mathf.Cos(aAngle), aR * Mathf.Sin(aAngle), aZ);
-			}
-		}
-
-		public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
 	}
 }

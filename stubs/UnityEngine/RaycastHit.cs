@@ -28,6 +28,5 @@ namespace UnityEngine
 
 		public Collider collider { get { return mCollider; } }
 		public Transform transform { get { return mCollider != null ? mCollider.transform : null; } }
-		public Rigidbody rigidbody { get { return mCollider != null ? mCollider.attachedRigidbody : null; } }
 	}
 }

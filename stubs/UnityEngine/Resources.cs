@@ -18,8 +18,6 @@ namespace UnityEngine
 			sCache.Clear();
 		}
 
-		public static Object Load(string iPath) { return Load(iPath, typeof(Object)); }
-
 		public static T Load<T>(string iPath) where T : Object { return Load(iPath, typeof(T)) as T; }
 
 		public static Object Load(string iPath, Type iType)

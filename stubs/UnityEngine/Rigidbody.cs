@@ -6,7 +6,6 @@ namespace UnityEngine
 		[SerializeField] private bool mIsKinematic = false;
 		[SerializeField] private bool mUseGravity = true;
 		[SerializeField] private float mMass = 1.0f;
-		[SerializeField] private float mDrag = 0.0f;
 		[SerializeField] private RigidbodyConstraints mConstraints;
 
 		private Vector3 mVelocity;
@@ -37,12 +36,6 @@ namespace UnityEngine
 			set { mMass = value; }
 		}
 
-		public float drag
-		{
-			get { return mDrag; }
-			set { mDrag = value; }
-		}
-
 		public RigidbodyConstraints constraints
 		{
 			get { return mConstraints; }
@@ -53,12 +46,6 @@ namespace UnityEngine
 		{
 			get { return transform.position; }
 			set { transform.position = value; }
-		}
-
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
 		}
 
 		public void AddForce(Vector3 iForce)
@@ -104,10 +91,6 @@ namespace UnityEngine
 				aAcceleration += Physics.gravity;
 			}
 			mVelocity += aVelocityChange + aAcceleration * iStep;
-			if (mDrag > 0.0f)
-			{
-				mVelocity *= System.Math.Max(0.0f, 1.0f - mDrag * iStep);
-			}
 			// FreezePositionX/Y/Z are bits 2, 4 and 8.
 			int aFlags = (int)mConstraints;
 			if ((aFlags & 2) != 0) { mVelocity.x = 0.0f; }

@@ -8,20 +8,10 @@ namespace UnityEngine
 
 		public static int width { get { return sWidth; } }
 		public static int height { get { return sHeight; } }
-		public static bool fullScreen { get; set; } = true;
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
 		public static bool autorotateToPortrait { get; set; } = true;
 		public static bool autorotateToPortraitUpsideDown { get; set; } = true;
 		public static bool autorotateToLandscapeLeft { get; set; } = true;
 		public static bool autorotateToLandscapeRight { get; set; } = true;
-
-		/// <summary>Sets the size that width and height report.</summary>
-		public static void SetResolution(int iWidth, int iHeight, bool iFullscreen)
-		{
-			sWidth = iWidth;
-			sHeight = iHeight;
-			fullScreen = iFullscreen;
-		}
 	}
 }

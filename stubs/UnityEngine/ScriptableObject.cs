@@ -16,11 +16,5 @@ namespace UnityEngine
 		}
 
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
-		public static ScriptableObject CreateInstance(string iClassName)
-		{
-			Type aType = PrefabLoader.FindType(iClassName);
-			return aType != null ? CreateInstance(aType) : null;
-		}
 	}
 }

@@ -98,7 +98,7 @@ namespace UnityEngine
 		#endregion
 
 		#region Instantiate
-		internal static Object Instantiate(Object iOriginal, Transform iParent, Vector3? iPosition, Quaternion? iRotation)
+		internal static Object Instantiate(Object iOriginal, Vector3? iPosition, Quaternion? iRotation)
 		{
 			if (iOriginal == null) { throw new ArgumentException("The Object you want to instantiate is null."); }
 			GameObject aSource = iOriginal as GameObject;
@@ -118,16 +118,8 @@ namespace UnityEngine
 			foreach (Component aComponent in aSources) { CopyComponent(aComponent, (Component)aMap[aComponent], aMap); }
 
 			Transform aTransform = aRoot.transform;
-			if (iParent != null)
-			{
-				aTransform.mParent = iParent;
-				iParent.mChildren.Add(aTransform);
-			}
-			else
-			{
-				aTransform.localPosition = iPosition ?? aSource.transform.position;
-				aTransform.localRotation = iRotation ?? aSource.transform.rotation;
-			}
+			aTransform.localPosition = iPosition ?? aSource.transform.position;
+			aTransform.localRotation = iRotation ?? aSource.transform.rotation;
 
 			if (aRoot.activeInHierarchy)
 			{

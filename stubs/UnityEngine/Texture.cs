@@ -5,8 +5,5 @@ namespace UnityEngine
 	{
 		protected int mWidth;
 		protected int mHeight;
-
-		public virtual int width { get { return mWidth; } set { mWidth = value; } }
-		public virtual int height { get { return mHeight; } set { mHeight = value; } }
 	}
 }

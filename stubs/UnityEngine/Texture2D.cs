@@ -8,8 +8,6 @@ namespace UnityEngine
 		public TextureFormat format { get; private set; }
 		public int mipmapCount { get; private set; }
 
-		public Texture2D(int iWidth, int iHeight) : this(iWidth, iHeight, TextureFormat.RGBA32, true) { }
-
 		public Texture2D(int iWidth, int iHeight, TextureFormat iFormat, bool iMipmap)
 		{
 			mWidth = iWidth;
@@ -23,14 +21,6 @@ namespace UnityEngine
 		{
 			if(iX < 0 || iY < 0 || iX >= mWidth || iY >= mHeight) { return; }
 			mPixels[iY * mWidth + iX] = iColor;
-		}
-
-		public Color GetPixel(int iX, int iY)
-		{
-			// 範囲外はクランプ
-			iX = Mathf.Clamp(iX, 0, mWidth - 1);
-			iY = Mathf.Clamp(iY, 0, mHeight - 1);
-			return mPixels[iY * mWidth + iX];
 		}
 
 		/// <summary>Uploads to the GPU in the engine; nothing to do headless.</summary>

@@ -14,12 +14,8 @@ namespace UnityEngine
 
 		public static float time { get { return sTime; } }
 		public static float deltaTime { get { return sDeltaTime; } }
-		public static float smoothDeltaTime { get { return sDeltaTime; } }
-		public static float unscaledTime { get { return sUnscaledTime; } }
 		public static float unscaledDeltaTime { get { return sUnscaledDeltaTime; } }
 		public static float realtimeSinceStartup { get { return sUnscaledTime; } }
-		public static float timeSinceLevelLoad { get { return sTime; } }
-		public static float fixedTime { get { return sFixedTime; } }
 		public static int frameCount { get { return sFrameCount; } }
 
 		public static float fixedDeltaTime

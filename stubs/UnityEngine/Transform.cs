@@ -19,8 +19,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform iParent) { SetParent(iParent, true); }
-
 		public void SetParent(Transform iParent, bool iWorldPositionStays)
 		{
 			if (iParent == null) { iParent = null; }
@@ -61,8 +59,6 @@ namespace UnityEngine
 
 		public Transform GetChild(int iIndex) { return mChildren[iIndex]; }
 
-		public int GetSiblingIndex() { return mParent != null ? mParent.mChildren.IndexOf(this) : 0; }
-
 		public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
 
 		public Transform Find(string iName)
@@ -85,22 +81,6 @@ namespace UnityEngine
 			}
 			return aCurrent;
 		}
-
-		public Transform FindChild(string iName) { return Find(iName); }
-
-		public bool IsChildOf(Transform iParent)
-		{
-			for (Transform aCheck = this; aCheck != null; aCheck = aCheck.mParent)
-			{
-				if (aCheck == iParent) { return true; }
-			}
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform aChild in mChildren.ToArray()) { aChild.parent = null; }
-		}
 		#endregion
 
 		#region Local TRS
@@ -121,12 +101,6 @@ namespace UnityEngine
 			get { return mLocalScale; }
 			set { mLocalScale = value; }
 		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return mLocalRotation.eulerAngles; }
-			set { mLocalRotation = Quaternion.Euler(value); }
-		}
 		#endregion
 
 		#region World TRS
@@ -142,28 +116,10 @@ namespace UnityEngine
 			set { mLocalRotation = mParent != null ? Quaternion.Inverse(mParent.rotation) * value : value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		// Product of the scales up the hierarchy (rotation skew ignored).
 		public Vector3 lossyScale
 		{
 			get { return mParent != null ? Vector3.Scale(mParent.lossyScale, mLocalScale) : mLocalScale; }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-			set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
 		}
 
 		public Vector3 forward
@@ -180,8 +136,6 @@ namespace UnityEngine
 				return mParent != null ? mParent.localToWorldMatrix * aLocal : aLocal;
 			}
 		}
-
-		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 		#endregion
 
 		#region Conversions
@@ -191,8 +145,6 @@ namespace UnityEngine
 			return mParent != null ? mParent.TransformPoint(aLocal) : aLocal;
 		}
 
-		public Vector3 TransformPoint(float iX, float iY, float iZ) { return TransformPoint(new Vector3(iX, iY, iZ)); }
-
 		public Vector3 InverseTransformPoint(Vector3 iPosition)
 		{
 			Vector3 aLocal = mParent != null ? mParent.InverseTransformPoint(iPosition) : iPosition;
@@ -200,29 +152,10 @@ namespace UnityEngine
 			return new Vector3(Div(aUnrotated.x, mLocalScale.x), Div(aUnrotated.y, mLocalScale.y), Div(aUnrotated.z, mLocalScale.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 iDirection) { return rotation * iDirection; }
-		public Vector3 InverseTransformDirection(Vector3 iDirection) { return Quaternion.Inverse(rotation) * iDirection; }
-
-		public Vector3 TransformVector(Vector3 iVector) { return TransformPoint(iVector) - TransformPoint(Vector3.zero); }
-
 		private static float Div(float iA, float iB) { return iB != 0f ? iA / iB : 0f; }
 		#endregion
 
 		#region Movement
-		public void Translate(Vector3 iTranslation) { Translate(iTranslation, Space.Self); }
-
-		public void Translate(Vector3 iTranslation, Space iRelativeTo)
-		{
-			position += iRelativeTo == Space.World ? iTranslation : TransformDirection(iTranslation);
-		}
-
-		public void Translate(float iX, float iY, float iZ) { Translate(new Vector3(iX, iY, iZ)); }
-
-		public void Translate(Vector3 iTranslation, Transform iRelativeTo)
-		{
-			position += iRelativeTo != null ? iRelativeTo.TransformDirection(iTranslation) : iTranslation;
-		}
-
 		public void Rotate(Vector3 iEulerAngles) { Rotate(iEulerAngles, Space.Self); }
 
 		public void Rotate(Vector3 iEulerAngles, Space iRelativeTo)
@@ -233,31 +166,6 @@ namespace UnityEngine
 		}
 
 		public void Rotate(float iX, float iY, float iZ) { Rotate(new Vector3(iX, iY, iZ)); }
-
-		public void Rotate(Vector3 iAxis, float iAngle) { Rotate(iAxis, iAngle, Space.Self); }
-
-		public void Rotate(Vector3 iAxis, float iAngle, Space iRelativeTo)
-		{
-			if (iRelativeTo == Space.Self) { mLocalRotation = mLocalRotation * Quaternion.AngleAxis(iAngle, iAxis); }
-			else { rotation = Quaternion.AngleAxis(iAngle, iAxis) * rotation; }
-		}
-
-		public void RotateAround(Vector3 iPoint, Vector3 iAxis, float iAngle)
-		{
-			Quaternion aDelta = Quaternion.AngleAxis(iAngle, iAxis);
-			position = iPoint + aDelta * (position - iPoint);
-			rotation = aDelta * rotation;
-		}
-
-		public void LookAt(Transform iTarget) { LookAt(iTarget.position, Vector3.up); }
-		public void LookAt(Transform iTarget, Vector3 iWorldUp) { LookAt(iTarget.position, iWorldUp); }
-		public void LookAt(Vector3 iWorldPosition) { LookAt(iWorldPosition, Vector3.up); }
-
-		public void LookAt(Vector3 iWorldPosition, Vector3 iWorldUp)
-		{
-			Vector3 aForward = iWorldPosition - position;
-			if (aForward.sqrMagnitude > 0f) { rotation = Quaternion.LookRotation(aForward, iWorldUp); }
-		}
 		#endregion
 	}
 }

@@ -16,69 +16,19 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 		public static Vector2 up { get { return new Vector2(0f, 1f); } }
-		public static Vector2 down { get { return new Vector2(0f, -1f); } }
-		public static Vector2 left { get { return new Vector2(-1f, 0f); } }
-		public static Vector2 right { get { return new Vector2(1f, 0f); } }
 		#endregion
 
 		#region Properties
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
-
-		public Vector2 normalized
-		{
-			get
-			{
-				Vector2 aResult = this;
-				aResult.Normalize();
-				return aResult;
-			}
-		}
 		#endregion
 
 		#region Methods
-		public void Set(float iX, float iY) { x = iX; y = iY; }
-
 		public void Normalize()
 		{
 			float aMag = magnitude;
 			this = (aMag > kEpsilon) ? this / aMag : zero;
 		}
-
-		public void Scale(Vector2 iScale) { x *= iScale.x; y *= iScale.y; }
-		public static Vector2 Scale(Vector2 iA, Vector2 iB) { return new Vector2(iA.x * iB.x, iA.y * iB.y); }
-
-		public static float Dot(Vector2 iA, Vector2 iB) { return iA.x * iB.x + iA.y * iB.y; }
-		public static float Distance(Vector2 iA, Vector2 iB) { return (iA - iB).magnitude; }
-
-		public static Vector2 Lerp(Vector2 iA, Vector2 iB, float iT) { return LerpUnclamped(iA, iB, Mathf.Clamp01(iT)); }
-		public static Vector2 LerpUnclamped(Vector2 iA, Vector2 iB, float iT) { return new Vector2(iA.x + (iB.x - iA.x) * iT, iA.y + (iB.y - iA.y) * iT); }
-
-		public static Vector2 MoveTowards(Vector2 iCurrent, Vector2 iTarget, float iMaxDistanceDelta)
-		{
-			Vector2 aDelta = iTarget - iCurrent;
-			float aDist = aDelta.magnitude;
-			if(aDist <= iMaxDistanceDelta || aDist == 0f) { return iTarget; }
-			return iCurrent + aDelta / aDist * iMaxDistanceDelta;
-		}
-
-		public static Vector2 ClampMagnitude(Vector2 iVector, float iMaxLength)
-		{
-			if(iVector.sqrMagnitude > iMaxLength * iMaxLength) { return iVector.normalized * iMaxLength; }
-			return iVector;
-		}
-
-		/// <summary>Unsigned angle in degrees (0..180).</summary>
-		public static float Angle(Vector2 iFrom, Vector2 iTo)
-		{
-			float aDenominator = (float)Math.Sqrt(iFrom.sqrMagnitude * iTo.sqrMagnitude);
-			if(aDenominator < 1e-15f) { return 0f; }
-			float aDot = Mathf.Clamp(Dot(iFrom, iTo) / aDenominator, -1f, 1f);
-			return (float)Math.Acos(aDot) * Mathf.Rad2Deg;
-		}
-
-		public static Vector2 Min(Vector2 iA, Vector2 iB) { return new Vector2(Math.Min(iA.x, iB.x), Math.Min(iA.y, iB.y)); }
-		public static Vector2 Max(Vector2 iA, Vector2 iB) { return new Vector2(Math.Max(iA.x, iB.x), Math.Max(iA.y, iB.y)); }
 		#endregion
 
 		#region Operators
@@ -86,7 +36,6 @@ namespace UnityEngine
 		public static Vector2 operator -(Vector2 iA, Vector2 iB) { return new Vector2(iA.x - iB.x, iA.y - iB.y); }
 		public static Vector2 operator -(Vector2 iA) { return new Vector2(-iA.x, -iA.y); }
 		public static Vector2 operator *(Vector2 iA, float iD) { return new Vector2(iA.x * iD, iA.y * iD); }
-		public static Vector2 operator *(float iD, Vector2 iA) { return new Vector2(iA.x * iD, iA.y * iD); }
 		public static Vector2 operator /(Vector2 iA, float iD) { return new Vector2(iA.x / iD, iA.y / iD); }
 
 		/// <summary>Approximate, as the engine: equal when the difference is shorter than 1e-5.</summary>

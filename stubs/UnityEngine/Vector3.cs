@@ -14,28 +14,6 @@ namespace UnityEngine
 		public Vector3(float iX, float iY, float iZ) { x = iX; y = iY; z = iZ; }
 		public Vector3(float iX, float iY) { x = iX; y = iY; z = 0f; }
 
-		public float this[int iIndex]
-		{
-			get
-			{
-				switch(iIndex) {
-				case 0: return x;
-				case 1: return y;
-				case 2: return z;
-				default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-				}
-			}
-			set
-			{
-				switch(iIndex) {
-				case 0: x = value; break;
-				case 1: y = value; break;
-				case 2: z = value; break;
-				default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-				}
-			}
-		}
-
 		#region Constants
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
@@ -54,8 +32,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Methods
-		public void Set(float iX, float iY, float iZ) { x = iX; y = iY; z = iZ; }
-
 		public void Normalize() { this = Normalize(this); }
 
 		public static Vector3 Normalize(Vector3 iValue)
@@ -64,7 +40,6 @@ namespace UnityEngine
 			return (aMag > kEpsilon) ? iValue / aMag : zero;
 		}
 
-		public void Scale(Vector3 iScale) { x *= iScale.x; y *= iScale.y; z *= iScale.z; }
 		public static Vector3 Scale(Vector3 iA, Vector3 iB) { return new Vector3(iA.x * iB.x, iA.y * iB.y, iA.z * iB.z); }
 
 		public static float Dot(Vector3 iA, Vector3 iB) { return iA.x * iB.x + iA.y * iB.y + iA.z * iB.z; }
@@ -76,9 +51,6 @@ namespace UnityEngine
 
 		public static float Distance(Vector3 iA, Vector3 iB) { return (iA - iB).magnitude; }
 
-		public static float Magnitude(Vector3 iValue) { return iValue.magnitude; }
-		public static float SqrMagnitude(Vector3 iValue) { return iValue.sqrMagnitude; }
-
 		public static Vector3 Lerp(Vector3 iA, Vector3 iB, float iT) { return LerpUnclamped(iA, iB, Mathf.Clamp01(iT)); }
 
 		public static Vector3 LerpUnclamped(Vector3 iA, Vector3 iB, float iT)
@@ -86,51 +58,10 @@ namespace UnityEngine
 			return new Vector3(iA.x + (iB.x - iA.x) * iT, iA.y + (iB.y - iA.y) * iT, iA.z + (iB.z - iA.z) * iT);
 		}
 
-		public static Vector3 MoveTowards(Vector3 iCurrent, Vector3 iTarget, float iMaxDistanceDelta)
-		{
-			Vector3 aDelta = iTarget - iCurrent;
-			float aDist = aDelta.magnitude;
-			if(aDist <= iMaxDistanceDelta || aDist == 0f) { return iTarget; }
-			return iCurrent + aDelta / aDist * iMaxDistanceDelta;
-		}
-
 		public static Vector3 ClampMagnitude(Vector3 iVector, float iMaxLength)
 		{
 			if(iVector.sqrMagnitude > iMaxLength * iMaxLength) { return iVector.normalized * iMaxLength; }
 			return iVector;
-		}
-
-		/// <summary>Angle in degrees (0..180) between two vectors; 0 if either is (nearly) zero.</summary>
-		public static float Angle(Vector3 iFrom, Vector3 iTo)
-		{
-			float aDenominator = (float)Math.Sqrt(iFrom.sqrMagnitude * iTo.sqrMagnitude);
-			if(aDenominator < 1e-15f) { return 0f; }
-			float aDot = Mathf.Clamp(Dot(iFrom, iTo) / aDenominator, -1f, 1f);
-			return (float)Math.Acos(aDot) * Mathf.Rad2Deg;
-		}
-
-		public static Vector3 Project(Vector3 iVector, Vector3 iOnNormal)
-		{
-			float aSqr = Dot(iOnNormal, iOnNormal);
-			if(aSqr < Mathf.Epsilon) { return zero; }
-			return iOnNormal * Dot(iVector, iOnNormal) / aSqr;
-		}
-
-		public static Vector3 ProjectOnPlane(Vector3 iVector, Vector3 iPlaneNormal) { return iVector - Project(iVector, iPlaneNormal); }
-
-		public static Vector3 Reflect(Vector3 iDirection, Vector3 iNormal) { return -2f * Dot(iNormal, iDirection) * iNormal + iDirection; }
-
-		public static Vector3 Min(Vector3 iA, Vector3 iB) { return new Vector3(Math.Min(iA.x, iB.x), Math.Min(iA.y, iB.y), Math.Min(iA.z, iB.z)); }
-		public static Vector3 Max(Vector3 iA, Vector3 iB) { return new Vector3(Math.Max(iA.x, iB.x), Math.Max(iA.y, iB.y), Math.Max(iA.z, iB.z)); }
-
-		public static Vector3 SmoothDamp(Vector3 iCurrent, Vector3 iTarget, ref Vector3 ioVelocity, float iSmoothTime)
-		{
-			return SmoothDamp(iCurrent, iTarget, ref ioVelocity, iSmoothTime, Mathf.Infinity, Time.deltaTime);
-		}
-
-		public static Vector3 SmoothDamp(Vector3 iCurrent, Vector3 iTarget, ref Vector3 ioVelocity, float iSmoothTime, float iMaxSpeed)
-		{
-			return SmoothDamp(iCurrent, iTarget, ref ioVelocity, iSmoothTime, iMaxSpeed, Time.deltaTime);
 		}
 
 		/// <summary>Critically damped spring towards the target, as the engine's (same formula as Mathf.SmoothDamp, per vector).</summary>

@@ -11,24 +11,19 @@ namespace UnityEngine
 	{
 		private static readonly HttpClient sClient = new HttpClient() { Timeout = TimeSpan.FromSeconds(30) };
 
-		private readonly string mUrl;
 		private volatile bool mIsDone;
 		private byte[] mBytes = new byte[0];
 		private string mError;
-		private Dictionary<string, string> mResponseHeaders = new Dictionary<string, string>();
 		private readonly System.Threading.CancellationTokenSource mCancel = new System.Threading.CancellationTokenSource();
-
-		public WWW(string iUrl) : this(iUrl, null, null) { }
-		public WWW(string iUrl, byte[] iPostData) : this(iUrl, iPostData, null) { }
 
 		/// <summary>GET without post data, POST with it; the headers go with the request.</summary>
 		public WWW(string iUrl, byte[] iPostData, Dictionary<string, string> iHeaders)
 		{
 			Func<string, string> aRewrite = EngineLoop.UrlRewrite;
-			mUrl = (aRewrite != null) ? aRewrite(iUrl) : iUrl;
+			string aUrl = (aRewrite != null) ? aRewrite(iUrl) : iUrl;
 			HttpRequestMessage aRequest;
 			try {
-				aRequest = BuildRequest(mUrl, iPostData, iHeaders);
+				aRequest = BuildRequest(aUrl, iPostData, iHeaders);
 			} catch(Exception aException) {
 				Finish(null, aException.Message);
 				return;
@@ -63,11 +58,6 @@ namespace UnityEngine
 			try {
 				using(HttpResponseMessage aResponse = await sClient.SendAsync(iRequest, mCancel.Token)) {
 					byte[] aBytes = await aResponse.Content.ReadAsByteArrayAsync();
-					Dictionary<string, string> aHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-					aHeaders["STATUS"] = "HTTP/" + aResponse.Version + " " + (int)aResponse.StatusCode + " " + aResponse.ReasonPhrase;
-					foreach(KeyValuePair<string, IEnumerable<string>> aPair in aResponse.Headers) { aHeaders[aPair.Key] = string.Join(", ", aPair.Value); }
-					foreach(KeyValuePair<string, IEnumerable<string>> aPair in aResponse.Content.Headers) { aHeaders[aPair.Key] = string.Join(", ", aPair.Value); }
-					mResponseHeaders = aHeaders;
 					string aError = aResponse.IsSuccessStatusCode ? null : (int)aResponse.StatusCode + " " + aResponse.ReasonPhrase;
 					Finish(aBytes, aError);
 				}
@@ -87,14 +77,10 @@ namespace UnityEngine
 		}
 
 		#region Properties
-		public string url { get { return mUrl; } }
 		public bool isDone { get { return mIsDone; } }
-		public float progress { get { return mIsDone ? 1f : 0f; } }
 		/// <summary>null on success, else what went wrong (an HTTP status such as "404 Not Found" included).</summary>
 		public string error { get { return mIsDone ? mError : null; } }
 		public byte[] bytes { get { return mIsDone ? mBytes : new byte[0]; } }
-		public int bytesDownloaded { get { return bytes.Length; } }
-		public Dictionary<string, string> responseHeaders { get { return mIsDone ? mResponseHeaders : new Dictionary<string, string>(); } }
 
 		/// <summary>The body as UTF-8 text, without a byte order mark.</summary>
 		public string text
@@ -126,8 +112,6 @@ namespace UnityEngine
 			}
 			return aBuilder.ToString();
 		}
-
-		public static string UnEscapeURL(string iS) { return System.Web.HttpUtility.UrlDecode(iS, System.Text.Encoding.UTF8); }
 
 		/// <summary>Aborts a request still running.</summary>
 		public void Dispose()

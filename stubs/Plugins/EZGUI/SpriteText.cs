@@ -15,12 +15,6 @@ public class SpriteText : MonoBehaviour
 		set { text = value; }
 	}
 
-	public Color Color
-	{
-		get { return color; }
-		set { SetColor(value); }
-	}
-
 	public void SetColor(Color c)
 	{
 		color = c;

@@ -11,9 +11,7 @@ public abstract class UIPanelBase : MonoBehaviour
 
 	// One transition per UIPanelManager.SHOW_MODE.
 	public EZTransition bringInForward = new EZTransition();
-	public EZTransition bringInBack = new EZTransition();
 	public EZTransition dismissForward = new EZTransition();
-	public EZTransition dismissBack = new EZTransition();
 
 	[SerializeField]
 	private bool mControlIsEnabled = true;
@@ -29,13 +27,7 @@ public abstract class UIPanelBase : MonoBehaviour
 
 	public EZTransition GetTransition(UIPanelManager.SHOW_MODE transition)
 	{
-		switch(transition)
-		{
-			case UIPanelManager.SHOW_MODE.BringInForward:	return bringInForward;
-			case UIPanelManager.SHOW_MODE.BringInBack:		return bringInBack;
-			case UIPanelManager.SHOW_MODE.DismissForward:	return dismissForward;
-			default:										return dismissBack;
-		}
+		return transition == UIPanelManager.SHOW_MODE.BringInForward ? bringInForward : dismissForward;
 	}
 
 	public virtual void BringIn()
@@ -55,7 +47,7 @@ public abstract class UIPanelBase : MonoBehaviour
 		{
 			mPrevTransition.End();
 		}
-		bool aIsBringIn = (mode == UIPanelManager.SHOW_MODE.BringInForward || mode == UIPanelManager.SHOW_MODE.BringInBack);
+		bool aIsBringIn = (mode == UIPanelManager.SHOW_MODE.BringInForward);
 		if(aIsBringIn && deactivateAllOnDismiss)
 		{
 			gameObject.SetActiveRecursively(true);
@@ -87,7 +79,7 @@ public abstract class UIPanelBase : MonoBehaviour
 			mPrevTransition = null;
 		}
 		// Deactivated first, so a delegate that brings the panel straight back in leaves it active.
-		if(deactivateAllOnDismiss && (iTransition == dismissForward || iTransition == dismissBack))
+		if(deactivateAllOnDismiss && iTransition == dismissForward)
 		{
 			gameObject.SetActiveRecursively(false);
 		}

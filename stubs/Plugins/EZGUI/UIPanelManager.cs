@@ -6,8 +6,6 @@ public class UIPanelManager : MonoBehaviour
 	public enum SHOW_MODE
 	{
 		BringInForward,
-		BringInBack,
-		DismissForward,
-		DismissBack
+		DismissForward
 	}
 }

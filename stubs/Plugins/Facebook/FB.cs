@@ -6,20 +6,15 @@ public static class FB
 	private static bool sIsInitialized;
 	private static bool sIsLoggedIn;
 	private static string sUserId = "";
-	private static string sUserName = "";
-	private static string sAccessToken = "";
 
 	public static bool IsInitialized { get { return sIsInitialized; } }
 	public static bool IsLoggedIn { get { return sIsLoggedIn; } }
-	public static string UserId { get { return sIsLoggedIn ? sUserId : ""; } }
-	public static string AccessToken { get { return sIsLoggedIn ? sAccessToken : ""; } }
 
 	// Stand-in extra for tests: the account the service signs in as when asked; a null id removes it and logs out.
+	// Only whether there is an account matters here: the name and token are taken for the tests' calls and dropped.
 	public static void SetSignedInUser(string iId, string iName, string iToken)
 	{
 		sUserId = iId ?? "";
-		sUserName = iName ?? "";
-		sAccessToken = iToken ?? "";
 		if (iId == null) { sIsLoggedIn = false; }
 	}
 
@@ -31,11 +26,10 @@ public static class FB
 
 	public static void Login(string iScope, FacebookDelegate iCallback)
 	{
-		if (!sIsInitialized) { Answer(iCallback, "Facebook is not initialized", null); return; }
+		if (!sIsInitialized) { Answer(iCallback, "Facebook is not initialized"); return; }
+		// Without an account, as a user who cancels the login: no error, still logged out.
 		sIsLoggedIn = sUserId.Length > 0;
-		Answer(iCallback, null, sIsLoggedIn
-			? string.Format("{{\"is_logged_in\":true,\"user_id\":\"{0}\",\"name\":\"{1}\",\"access_token\":\"{2}\"}}", sUserId, sUserName, sAccessToken)
-			: "{\"is_logged_in\":false,\"cancelled\":true}");
+		Answer(iCallback, null);
 	}
 
 	public static void Logout()
@@ -45,13 +39,13 @@ public static class FB
 
 	public static void Feed(string iLink, string iLinkName, string iLinkCaption, string iLinkDescription, FacebookDelegate iCallback)
 	{
-		if (!sIsLoggedIn) { Answer(iCallback, "Not logged in", null); return; }
+		if (!sIsLoggedIn) { Answer(iCallback, "Not logged in"); return; }
 		// No network here: the share sheet is closed at once, as a user who cancels it.
-		Answer(iCallback, null, "{\"cancelled\":true}");
+		Answer(iCallback, null);
 	}
 
-	private static void Answer(FacebookDelegate iCallback, string iError, string iText)
+	private static void Answer(FacebookDelegate iCallback, string iError)
 	{
-		if (iCallback != null) { iCallback(new FBResult(iText, iError)); }
+		if (iCallback != null) { iCallback(new FBResult(null, iError)); }
 	}
 }

@@ -3,15 +3,13 @@ public delegate void FacebookDelegate(FBResult iResult);
 
 public class FBResult
 {
-	private readonly string mText;
 	private readonly string mError;
 
+	// The game reads only the error; the response text is taken for the SDK's signature and dropped.
 	public FBResult(string iText, string iError)
 	{
-		mText = iText;
 		mError = iError;
 	}
 
-	public string Text { get { return mText; } }
 	public string Error { get { return mError; } }
 }
