@@ -335,4 +335,137 @@ public class HazardTests
 		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aManager.player) > 0.0f, 15.0f));
 		Assert.InRange(HealthDamage(aManager.player), 4.9f, 5.1f);
 	}
+
+	// Per-hit traps under the spawn point hurt by their damage at each hit: arrows every cool time, a blade swinging through every 1.5 s
+	// (each swing takes range 3 over speed 2), a propeller at most once a second. Each run first clears the damage taken while the stage got ready.
+	[Theory]
+	[InlineData(18, 10.0f, 2.0f)]
+	[InlineData(19, 10.0f, 1.5f)]
+	[InlineData(25, 5.0f, 1.0f)]
+	public void PerHitTrapsHurt(int iRow, float iDamage, float iPeriod)
+	{
+		PlayerController aPlayer = StartStage(3, iGimmicks => Copy(iGimmicks, 2, iRow)).player;
+		EngineLoop.Run(0.3f);
+		aPlayer.SetDamage(0.0f);
+		float[] aTimes = new float[2];
+		for (int i = 0; i < 2; ++i)
+		{
+			float aBefore = HealthDamage(aPlayer);
+			Assert.True(EngineLoop.RunUntil(() => HealthDamage(aPlayer) > aBefore, iPeriod + 0.5f));
+			aTimes[i] = Time.time;
+			Assert.InRange(HealthDamage(aPlayer) - aBefore, iDamage - 0.1f, iDamage + 0.1f);
+		}
+		Assert.InRange(aTimes[1] - aTimes[0], iPeriod - 0.1f, iPeriod + 0.1f);
+	}
+
+	// Per-second hazards under the spawn point hurt by their damage per second (10; 5 for the insects) while on; stays come at the 50 Hz physics
+	// step, so 10 per second gives about 8.3 in each second here. A laser and a pond hurt always, spears and steam for their 1 s in each 2 s,
+	// spores puffed every 3 s for 2 s once their cloud reaches the player, gold insects while a swarm is out (0.5 s in each 1.5 s).
+	[Theory]
+	[InlineData(21, 15.0f, 17.5f)]
+	[InlineData(28, 15.0f, 17.5f)]
+	[InlineData(20, 7.0f, 9.0f)]
+	[InlineData(27, 7.0f, 9.0f)]
+	[InlineData(29, 5.0f, 14.0f)]
+	[InlineData(32, 2.0f, 4.5f)]
+	public void PerSecondHazardsHurt(int iRow, float iMin, float iMax)
+	{
+		PlayerController aPlayer = StartStage(3, iGimmicks => Copy(iGimmicks, 2, iRow)).player;
+		EngineLoop.Run(0.3f);
+		aPlayer.SetDamage(0.0f);
+		float aBefore = HealthDamage(aPlayer);
+		EngineLoop.Run(2.0f);
+		Assert.InRange(HealthDamage(aPlayer) - aBefore, iMin, iMax);
+	}
+
+	// A time bomb jumped onto blows 2 s after the touch: it hurts by its damage and knocks the player back.
+	[Fact]
+	public void TimeBombBlowsAfterATouch()
+	{
+		ClimbDownManager aManager = StartStage(3, iGimmicks => { iGimmicks.Get(2).Parameter1 = 0.0f; Copy(iGimmicks, 1, 22); });
+		JumpDown(aManager);
+		Gimmick_TimeBomb aBomb = Object.FindObjectOfType<Gimmick_TimeBomb>();
+		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aManager.player) > 0.0f, 5.0f));
+		Assert.Equal(PlayerState.KNOCKBACK, aManager.player.GetRequestState() == PlayerState.NONE ? aManager.player.GetCurrentState() : aManager.player.GetRequestState());
+		Assert.False(aBomb.enabled);
+		EngineLoop.Run(0.5f);
+		Assert.InRange(HealthDamage(aManager.player), 14.9f, 15.1f);
+	}
+
+	// Freezing wind under the spawn point blows for its stun seconds in each cool time and stuns by its seconds and damage; a plant jumped into
+	// catches the player for its stun seconds, hurts by its damage and pulls the player to itself.
+	[Theory]
+	[InlineData(24, 1.0f)]
+	[InlineData(30, 2.0f)]
+	public void StunningTrapsHold(int iRow, float iSeconds)
+	{
+		bool aIsPlant = iRow == 30;
+		ClimbDownManager aManager = StartStage(3, iGimmicks => { if (aIsPlant) { iGimmicks.Get(2).Parameter1 = 0.0f; Copy(iGimmicks, 1, iRow); } else { Copy(iGimmicks, 2, iRow); } });
+		PlayerController aPlayer = aManager.player;
+		// The wind blew already while the stage got ready: the next blow is awaited.
+		Collider aWind = aIsPlant ? null : Object.FindObjectOfType<Gimmick_IceWind>().collider;
+		if (aIsPlant) { JumpDown(aManager); } else { Assert.True(EngineLoop.RunUntil(() => !aWind.enabled, 5.0f)); Assert.True(EngineLoop.RunUntil(() => aWind.enabled, 5.0f)); }
+		float aBefore = HealthDamage(aPlayer);
+		Assert.True(EngineLoop.RunUntil(() => aPlayer.GetCurrentState() == PlayerState.STAN, 5.0f));
+		float aStunned = Time.time;
+		Assert.True(EngineLoop.RunUntil(() => aPlayer.GetCurrentState() != PlayerState.STAN, 5.0f));
+		Assert.InRange(Time.time - aStunned, iSeconds - 0.5f, iSeconds + 0.5f);
+		EngineLoop.Run(0.2f);
+		Assert.InRange(HealthDamage(aPlayer) - aBefore, 4.9f, 5.1f);
+		if (aIsPlant) { Assert.InRange((aPlayer.transform.position - Object.FindObjectOfType<Gimmick_Plant>().transform.position).magnitude, 0.0f, 0.1f); }
+	}
+
+	// A honeycomb touched sends a bee after the player: it follows the head and stings by the comb's damage once a second.
+	[Fact]
+	public void BeeFromHoneycombStings()
+	{
+		PlayerController aPlayer = StartStage(3, iGimmicks => Copy(iGimmicks, 2, 31)).player;
+		Bee aBee = Object.FindObjectOfType<Bee>();
+		aPlayer.SetDamage(0.0f);
+		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aPlayer) > 0.0f, 1.5f));
+		EngineLoop.Run(2.5f);
+		Assert.InRange(HealthDamage(aPlayer), 14.9f, 15.1f);
+		Assert.InRange((aBee.transform.position - aPlayer.GetAnimator().GetBoneTransform(HumanBodyBones.Head).position).magnitude, 0.0f, 0.1f);
+	}
+
+	// A smoke switch under the feet puffs its smoke once; stage 5's cloud drifts right over its range at its speed and starts over.
+	[Fact]
+	public void SmokePuffsAndCloudDrifts()
+	{
+		StartStage(3, iGimmicks => Copy(iGimmicks, 2, 26));
+		EngineLoop.Run(0.5f);
+		Gimmick_Smoke aSmoke = Object.FindObjectOfType<Gimmick_Smoke>();
+		Assert.True(aSmoke.isActive);
+		Assert.Single(Object.FindObjectsOfType<ParticleSystem>(), iParticle => iParticle.name == "Smoke(Clone)");
+		StartStage(5, null, iStage => iStage.WindProbability = 0);
+		Gimmick_Cloud aCloud = Object.FindObjectOfType<Gimmick_Cloud>();
+		float aLeft = aCloud.transform.position.x;
+		float aRight = aLeft;
+		for (int i = 0; i < 50; ++i)
+		{
+			EngineLoop.Run(0.1f);
+			aLeft = Mathf.Min(aLeft, aCloud.transform.position.x);
+			aRight = Mathf.Max(aRight, aCloud.transform.position.x);
+		}
+		Assert.InRange(aRight - aLeft, 3.8f, 4.0f);
+	}
+
+	// A spider waiting 2.5 below goes for the player within its radius, closes in and bites by its damage, then waits out its cool time.
+	[Fact]
+	public void SpiderClosesInAndBites()
+	{
+		ClimbDownManager aManager = StartStage(3, iGimmicks => { iGimmicks.Get(2).Parameter1 = 0.0f; Copy(iGimmicks, 1, 33); });
+		PlayerController aPlayer = aManager.player;
+		MonsterController aSpider = System.Array.Find(Object.FindObjectsOfType<MonsterController>(), iMonster => iMonster.GetBasePoint().GetParameter().LayoutID == 1);
+		float aFar = (aSpider.transform.position - aPlayer.transform.position).magnitude;
+		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aPlayer) > 0.0f, 5.0f));
+		float aBitten = Time.time;
+		Assert.Same(aPlayer, aSpider.GetTarget());
+		Assert.True((aSpider.transform.position - aPlayer.transform.position).magnitude < aFar - 1.0f);
+		Assert.InRange(HealthDamage(aPlayer), 5.0f * (1.0f - Players.GetInstance().GetCurrent().GetMonsterResist()), 5.1f);
+		float aOnce = HealthDamage(aPlayer);
+		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aPlayer) > aOnce, 5.0f));
+		Assert.InRange(Time.time - aBitten, 2.0f, 2.3f);
+		Assert.InRange(HealthDamage(aPlayer), 2.0f * aOnce - 0.01f, 2.0f * aOnce + 0.01f);
+	}
 }
