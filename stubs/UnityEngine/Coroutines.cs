@@ -39,7 +39,6 @@ namespace UnityEngine
 			Coroutine aCoroutine = new Coroutine();
 			aCoroutine.mOwner = iOwner;
 			aCoroutine.mMethodName = iMethodName;
-			aCoroutine.mRoutine = iRoutine;
 			aCoroutine.mStack.Push(iRoutine);
 			sRunning.Add(aCoroutine);
 			Advance(aCoroutine);
