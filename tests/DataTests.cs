@@ -5,14 +5,6 @@ using Xunit;
 // Issue 4: the game's data and progress, booted as the real start boots.
 public class DataTests
 {
-	// A new run with an empty save.
-	internal static void NewRun()
-	{
-		TestWorld.NewRun();
-		ClearStatics();
-		FB.SetSignedInUser(null, null, null);
-	}
-
 	// The boot scene as the real start loads it, one frame on.
 	internal static void Launch(Scene iStartScene = Scene.TITLE)
 	{
@@ -23,24 +15,14 @@ public class DataTests
 	// A restart: the engine goes, the save stays.
 	static void Restart()
 	{
-		EngineLoop.Reset();
-		ClearStatics();
+		TestWorld.Reset();
 		Launch();
-	}
-
-	// A new process would not keep the static events either.
-	static void ClearStatics()
-	{
-		ST_PurchaseManager.PurchaseSucceededEvent = i => { };
-		ST_PurchaseManager.PurchaseRefundedEvent = i => { };
-		ST_PurchaseManager.PurchaseCancelledEvent = i => { };
-		ST_PurchaseManager.PurchaseFailedEvent = i => { };
 	}
 
 	[Fact]
 	public void ProgressSurvivesARestart()
 	{
-		NewRun();
+		TestWorld.NewRun();
 		Launch();
 		ST_Singleton<Coins>.GetInstance().AddPossessCount(1234);
 		Players aPlayers = ST_Singleton<Players>.GetInstance();
@@ -86,7 +68,7 @@ public class DataTests
 	[Fact]
 	public void StarsFromMissionsAndPurchasesUnlockTheNextStage()
 	{
-		NewRun();
+		TestWorld.NewRun();
 		Launch(Scene.STAGE);	// the stage select plays the unlocks
 		Stages aStages = ST_Singleton<Stages>.GetInstance();
 		Stage aThird = aStages.GetStage(3);
@@ -105,7 +87,7 @@ public class DataTests
 	[Fact]
 	public void OneDailyBonusADayInOrder()
 	{
-		NewRun();
+		TestWorld.NewRun();
 		Launch();
 		DailyBonuses aBonuses = ST_Singleton<DailyBonuses>.GetInstance();
 		aBonuses.BootDailyBonusMenu(null);
@@ -132,7 +114,7 @@ public class DataTests
 	[Fact]
 	public void APurchaseReportedByTheManagerIsGranted()
 	{
-		NewRun();
+		TestWorld.NewRun();
 		Launch();
 		Products.RequestPurchase("coin_pack_10000");	// no billing here
 		EngineLoop.Run(1f);

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 // Issue 12: the debug menu, achievements, ads and tutorials, booted as the real start boots.
 public class ExtrasTests
@@ -12,7 +13,7 @@ public class ExtrasTests
 
 	static void Launch(Scene iStartScene, bool iIsNewSave = true)
 	{
-		EngineLoop.Reset();
+		TestWorld.Reset();
 		if (iIsNewSave)
 		{
 			EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "extras-" + Guid.NewGuid().ToString("N") + ".prefs");
@@ -20,14 +21,6 @@ public class ExtrasTests
 		Directory.SetCurrentDirectory(Path.Combine(Dir(), ".."));
 		Boot.Start(iStartScene);
 		EngineLoop.Step();
-	}
-
-	static ST_SceneManager Scenes() { return ST_SceneManager.GetInstance(); }
-
-	static T Menu<T>(string iName) where T : STEZ_Menu
-	{
-		ST_UIManager aUI = ST_UIManager.GetInstance();
-		return aUI != null ? aUI.GetMenu<T>(iName, false) : null;
 	}
 
 	// A tap on the control at that path under the root, then a few frames.
@@ -291,8 +284,6 @@ public class ExtrasTests
 
 	#region Tutorials
 
-	static string PathOf(Transform iTransform) { return iTransform.parent == null ? iTransform.name : PathOf(iTransform.parent) + "/" + iTransform.name; }
-
 	// The active control whose path ends with iSuffix (the latest found), as the host's tap finds it.
 	static UIButton Control(string iSuffix)
 	{
@@ -320,8 +311,6 @@ public class ExtrasTests
 	}
 
 	static bool HasGuide(string iName) { return GameObject.Find("UI_Tutorial_" + iName) != null; }
-
-	static string Text(string iID) { return ST_GameStrings.GetInstance().GetString(iID); }
 
 	// The next tutorial message, read and closed with its OK button.
 	static string NextMessage()

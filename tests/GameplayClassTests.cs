@@ -7,7 +7,7 @@ public class GameplayClassTests
 	[Fact]
 	public void TheRingShrinksOverGameTimeAndRingGaugeJudgesIt()
 	{
-		DataTests.NewRun();
+		TestWorld.NewRun();
 		DataTests.Launch();
 		UI_JumpGauge aGauge = ST_UIManager.GetInstance().Create<UI_JumpGauge>("UI_JumpGauge");
 		RingGauge aRing = ST_Singleton<RingGauges>.GetInstance().GetParameter(1);
@@ -31,7 +31,7 @@ public class GameplayClassTests
 	// The climb of stage 1 as Menu_Stage_Mission leaves it, up to play.
 	static ClimbDownManager StartClimb()
 	{
-		DataTests.NewRun();
+		TestWorld.NewRun();
 		DataTests.Launch(Scene.CLIMB_DOWN);
 		TutorialManager.GetInstance().SkipMainTutorial();
 		Stages.GetInstance().SetCurrent(Stages.GetInstance().GetStage(1));

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TestWorld;
 
 // Issue 8: the home scene and its menus, booted as the real start boots.
 public class HomeTests
@@ -13,11 +14,7 @@ public class HomeTests
 	// A new run of the game on the save left by the last one (or an empty save).
 	static void Launch(Scene iStartScene, bool iIsNewSave)
 	{
-		EngineLoop.Reset();
-		ST_PurchaseManager.PurchaseSucceededEvent = i => { };
-		ST_PurchaseManager.PurchaseRefundedEvent = i => { };
-		ST_PurchaseManager.PurchaseCancelledEvent = i => { };
-		ST_PurchaseManager.PurchaseFailedEvent = i => { };
+		TestWorld.Reset();
 		if (iIsNewSave)
 		{
 			EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "home-" + Guid.NewGuid().ToString("N") + ".prefs");
@@ -82,14 +79,6 @@ public class HomeTests
 	// Brought in and taking presses.
 	static bool Open(STEZ_Menu iMenu) { return iMenu != null && iMenu.IsBoot() && !iMenu.IsTerminate(); }
 
-	static ST_SceneManager Scenes() { return ST_Singleton<ST_SceneManager>.GetInstance(); }
-
-	static T Menu<T>(string iName) where T : STEZ_Menu
-	{
-		ST_UIManager aUI = ST_Singleton<ST_UIManager>.GetInstance();
-		return aUI != null ? aUI.GetMenu<T>(iName, false) : null;
-	}
-
 	// A tap on the active control whose path under the menu ends with iPath, then a few frames.
 	static void Tap(STEZ_Menu iMenu, string iPath)
 	{
@@ -98,8 +87,6 @@ public class HomeTests
 		Assert.True(aControl.SimulatePress(), iPath + " took no press");
 		EngineLoop.Run(0.1f);
 	}
-
-	static string PathOf(Transform iTransform) { return iTransform.parent == null ? iTransform.name : PathOf(iTransform.parent) + "/" + iTransform.name; }
 
 	// The common dialog now open: its message, answered with the given button.
 	static string Answer(string iButton)
@@ -113,8 +100,6 @@ public class HomeTests
 		EngineLoop.Run(0.2f);
 		return aMessage;
 	}
-
-	static string Text(string iID, params object[] iArgs) { return ST_Singleton<ST_GameStrings>.GetInstance().GetString(iID, iArgs); }
 
 	// What an STEZ_String shows: the characters on its locators, last slot first.
 	static string Shown(STEZ_String iString)

@@ -13,7 +13,7 @@ public class SceneClassTests
 	[Fact]
 	public void InterruptsReachTheScenesHandlers()
 	{
-		DataTests.NewRun();
+		TestWorld.NewRun();
 		DataTests.Launch(Scene.CREDIT);
 		ST_SoundManager aSound = ST_SoundManager.GetInstance();
 		ST_SceneManager aScenes = ST_SceneManager.GetInstance();
@@ -29,7 +29,7 @@ public class SceneClassTests
 	[Fact]
 	public void MissionsReplaceTheClearedOnesOnly()
 	{
-		DataTests.NewRun();
+		TestWorld.NewRun();
 		DataTests.Launch();
 		UI_Missions aUI = ST_UIManager.GetInstance().Create<UI_Missions>("UI_Missions");
 		Stage aStage = ST_Singleton<Stages>.GetInstance().GetStage(1);
@@ -52,7 +52,7 @@ public class SceneClassTests
 	[Fact]
 	public void TutorialDialogShowsOkAfterItsWaitAndFinishesByName()
 	{
-		DataTests.NewRun();
+		TestWorld.NewRun();
 		DataTests.Launch();
 		// As TutorialManager shows a message.
 		Dialog_Tutorial aDialog = ST_UIManager.GetInstance().GetMenu<Dialog_Tutorial>("Dialog_Tutorial", true);
@@ -73,7 +73,7 @@ public class SceneClassTests
 	[Fact]
 	public void FacebookLoginAndLogoutFollowTheSignIn()
 	{
-		DataTests.NewRun();
+		TestWorld.NewRun();
 		DataTests.Launch();
 		FacebookManager aFacebook = ST_Singleton<FacebookManager>.GetInstance();
 		Assert.True(aFacebook.Is());

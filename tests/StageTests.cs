@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TestWorld;
 
 // Issue 9: the stage select and its mission view, booted as the real start boots.
 public class StageTests
@@ -16,11 +17,7 @@ public class StageTests
 	// A new run of the game on the save left by the last one (or an empty save).
 	static void Launch(Scene iStartScene, bool iIsNewSave, Action iBooted = null)
 	{
-		EngineLoop.Reset();
-		ST_PurchaseManager.PurchaseSucceededEvent = i => { };
-		ST_PurchaseManager.PurchaseRefundedEvent = i => { };
-		ST_PurchaseManager.PurchaseCancelledEvent = i => { };
-		ST_PurchaseManager.PurchaseFailedEvent = i => { };
+		TestWorld.Reset();
 		if (iIsNewSave)
 		{
 			EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "stage-" + Guid.NewGuid().ToString("N") + ".prefs");
@@ -68,14 +65,6 @@ public class StageTests
 		return aStage;
 	}
 
-	static ST_SceneManager Scenes() { return ST_Singleton<ST_SceneManager>.GetInstance(); }
-
-	static T Menu<T>(string iName) where T : STEZ_Menu
-	{
-		ST_UIManager aUI = ST_Singleton<ST_UIManager>.GetInstance();
-		return aUI != null ? aUI.GetMenu<T>(iName, false) : null;
-	}
-
 	static bool Shown(string iName) { return Object.FindObjectsOfType<Transform>().Any(iObject => iObject.name == iName && iObject.gameObject.activeInHierarchy); }
 
 	// A tap on the active control whose path under the menu ends with iPath, then a few frames.
@@ -86,8 +75,6 @@ public class StageTests
 		aControl.SimulatePress();
 		EngineLoop.Run(0.1f);
 	}
-
-	static string PathOf(Transform iTransform) { return iTransform.parent == null ? iTransform.name : PathOf(iTransform.parent) + "/" + iTransform.name; }
 
 	// The common dialog now open: its message, answered with the given button.
 	static string Answer(string iButton)
@@ -101,8 +88,6 @@ public class StageTests
 		EngineLoop.Run(0.2f);
 		return aMessage;
 	}
-
-	static string Text(string iID, params object[] iArgs) { return ST_Singleton<ST_GameStrings>.GetInstance().GetString(iID, iArgs); }
 
 	// What an STEZ_String shows: the characters on its locators, last slot first.
 	static string Shown(STEZ_String iString)

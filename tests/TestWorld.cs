@@ -1,14 +1,14 @@
 using System.IO;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using Xunit;
 
 // A fresh engine with an empty save; the framework started as the boot scene starts it.
 static class TestWorld
 {
 	public static void NewRun([CallerFilePath] string iSource = "")
 	{
-		EngineLoop.Reset();
-		FB.SetSignedInUser(null, null, null);
+		Reset();
 		EngineLoop.ResourcesRoot = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(iSource)), "Resources");
 		EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "fw-" + System.Guid.NewGuid().ToString("N") + ".prefs");
 	}
@@ -19,4 +19,29 @@ static class TestWorld
 		EngineLoop.Step();
 		return aCore;
 	}
+
+	// A new process: the engine reset, and the statics a new process would not keep.
+	public static void Reset()
+	{
+		EngineLoop.Reset();
+		FB.SetSignedInUser(null, null, null);
+		ST_PurchaseManager.PurchaseSucceededEvent = i => { };
+		ST_PurchaseManager.PurchaseRefundedEvent = i => { };
+		ST_PurchaseManager.PurchaseCancelledEvent = i => { };
+		ST_PurchaseManager.PurchaseFailedEvent = i => { };
+		ST_GameCenter.SignInSucceededEvent = new ST_Event(() => { });
+		ST_GameCenter.SignInFailedEvent = new ST_Event(() => { });
+	}
+
+	public static ST_SceneManager Scenes() { return ST_SceneManager.GetInstance(); }
+
+	public static T Menu<T>(string iName) where T : STEZ_Menu
+	{
+		ST_UIManager aUI = ST_UIManager.GetInstance();
+		return aUI != null ? aUI.GetMenu<T>(iName, false) : null;
+	}
+
+	public static string PathOf(Transform iTransform) { return iTransform.parent == null ? iTransform.name : PathOf(iTransform.parent) + "/" + iTransform.name; }
+
+	public static string Text(string iID, params object[] iArgs) { return ST_GameStrings.GetInstance().GetString(iID, iArgs); }
 }

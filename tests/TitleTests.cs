@@ -15,10 +15,7 @@ public class TitleTests
 	// A new run of the game on a new save, or on the save the last run left.
 	static void Launch(bool iIsNewSave = true)
 	{
-		EngineLoop.Reset();
-		ST_GameCenter.SignInSucceededEvent = new ST_Event(() => { });
-		ST_GameCenter.SignInFailedEvent = new ST_Event(() => { });
-		FB.SetSignedInUser(null, null, null);
+		TestWorld.Reset();
 		if (iIsNewSave)
 		{
 			EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "title-" + Guid.NewGuid().ToString("N") + ".prefs");
