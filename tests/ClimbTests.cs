@@ -8,7 +8,6 @@ public class ClimbTests
 	static ClimbDownManager StartStage(int iStageID)
 	{
 		TestWorld.NewRun();
-		EngineLoop.Log = iLine => { };
 		Boot.Start(Scene.CLIMB_DOWN);
 		EngineLoop.Step();
 		TutorialManager.GetInstance().SkipMainTutorial();

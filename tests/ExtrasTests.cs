@@ -197,10 +197,7 @@ public class ExtrasTests
 	{
 		// No game service here: the checks run and nothing is sent or fails.
 		Launch(Scene.TITLE);
-		List<string> aLog = new List<string>();
-		EngineLoop.Log = iLine => aLog.Add(iLine);
 		RunCoarse(31f);
-		Assert.DoesNotContain(aLog, iLine => iLine.Contains("Exception"));
 
 		Launch(Scene.TITLE);
 		SignedInGameService aService = SignedInGameService.SignIn();

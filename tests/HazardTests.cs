@@ -9,7 +9,6 @@ public class HazardTests
 	static ClimbDownManager StartStage(int iStageID, System.Action<Gimmicks> iData = null, System.Action<Stage> iStage = null)
 	{
 		TestWorld.NewRun();
-		EngineLoop.Log = iLine => { };
 		Boot.Start(Scene.CLIMB_DOWN);
 		EngineLoop.Step();
 		TutorialManager aTutorial = TutorialManager.GetInstance();
@@ -218,6 +217,7 @@ public class HazardTests
 		else
 		{
 			Assert.True(EngineLoop.RunUntil(() => aManager.player.GetCurrentState() == PlayerState.KNOCKBACK, 3.0f));
+			LandsAgainOrDies(aManager.player);
 			// Pushers work only near the player: the far one's collider stays off.
 			Gimmick_Pusher aFar = System.Array.Find(Object.FindObjectsOfType<Gimmick_Pusher>(), iPusher => iPusher.GetParameter().LayoutID == 4);
 			Assert.False(aFar.collider.enabled);
@@ -311,6 +311,14 @@ public class HazardTests
 		Assert.NotNull(Object.FindObjectOfType<UI_RubbleWarning>());
 		Assert.True(EngineLoop.RunUntil(() => aRubble.IsDone(), 5.0f));
 		Assert.Equal(PlayerState.KNOCKDOWN, aManager.player.GetRequestState() == PlayerState.NONE ? aManager.player.GetCurrentState() : aManager.player.GetRequestState());
+		LandsAgainOrDies(aManager.player);
+	}
+
+	// A knockdown or knockback, with its effect on the player, ends in a landing (or in death if health runs out).
+	static void LandsAgainOrDies(PlayerController iPlayer)
+	{
+		Assert.True(EngineLoop.RunUntil(() => iPlayer.GetComponent<PlayerEffectController>() != null, 1.0f));
+		Assert.True(EngineLoop.RunUntil(() => iPlayer.IsIdle() || iPlayer.IsDead(), 10.0f));
 	}
 
 	// Stage 5 strikes one of its electric rails after its thunderbolt cool time; the current runs down the rail (a strike on the lowest rail, with none below it, fizzles)
@@ -390,6 +398,7 @@ public class HazardTests
 		Assert.False(aBomb.enabled);
 		EngineLoop.Run(0.5f);
 		Assert.InRange(HealthDamage(aManager.player), 14.9f, 15.1f);
+		LandsAgainOrDies(aManager.player);
 	}
 
 	// Freezing wind under the spawn point blows for its stun seconds in each cool time and stuns by its seconds and damage; a plant jumped into

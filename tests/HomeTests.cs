@@ -20,7 +20,6 @@ public class HomeTests
 			EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "home-" + Guid.NewGuid().ToString("N") + ".prefs");
 		}
 		Directory.SetCurrentDirectory(Path.Combine(Dir(), ".."));
-		EngineLoop.Log = iLine => { };
 		Boot.Start(iStartScene);
 		EngineLoop.Step();
 	}

@@ -11,9 +11,6 @@ public class StageTests
 {
 	static string Dir([System.Runtime.CompilerServices.CallerFilePath] string iPath = "") { return Path.GetDirectoryName(iPath); }
 
-	// What the game threw in this run (the engine logs it and goes on, as Unity does).
-	static readonly System.Collections.Generic.List<string> sErrors = new System.Collections.Generic.List<string>();
-
 	// A new run of the game on the save left by the last one (or an empty save).
 	static void Launch(Scene iStartScene, bool iIsNewSave, Action iBooted = null)
 	{
@@ -23,8 +20,6 @@ public class StageTests
 			EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "stage-" + Guid.NewGuid().ToString("N") + ".prefs");
 		}
 		Directory.SetCurrentDirectory(Path.Combine(Dir(), ".."));
-		sErrors.Clear();
-		EngineLoop.Log = iLine => { if (iLine.StartsWith("[Exception]")) { sErrors.Add(iLine); } };
 		Boot.Start(iStartScene);
 		if (iBooted != null) { iBooted(); }
 		EngineLoop.Step();
@@ -149,7 +144,6 @@ public class StageTests
 
 		Tap(aMenu, "Back");
 		Assert.True(EngineLoop.RunUntil(() => Scenes().IsCurrentScene(Scene.HOME) && !Scenes().IsChangeScene(), 20f));
-		Assert.Empty(sErrors);
 	}
 
 	// Waits for a game-server request sent through the game's ServerManager.
@@ -192,7 +186,6 @@ public class StageTests
 			Assert.Equal("-----", Card(aMenu, 0).Value_003.Text);
 		}
 		finally { Boot.Server.IsDown = false; }
-		Assert.Empty(sErrors);
 	}
 
 	[Fact]
@@ -229,7 +222,6 @@ public class StageTests
 		EngineLoop.Run(0.5f);
 		Assert.False(Menu<STEZ_Menu>("Menu_Stage_Mission").IsBoot());
 		Assert.Equal(1, ST_Singleton<Stages>.GetInstance().GetCurrent().ID);
-		Assert.Empty(sErrors);
 	}
 
 	// The texts of the mission view's shown slots, top first.
@@ -275,7 +267,6 @@ public class StageTests
 		Assert.True(Scenes().IsRequestScene(Scene.CLIMB_DOWN));
 		Assert.Equal(1, ST_Singleton<Stages>.GetInstance().GetCurrent().ID);
 		Assert.True(EngineLoop.RunUntil(() => !aMenu.IsBoot() && !aMissions.IsBoot(), 5f));
-		Assert.Empty(sErrors);
 	}
 
 	[Fact]
@@ -293,7 +284,6 @@ public class StageTests
 		Assert.False(ST_Singleton<Game>.GetInstance().IsEnableEveryplay());
 		Assert.True(aMissions.RecON.activeSelf);
 		Assert.False(aMissions.RecOFF.activeSelf);
-		Assert.Empty(sErrors);
 	}
 
 	[Fact]
@@ -321,6 +311,5 @@ public class StageTests
 		Assert.True(aMenu.IsBoot());
 		Assert.True(ST_Singleton<Game>.GetInstance().IsClearProduction());
 		Assert.False(Shown("UI_Production_StageComplete"));
-		Assert.Empty(sErrors);
 	}
 }

@@ -24,6 +24,7 @@ static class TestWorld
 	public static void Reset()
 	{
 		EngineLoop.Reset();
+		EngineLoop.Log = FailOnError;
 		FB.SetSignedInUser(null, null, null);
 		ST_PurchaseManager.PurchaseSucceededEvent = i => { };
 		ST_PurchaseManager.PurchaseRefundedEvent = i => { };
@@ -31,6 +32,14 @@ static class TestWorld
 		ST_PurchaseManager.PurchaseFailedEvent = i => { };
 		ST_GameCenter.SignInSucceededEvent = new ST_Event(() => { });
 		ST_GameCenter.SignInFailedEvent = new ST_Event(() => { });
+	}
+
+	// What the game's own code throws or logs as an error fails the test at that frame; off a
+	// device the Android class lookups are the only errors the code expects.
+	public static void FailOnError(string iLine)
+	{
+		bool aIsAndroidLookup = iLine.StartsWith("[Error] Class \"") && iLine.EndsWith("\" is not found.");
+		if (iLine.StartsWith("[Exception]") || iLine.StartsWith("[Error]") && !aIsAndroidLookup) { throw new Xunit.Sdk.XunitException(iLine); }
 	}
 
 	public static ST_SceneManager Scenes() { return ST_SceneManager.GetInstance(); }

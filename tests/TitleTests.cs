@@ -21,7 +21,6 @@ public class TitleTests
 			EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "title-" + Guid.NewGuid().ToString("N") + ".prefs");
 		}
 		Directory.SetCurrentDirectory(Path.Combine(Dir(), ".."));
-		EngineLoop.Log = iLine => { };
 		Boot.Start();
 		sServerLog.Clear();
 		Boot.Server.Log = iLine => { lock (sServerLog) { sServerLog.Add(iLine); } };
