@@ -147,7 +147,15 @@ public class ClimbTests
 
 		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Result"), 10.0f));
 		Menu_Result aResult = ST_UIManager.GetInstance().GetMenu<Menu_Result>("Menu_Result", false);
+		// The count-up runs with the buttons hidden, then shows Next and the share button (no replay off a device).
+		Assert.True(EngineLoop.RunUntil(() => aResult.IsProduction(), 1.0f));
+		Assert.False(aResult.Next.activeInHierarchy || aResult.FacebookFeed.activeInHierarchy || aResult.Movie.activeInHierarchy);
 		Assert.True(EngineLoop.RunUntil(() => aResult.Next.activeSelf && !aResult.IsProduction(), 10.0f));
+		Assert.True(aResult.FacebookFeed.activeInHierarchy);
+		Assert.False(aResult.Movie.activeInHierarchy);
+		// Sharing asks for a Facebook login first; not signed in, it ends and the result goes on.
+		Press("Menu_Result", "FeedScore");
+		Assert.False(ST_Singleton<FacebookManager>.GetInstance().IsConnected());
 		UI_ScoreJump aPerfect = aResult.PerfectLocator.GetComponentInChildren<UI_ScoreJump>();
 		Assert.Equal(3, (int)typeof(UI_ScoreJump).GetField("mTotal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(aPerfect));
 		Assert.Equal("UI_Production_Rank" + Stages.GetInstance().GetRankString(aManager.GetRank()), aResult.RankLocator.GetChild(0).name);
@@ -189,6 +197,7 @@ public class ClimbTests
 		Assert.Equal(iReason, iManager.GetFailed());
 		Menu_Result_Failed aFailed = ST_UIManager.GetInstance().GetMenu<Menu_Result_Failed>("Menu_Result_Failed", false);
 		Assert.True(EngineLoop.RunUntil(() => aFailed.Retry.activeSelf && aFailed.StageSelect.activeSelf && aFailed.Home.activeSelf && !aFailed.IsProduction(), 10.0f));
+		Assert.False(aFailed.Movie.activeInHierarchy);
 		return aFailed;
 	}
 
