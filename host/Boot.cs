@@ -43,11 +43,11 @@ public static class Boot
 			EngineLoop.RegisterLevel(aName, () => Object.Instantiate(EngineLoop.LoadPrefab(aFile)).name = aName);
 		}
 
-		if (Server == null)
-		{
-			Server = new GameServer();
-			Server.Start();
-		}
+		// The server stand-in runs with this process, keeping its data beside the save or where
+		// GAME_SERVER_DATA names.
+		if (Server != null) { Server.Stop(); }
+		Server = new GameServer(Environment.GetEnvironmentVariable("GAME_SERVER_DATA") ?? Path.ChangeExtension(Path.GetFullPath(EngineLoop.PrefsPath), ".server.json"));
+		Server.Start();
 		EngineLoop.UrlRewrite = iUrl => iUrl.StartsWith(ServerEndpoint) ? Server.BaseUrl + iUrl.Substring(ServerEndpoint.Length) : iUrl;
 
 		GameObject aCamera = new GameObject("UICamera") { tag = "ST_UI_Camera", layer = (int)ST_Layer.UI };

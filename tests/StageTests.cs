@@ -157,17 +157,21 @@ public class StageTests
 	[Fact]
 	public void CardShowsTheStagesWorldStatsFromTheServer()
 	{
+		// The first run signs up with the server and reports two climbs of stage 1, one made, one failed;
+		// the next run (a new process with its own server stand-in) signs up no more and shows them.
+		string aUUID = null;
 		Menu_Stage aMenu = StartStage(() =>
 		{
-			// signed up with the server, and two climbs of stage 1 reported: one made, one failed
 			Game aGame = ST_Singleton<Game>.GetInstance();
 			Assert.True(EngineLoop.RunUntil(() => aGame.GetUUID() != "0", 10f));
+			aUUID = aGame.GetUUID();
 			Send(new ServerAPIs.UploadStageInfo(aGame.GetUUID(), aGame.GetAccessToken(), 1, 1, 0));
 			Send(new ServerAPIs.UploadStageInfo(aGame.GetUUID(), aGame.GetAccessToken(), 1, 0, 1));
 		});
 		UI_Stage aCard = Card(aMenu, 0);
 		Assert.True(EngineLoop.RunUntil(() => aCard.Value_003.Text.EndsWith("%"), 10f));
 		Game aNow = ST_Singleton<Game>.GetInstance();
+		Assert.Equal(aUUID, aNow.GetUUID());
 		StageInfo aInfo = Send(new ServerAPIs.GetStageInfo(aNow.GetUUID(), aNow.GetAccessToken(), 1)).GetInfo();
 		int aAttempts = aInfo.WorldSucceedCount + aInfo.WorldFailureCount;
 		Assert.True(aAttempts >= 2 && aInfo.WorldFailureCount >= 1);
@@ -176,16 +180,11 @@ public class StageTests
 		Assert.Equal(string.Format("{0:0.0}%", 100.0f * aInfo.WorldSucceedCount / aAttempts), aCard.Value_003.Text);
 
 		// a player the server never signed up (it is down) sees no stats
-		try
-		{
-			Boot.Server.IsDown = true;
-			aMenu = StartStage(() => ST_Singleton<Game>.GetInstance().SetUUID("0"));
-			EngineLoop.Run(1.5f);
-			Assert.Equal("0", ST_Singleton<Game>.GetInstance().GetUUID());
-			Assert.Equal("-----", Card(aMenu, 0).Value_001.Text);
-			Assert.Equal("-----", Card(aMenu, 0).Value_003.Text);
-		}
-		finally { Boot.Server.IsDown = false; }
+		aMenu = StartStage(() => ST_Singleton<Game>.GetInstance().SetUUID("0"), () => Boot.Server.IsDown = true);
+		EngineLoop.Run(1.5f);
+		Assert.Equal("0", ST_Singleton<Game>.GetInstance().GetUUID());
+		Assert.Equal("-----", Card(aMenu, 0).Value_001.Text);
+		Assert.Equal("-----", Card(aMenu, 0).Value_003.Text);
 	}
 
 	[Fact]
