@@ -36,10 +36,12 @@ public class ExtrasTests
 
 	static string Label(STEZ_Menu iMenu, string iPath) { return iMenu.transform.Find(iPath + "/Label").GetComponent<SpriteText>().Text; }
 
-	// Opens the debug menu with the debug button shown over the screen.
+	// Opens the debug menu with the debug button shown over the screen of a development build.
 	static Menu_Debug OpenDebugMenu()
 	{
 		Transform aButton = ST_DebugManager.GetInstance().transform.Find("UI_DebugButton");
+		Debug.isDebugBuild = true;
+		EngineLoop.Step();
 		Assert.True(aButton.gameObject.activeSelf);
 		Tap(aButton, "");
 		Menu_Debug aMenu = null;
@@ -55,6 +57,8 @@ public class ExtrasTests
 	{
 		Launch(Scene.TITLE);
 		EngineLoop.Run(1f);
+		// A plain run (not a development build) shows no debug button.
+		Assert.False(ST_DebugManager.GetInstance().transform.Find("UI_DebugButton").gameObject.activeSelf);
 		Menu_Debug aMenu = OpenDebugMenu();
 		Coins aCoins = Coins.GetInstance();
 		int aCoin = aCoins.GetPossessCount();

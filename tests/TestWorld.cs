@@ -25,6 +25,7 @@ static class TestWorld
 	{
 		EngineLoop.Reset();
 		EngineLoop.Log = FailOnError;
+		Debug.isDebugBuild = false;
 		FB.SetSignedInUser(null, null, null);
 		ST_PurchaseManager.PurchaseSucceededEvent = i => { };
 		ST_PurchaseManager.PurchaseRefundedEvent = i => { };

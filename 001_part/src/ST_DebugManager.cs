@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Debug switches set from the debug menu; none is saved. Shows the debug button over every
-/// screen (unless hidden), which opens the debug menu, and the debug render overlay while it is on.
+/// Debug switches set from the debug menu; none is saved. In a development build shows the debug
+/// button over every screen (unless hidden), which opens the debug menu, and the debug render
+/// overlay while it is on.
 /// </summary>
 public class ST_DebugManager : ST_Singleton<ST_DebugManager>, STEZ_IController
 {
@@ -62,7 +63,7 @@ public class ST_DebugManager : ST_Singleton<ST_DebugManager>, STEZ_IController
 
 	private void Update()
 	{
-		mDebugButton.gameObject.SetActive(!mIsHideDebugButton && !IsDebugMenu());
+		mDebugButton.gameObject.SetActive(Debug.isDebugBuild && !mIsHideDebugButton && !IsDebugMenu());
 
 		// The render overlay is up while debug render is on.
 		STEZ_Menu aRender = ST_UIManager.GetInstance().GetMenu<STEZ_Menu>(MENU_DEBUG_RENDER, mIsDebugRender);

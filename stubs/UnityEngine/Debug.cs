@@ -12,6 +12,9 @@ namespace UnityEngine
 			aLog(iPrefix + ((iMessage != null) ? iMessage.ToString() : "Null"));
 		}
 
+		/// <summary>False, as a release build answers; only a test's own call sets it.</summary>
+		public static bool isDebugBuild { get; set; }
+
 		public static void Log(object iMessage) { Write("", iMessage); }
 		public static void LogWarning(object iMessage) { Write("[Warning] ", iMessage); }
 		public static void LogError(object iMessage) { Write("[Error] ", iMessage); }
