@@ -32,6 +32,16 @@ public static class Boot
 		throw new DirectoryNotFoundException("host/Maps not found above " + Directory.GetCurrentDirectory());
 	}
 
+	// The boot scene's UI camera, which ST_UIManager looks up by its tag.
+	public static void MakeUICamera()
+	{
+		GameObject aCamera = new GameObject("UICamera") { tag = "ST_UI_Camera", layer = (int)ST_Layer.UI };
+		aCamera.transform.position = Vector3.back * 1000.0f;
+		Camera aUICamera = aCamera.AddComponent<Camera>();
+		aUICamera.orthographic = true;
+		aUICamera.orthographicSize = 400.0f;
+	}
+
 	// Loads the boot scene into a freshly reset engine; the caller steps the loop.
 	public static void Start(Scene iStartScene = Scene.TITLE)
 	{
@@ -50,12 +60,7 @@ public static class Boot
 		Server.Start();
 		EngineLoop.UrlRewrite = iUrl => iUrl.StartsWith(ServerEndpoint) ? Server.BaseUrl + iUrl.Substring(ServerEndpoint.Length) : iUrl;
 
-		GameObject aCamera = new GameObject("UICamera") { tag = "ST_UI_Camera", layer = (int)ST_Layer.UI };
-		aCamera.transform.position = Vector3.back * 1000.0f;
-		Camera aUICamera = aCamera.AddComponent<Camera>();
-		aUICamera.orthographic = true;
-		aUICamera.orthographicSize = 400.0f;
-
+		MakeUICamera();
 		GameInitializer aInitializer = new GameObject("GameInitializer").AddComponent<GameInitializer>();
 		aInitializer.StartScene = iStartScene;
 		aInitializer.Objects = Array.ConvertAll(Objects, iName => Resources.Load<GameObject>("Singletons/" + iName));

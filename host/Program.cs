@@ -21,6 +21,7 @@ public static class Program
 		EngineLoop.Log = iLine => Console.WriteLine("log: " + iLine);
 		Boot.Start();
 		Boot.Server.Log = iLine => Console.WriteLine(iLine);
+		sSaved = SavedAt();
 		TextReader aInput = iArgs.Length > 0 ? new StreamReader(iArgs[0]) : Console.In;
 		Run(1.0f);
 		for (string aLine; !EngineLoop.Quit && (aLine = aInput.ReadLine()) != null;)
@@ -120,9 +121,11 @@ public static class Program
 		string aUrl = aWebView != null && aWebView.IsVisible ? aWebView.Url : null;
 		if (aUrl != sWebView) { Console.WriteLine(aUrl != null ? "web view: " + aUrl : "web view closed"); sWebView = aUrl; }
 
-		DateTime aSaved = File.Exists(EngineLoop.PrefsPath) ? File.GetLastWriteTimeUtc(EngineLoop.PrefsPath) : default;
-		if (aSaved != sSaved) { if (sSaved != default || aSaved != default) Console.WriteLine("saved"); sSaved = aSaved; }
+		DateTime aSaved = SavedAt();
+		if (aSaved != sSaved) { Console.WriteLine("saved"); sSaved = aSaved; }
 	}
+
+	static DateTime SavedAt() { return File.Exists(EngineLoop.PrefsPath) ? File.GetLastWriteTimeUtc(EngineLoop.PrefsPath) : default; }
 
 	// The booted menus, their visible texts and their buttons.
 	static void Screen()

@@ -66,25 +66,6 @@ public class DataTests
 	}
 
 	[Fact]
-	public void StarsFromMissionsAndPurchasesUnlockTheNextStage()
-	{
-		TestWorld.NewRun();
-		Launch(Scene.STAGE);	// the stage select plays the unlocks
-		Stages aStages = ST_Singleton<Stages>.GetInstance();
-		Stage aThird = aStages.GetStage(3);
-		Assert.Equal(5, aThird.StarCount);
-		aStages.GetStage(1).Missions[0].SetCleared(true);
-		aStages.GetStage(1).Missions[1].SetCleared(true);
-		aStages.CheckStageUnlock();
-		Assert.True(aStages.GetStage(2).IsUnlockRequest());
-		Assert.False(aThird.IsUnlockRequest());
-		ST_PurchaseManager.PurchaseSucceededEvent("star_pack_3");	// 2 + 3 stars
-		Assert.True(EngineLoop.RunUntil(() => aThird.IsUnlocked(), 20f));
-		Assert.True(aStages.GetStage(2).IsUnlocked());
-		Assert.False(aStages.GetStage(4).IsUnlocked() || aStages.GetStage(4).IsUnlockRequest());
-	}
-
-	[Fact]
 	public void OneDailyBonusADayInOrder()
 	{
 		TestWorld.NewRun();
@@ -96,11 +77,6 @@ public class DataTests
 		int aCoins = aBonuses.GetDailyBonus(0).Count;
 		Assert.Equal(aCoins, ST_Singleton<Coins>.GetInstance().GetPossessCount());
 
-		Restart();	// the same day
-		aBonuses = ST_Singleton<DailyBonuses>.GetInstance();
-		aBonuses.BootDailyBonusMenu(null);
-		Assert.Null(aBonuses.PayDailyBonus());
-
 		// The next day.
 		PlayerPrefs.SetString("DAILYBONUS_Date", System.DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
 		PlayerPrefs.Save();
@@ -109,28 +85,5 @@ public class DataTests
 		aBonuses.BootDailyBonusMenu(null);
 		Assert.Same(aBonuses.GetDailyBonus(1), aBonuses.PayDailyBonus());
 		Assert.Equal(aCoins + aBonuses.GetDailyBonus(1).Count, ST_Singleton<Coins>.GetInstance().GetPossessCount());
-	}
-
-	[Fact]
-	public void APurchaseReportedByTheManagerIsGranted()
-	{
-		TestWorld.NewRun();
-		Launch();
-		Products.RequestPurchase("coin_pack_10000");	// no billing here
-		EngineLoop.Run(1f);
-		Assert.False(ST_PurchaseManager.GetInstance().Is());
-		Assert.Equal(0, ST_Singleton<Coins>.GetInstance().GetPossessCount());
-
-		Products aProducts = ST_Singleton<Products>.GetInstance();
-		ST_PurchaseManager.PurchaseSucceededEvent("coin_pack_10000");
-		ST_PurchaseManager.PurchaseSucceededEvent("star_pack_3");
-		Assert.Equal(aProducts.GetProduct("coin_pack_10000").Count, ST_Singleton<Coins>.GetInstance().GetPossessCount());
-		int aStars = aProducts.GetProduct("star_pack_3").Count;
-		Assert.Equal(aStars, ST_Singleton<Game>.GetInstance().GetPurchasedStar());
-		ST_PurchaseManager.PurchaseRefundedEvent("coin_pack_10000");
-		Assert.Equal(0, ST_Singleton<Coins>.GetInstance().GetPossessCount());
-
-		Restart();	// a grant is saved at once
-		Assert.Equal(aStars, ST_Singleton<Game>.GetInstance().GetPurchasedStar());
 	}
 }

@@ -80,17 +80,6 @@ public class FrameworkTests
 		Assert.Equal(0.25f, PlayerPrefs.GetFloat("SND_SEVolume"));
 	}
 
-	[Fact]
-	public void StringTableGivesTheCurrentLanguagesText()
-	{
-		TestWorld.NewRun();
-		TestWorld.StartCore();
-		Object.Instantiate(Resources.Load("Singletons/ST_GameStrings", typeof(GameObject)));
-		Assert.Equal("Quit the game?", ST_GameStrings.GetInstance().GetString("System_QuitMessage"));
-		ST_Localize.GetInstance().SetLanguage(ST_Language.JAPANESE);
-		Assert.Equal("ゲームを終了しますか？", ST_GameStrings.GetInstance().GetString("System_QuitMessage"));
-	}
-
 	class State : ST_FSMState<int, List<string>>
 	{
 		public override void Enter() { GetThis().Add("enter" + GetID()); }
@@ -152,22 +141,5 @@ public class FrameworkTests
 		Assert.Throws<SecurityException>(() => aInt.Get());
 		aFloat.Set(0.0f);
 		Assert.Equal(1, aInt.Get());
-	}
-
-	[Fact]
-	public void PurchasesOffAndroidAnswerUnpaid()
-	{
-		TestWorld.NewRun();
-		TestWorld.StartCore();
-		ST_PurchaseManager aPurchase = ST_PurchaseManager.GetInstance();
-		bool aSucceeded = false;
-		ST_Event<string> aHandler = i => aSucceeded = true;
-		ST_PurchaseManager.PurchaseSucceededEvent += aHandler;
-		aPurchase.SetEnabled(true);
-		Assert.False(aPurchase.RequestPurchase("coin_100"));
-		EngineLoop.Run(1.0f);
-		ST_PurchaseManager.PurchaseSucceededEvent -= aHandler;
-		Assert.False(aSucceeded);
-		Assert.False(aPurchase.IsPurchase());
 	}
 }

@@ -100,12 +100,6 @@ public class HomeTests
 		return aMessage;
 	}
 
-	// What an STEZ_String shows: the characters on its locators, last slot first.
-	static string Shown(STEZ_String iString)
-	{
-		return string.Concat(iString.Locators.Reverse().Where(iLocator => iLocator.childCount > 0 && iLocator.GetChild(0).gameObject.activeSelf).Select(iLocator => iLocator.GetChild(0).name));
-	}
-
 	[Fact]
 	public void HubShowsCoinsAndModelAndSwitchesMenus()
 	{
@@ -290,9 +284,16 @@ public class HomeTests
 		Assert.Equal(10100, ST_Singleton<Coins>.GetInstance().GetPossessCount());
 		Assert.Equal("10,100", Shown(aStore.CoinCount));
 		Assert.Equal(1, aStore.EffectLocator.childCount);
+		// a star pack adds bought stars; a refund takes the coins back
+		ST_PurchaseManager.PurchaseSucceededEvent("star_pack_3");
+		int aStars = ST_Singleton<Products>.GetInstance().GetProduct("star_pack_3").Count;
+		Assert.Equal(aStars, ST_Singleton<Game>.GetInstance().GetPurchasedStar());
+		ST_PurchaseManager.PurchaseRefundedEvent("coin_pack_10000");
+		Assert.Equal(100, ST_Singleton<Coins>.GetInstance().GetPossessCount());
 
+		// a grant is saved at once
 		EnterHome();
-		Assert.Equal(10100, ST_Singleton<Coins>.GetInstance().GetPossessCount());
+		Assert.Equal(aStars, ST_Singleton<Game>.GetInstance().GetPurchasedStar());
 	}
 
 	[Fact]

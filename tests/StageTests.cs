@@ -49,7 +49,7 @@ public class StageTests
 		Launch(Scene.STAGE, false, iBooted);
 		Menu_Stage aStage = null;
 		STEZ_Menu aBonus = null;
-		Assert.True(EngineLoop.RunUntil(() => ((aStage = Menu<Menu_Stage>("Menu_Stage")) != null && aStage.IsBoot()) || ((aBonus = Menu<STEZ_Menu>("Menu_DailyBonus")) != null && aBonus.IsBoot()) || Shown("UI_Production_StageComplete"), 20f));
+		Assert.True(EngineLoop.RunUntil(() => ((aStage = Menu<Menu_Stage>("Menu_Stage")) != null && aStage.IsBoot()) || ((aBonus = Menu<STEZ_Menu>("Menu_DailyBonus")) != null && aBonus.IsBoot()) || IsOnScreen("UI_Production_StageComplete"), 20f));
 		if (aBonus != null)
 		{
 			// the first visit of the day: the bonus is paid first
@@ -60,7 +60,7 @@ public class StageTests
 		return aStage;
 	}
 
-	static bool Shown(string iName) { return Object.FindObjectsOfType<Transform>().Any(iObject => iObject.name == iName && iObject.gameObject.activeInHierarchy); }
+	static bool IsOnScreen(string iName) { return Object.FindObjectsOfType<Transform>().Any(iObject => iObject.name == iName && iObject.gameObject.activeInHierarchy); }
 
 	// A tap on the active control whose path under the menu ends with iPath, then a few frames.
 	static void Tap(STEZ_Menu iMenu, string iPath)
@@ -82,12 +82,6 @@ public class StageTests
 		EngineLoop.RunUntil(() => !aDialog.IsBoot(), 5f);
 		EngineLoop.Run(0.2f);
 		return aMessage;
-	}
-
-	// What an STEZ_String shows: the characters on its locators, last slot first.
-	static string Shown(STEZ_String iString)
-	{
-		return string.Concat(iString.Locators.Reverse().Where(iLocator => iLocator.childCount > 0 && iLocator.GetChild(0).gameObject.activeSelf).Select(iLocator => iLocator.GetChild(0).name));
 	}
 
 	static UI_Stage Card(Menu_Stage iMenu, int iPage) { return iMenu.StageList.GetItem(iPage).GetComponent<UI_Stage>(); }
@@ -197,9 +191,9 @@ public class StageTests
 			ST_Singleton<Game>.GetInstance().AddPurchasedStar(1);
 		});
 		Stage aSecond = ST_Singleton<Stages>.GetInstance().GetStage(2);
-		Assert.True(EngineLoop.RunUntil(() => Shown("UI_Production_StageUnlock"), 3f));
+		Assert.True(EngineLoop.RunUntil(() => IsOnScreen("UI_Production_StageUnlock"), 3f));
 		Assert.True(aSecond.IsUnlocked());
-		Assert.True(EngineLoop.RunUntil(() => !Shown("UI_Production_StageUnlock"), 5f));
+		Assert.True(EngineLoop.RunUntil(() => !IsOnScreen("UI_Production_StageUnlock"), 5f));
 		Assert.True(EngineLoop.RunUntil(() => aMenu.StageList.IsEnabled(), 3f));
 		Assert.Equal(1, aMenu.StageList.GetCurrentPage());
 		Assert.True(Card(aMenu, 1).UnlockedGroup.activeSelf);
@@ -210,7 +204,7 @@ public class StageTests
 		aMenu = EnterStage();
 		Assert.True(ST_Singleton<Stages>.GetInstance().GetStage(2).IsUnlocked());
 		EngineLoop.Run(1.0f);
-		Assert.False(Shown("UI_Production_StageUnlock"));
+		Assert.False(IsOnScreen("UI_Production_StageUnlock"));
 
 		// stage 3 needs five stars: its OK is not even pressable, and a press does nothing
 		Swipe(true);
@@ -246,7 +240,7 @@ public class StageTests
 		Menu_Stage_Mission aMissions = Menu<Menu_Stage_Mission>("Menu_Stage_Mission");
 		Assert.True(EngineLoop.RunUntil(() => aMissions.IsBoot() && aMissions.Start.activeSelf, 3f));
 		Assert.Equal(aSecond.Missions.Take(3).Select(iMission => iMission.GetText()), MissionTexts(aMissions));
-		Assert.False(Shown("UI_Production_MissionCompleteText"));
+		Assert.False(IsOnScreen("UI_Production_MissionCompleteText"));
 		Assert.False(aMenu.OKButton.activeSelf);
 
 		// Back closes it and the list pages again
@@ -260,7 +254,7 @@ public class StageTests
 		Tap(aMenu, "OK");
 		Assert.True(EngineLoop.RunUntil(() => aMissions.IsBoot() && aMissions.Start.activeSelf, 3f));
 		Assert.Empty(MissionTexts(aMissions));
-		Assert.True(Shown("UI_Production_MissionCompleteText"));
+		Assert.True(IsOnScreen("UI_Production_MissionCompleteText"));
 
 		Tap(aMissions, "Start");
 		Assert.True(Scenes().IsRequestScene(Scene.CLIMB_DOWN));
@@ -297,10 +291,10 @@ public class StageTests
 			}
 			ST_Singleton<Game>.GetInstance().SetClear(true);
 		});
-		Assert.True(Shown("UI_Production_StageComplete"));
+		Assert.True(IsOnScreen("UI_Production_StageComplete"));
 		Assert.False(Menu<STEZ_Menu>("Menu_Stage").IsBoot());
 		Assert.True(EngineLoop.RunUntil(() => ST_Singleton<Game>.GetInstance().IsClearProduction(), 8f));
-		Assert.False(Shown("UI_Production_StageComplete"));
+		Assert.False(IsOnScreen("UI_Production_StageComplete"));
 		// then today's bonus, then the list
 		Answer("OK");
 		Assert.True(EngineLoop.RunUntil(() => Menu<STEZ_Menu>("Menu_Stage").IsBoot(), 5f));
@@ -309,6 +303,6 @@ public class StageTests
 		Menu_Stage aMenu = EnterStage();
 		Assert.True(aMenu.IsBoot());
 		Assert.True(ST_Singleton<Game>.GetInstance().IsClearProduction());
-		Assert.False(Shown("UI_Production_StageComplete"));
+		Assert.False(IsOnScreen("UI_Production_StageComplete"));
 	}
 }

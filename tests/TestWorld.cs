@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,7 @@ static class TestWorld
 
 	public static ST_Core StartCore()
 	{
+		Boot.MakeUICamera();
 		ST_Core aCore = new GameObject("ST_Core").AddComponent<ST_Core>();
 		EngineLoop.Step();
 		return aCore;
@@ -49,6 +51,12 @@ static class TestWorld
 	{
 		ST_UIManager aUI = ST_UIManager.GetInstance();
 		return aUI != null ? aUI.GetMenu<T>(iName, false) : null;
+	}
+
+	// What an STEZ_String shows: the characters on its locators, last slot first.
+	public static string Shown(STEZ_String iString)
+	{
+		return string.Concat(iString.Locators.Reverse().Where(iLocator => iLocator.childCount > 0 && iLocator.GetChild(0).gameObject.activeSelf).Select(iLocator => iLocator.GetChild(0).name));
 	}
 
 	public static string PathOf(Transform iTransform) { return iTransform.parent == null ? iTransform.name : PathOf(iTransform.parent) + "/" + iTransform.name; }

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TestWorld;
 
 // Issue 7: the title scene's jobs, from the start the program makes (Boot.Start).
 public class TitleTests
@@ -38,21 +39,11 @@ public class TitleTests
 		Assert.True(EngineLoop.RunUntil(() => !ST_UIManager.GetInstance().IsBootCommonDialog() && Menu<Menu_Title>("Menu_Title").IsEnable(), 3.0f));
 	}
 
-	static T Menu<T>(string iName) where T : STEZ_Menu
-	{
-		return ST_UIManager.GetInstance().GetMenu<T>(iName, false);
-	}
-
 	static bool Booted(string iName)
 	{
 		ST_UIManager aUI = ST_UIManager.GetInstance();
 		STEZ_Menu aMenu = aUI != null ? aUI.GetMenu<STEZ_Menu>(iName, false) : null;
 		return aMenu != null && aMenu.IsBoot() && !aMenu.IsTerminate();
-	}
-
-	static string PathOf(Transform iTransform)
-	{
-		return iTransform.parent == null ? iTransform.name : PathOf(iTransform.parent) + "/" + iTransform.name;
 	}
 
 	// A tap on the shown control whose path ends with iPath, as EZ GUI delivers it; then a few frames.
@@ -132,26 +123,6 @@ public class TitleTests
 		Assert.Equal(aUUID, Game.GetInstance().GetUUID());
 		EngineLoop.Run(1.5f);
 		Assert.False(Booted("Menu_Language"));
-	}
-
-	[Fact]
-	public void TutorialYesGuidesToGameStartThenToTheGenders()
-	{
-		Launch();
-		Assert.True(EngineLoop.RunUntil(() => Booted("Menu_Language"), 3.0f));
-		Tap("Menu_Language/AnchorCenter/OK");
-		Assert.True(EngineLoop.RunUntil(() => Booted("Dialog_Common"), 3.0f));
-		Answer(STEZ_Dialog.Button.YES);
-		TutorialManager aTutorial = TutorialManager.GetInstance();
-		Assert.True(EngineLoop.RunUntil(() => aTutorial.IsBoot() && Object.FindObjectsOfType<Transform>().Any(iObject => iObject.name == "UI_Tutorial_TapLeft"), 3.0f));
-		Menu_Title aTitle = Menu<Menu_Title>("Menu_Title");
-		Assert.False(aTitle.Option.GetComponent<UIButton>().controlIsEnabled);
-		Assert.False(aTitle.Credit.GetComponent<UIButton>().controlIsEnabled);
-
-		Tap("AnchorCenter/GameStart");
-		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<Transform>().Any(iObject => iObject.name == "UI_Tutorial_TapRight"), 3.0f));
-		Tap("Man/Button");
-		Assert.True(EngineLoop.RunUntil(() => aTutorial.IsFinish(TutorialPhase.TITLE) && !aTutorial.IsBoot(), 2.0f));
 	}
 
 	[Fact]

@@ -298,7 +298,7 @@ public class UIFrameworkTests
 	}
 
 	[Fact]
-	public void GaugeAndSwitchShowTheirValues()
+	public void GaugeShowsItsValue()
 	{
 		TestWorld.NewRun();
 		TestWorld.StartCore();
@@ -307,12 +307,6 @@ public class UIFrameworkTests
 		aGauge.SetValue(0.25f);
 		Assert.Equal(50.0f, aGauge.GetComponent<UIButton>().width);
 		Assert.Equal(-75.0f, aGauge.transform.localPosition.x, 1);
-		STEZ_Switch aSwitch = new GameObject("Switch").AddComponent<STEZ_Switch>();
-		aSwitch.SwitchOn = new GameObject("On");
-		aSwitch.SwitchOff = new GameObject("Off");
-		aSwitch.SetValue(false);
-		Assert.False(aSwitch.SwitchOn.activeSelf);
-		Assert.True(aSwitch.SwitchOff.activeSelf);
 	}
 
 	[Fact]

@@ -7,8 +7,6 @@ using UnityEngine;
 /// </summary>
 public class ST_Core : ST_Singleton<ST_Core>
 {
-	private const string UI_CAMERA_TAG = "ST_UI_Camera";
-
 	public ST_UIManager.Parameters UIManagerParameters = new ST_UIManager.Parameters();
 	public ST_Time.Parameters TimeParameters = new ST_Time.Parameters();
 	public ST_GameData.Parameters GameDataParameters = new ST_GameData.Parameters();
@@ -25,14 +23,7 @@ public class ST_Core : ST_Singleton<ST_Core>
 		Create<ST_ScreenFade>();
 		Create<ST_Localize>();
 		Create<ST_SoundManager>();
-
-		// The UI manager caches the camera in its Initialize.
-		if (ST_Unity.FindWithTag<Camera>(UI_CAMERA_TAG) == null)
-		{
-			Camera aCamera = new GameObject(UI_CAMERA_TAG) { tag = UI_CAMERA_TAG, transform = { parent = transform, position = Vector3.back * 1000.0f } }.AddComponent<Camera>();
-			aCamera.orthographic = true;
-			aCamera.orthographicSize = UIManagerParameters.BasedResolution.y * 0.5f;
-		}
+		// The UI manager caches the boot scene's UI camera in its Initialize.
 		Create<ST_UIManager>();
 		Create<ST_SceneManager>();
 		Create<ST_PurchaseManager>();

@@ -432,7 +432,6 @@ public class Menu_Costume : STEZ_Menu
 			string aSkillIconPath = string.Format("SkillIcons/SkillIcon_{0:000}", aSkillIconID);
 
 			// Skill icon paths use three digits, e.g. ID 7 becomes SkillIcons/SkillIcon_007.
-			ST_Unity.DestroyChildren(SkillLocator_Man);
 			Transform aInstance = ST_Singleton<ST_UIManager>.GetInstance().Create<Transform>(aSkillIconPath, SkillLocator_Man);
 			aInstance.localPosition = Vector3.zero;
 			UIButton aSpriteRoot = aInstance.GetComponent<UIButton>();
@@ -451,7 +450,6 @@ public class Menu_Costume : STEZ_Menu
 			int aSkillIconID = ST_Singleton<Skills>.GetInstance().GetSkill(aPlayer.DefaultSkillID).IconID;
 			string aSkillIconPath = string.Format("SkillIcons/SkillIcon_{0:000}", aSkillIconID);
 			
-			ST_Unity.DestroyChildren(SkillLocator_Woman);
 			Transform aInstance = ST_Singleton<ST_UIManager>.GetInstance().Create<Transform>(aSkillIconPath, SkillLocator_Woman);
 			aInstance.localPosition = Vector3.zero;
 			UIButton aSpriteRoot = aInstance.GetComponent<UIButton>();

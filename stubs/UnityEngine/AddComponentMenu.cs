@@ -6,8 +6,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
-		public AddComponentMenu(string iMenuName) { componentMenu = iMenuName; }
-
-		public string componentMenu { get; private set; }
+		public AddComponentMenu(string iMenuName) { }
 	}
 }

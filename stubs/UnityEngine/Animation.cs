@@ -10,7 +10,6 @@ namespace UnityEngine
 		public AnimationClip[] Clips;
 
 		[SerializeField] private bool mPlayAutomatically = true;
-		[SerializeField] private WrapMode mWrapMode = WrapMode.Default;
 
 		private AnimationClip mClip;
 		private bool mAutoPlayDone;
@@ -30,7 +29,6 @@ namespace UnityEngine
 		}
 
 		public bool playAutomatically { get { return mPlayAutomatically; } set { mPlayAutomatically = value; } }
-		public WrapMode wrapMode { get { return mWrapMode; } set { mWrapMode = value; } }
 
 		public bool isPlaying
 		{
@@ -79,7 +77,6 @@ namespace UnityEngine
 				aTarget.time = aTarget.speed < 0.0f ? aTarget.length : 0.0f;
 				aTarget.enabled = true;
 			}
-			aTarget.weight = 1.0f;
 			return true;
 		}
 
@@ -130,12 +127,12 @@ namespace UnityEngine
 				{
 					foreach (AnimationClip aClip in Clips)
 					{
-						if (aClip != null) { mStates.Add(new AnimationState(this, aClip)); }
+						if (aClip != null) { mStates.Add(new AnimationState(aClip)); }
 					}
 				}
 				if (mClip != null && GetState(mClip.name, false) == null)
 				{
-					mStates.Add(new AnimationState(this, mClip));
+					mStates.Add(new AnimationState(mClip));
 				}
 			}
 			return mStates;
@@ -153,7 +150,7 @@ namespace UnityEngine
 			}
 			AnimationClip aClip = new AnimationClip();
 			aClip.name = iName;
-			AnimationState aNew = new AnimationState(this, aClip);
+			AnimationState aNew = new AnimationState(aClip);
 			mStates.Add(aNew);
 			return aNew;
 		}

@@ -4,18 +4,11 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		private float mLength = 1.0f;
-		private WrapMode mWrapMode = WrapMode.Default;
 
 		public float length
 		{
 			get { return mLength; }
 			set { mLength = value; }
-		}
-
-		public WrapMode wrapMode
-		{
-			get { return mWrapMode; }
-			set { mWrapMode = value; }
 		}
 	}
 }

@@ -4,24 +4,18 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		private AnimationClip mClip;
-		private Animation mOwner;
 		private float mTime;
 		private float mSpeed = 1.0f;
-		private float mWeight;
 		private bool mEnabled;
-		private WrapMode mWrapMode;
 
-		internal AnimationState(Animation iOwner, AnimationClip iClip)
+		internal AnimationState(AnimationClip iClip)
 		{
-			mOwner = iOwner;
 			mClip = iClip;
-			mWrapMode = iClip.wrapMode;
 		}
 
 		public string name { get { return mClip.name; } }
 		public float length { get { return mClip.length; } }
 		public float speed { get { return mSpeed; } set { mSpeed = value; } }
-		public float weight { get { return mWeight; } set { mWeight = value; } }
 		public bool enabled { get { return mEnabled; } set { mEnabled = value; } }
 
 		public float time
@@ -36,7 +30,7 @@ namespace UnityEngine
 			set { mTime = value * length; }
 		}
 
-		// Time runs on while enabled; a clip that plays once stops at its end and rewinds.
+		// Time runs on while enabled; a clip plays once: it stops at its end and rewinds.
 		internal void Advance(float iDelta)
 		{
 			if (!mEnabled)
@@ -44,9 +38,7 @@ namespace UnityEngine
 				return;
 			}
 			mTime += iDelta * mSpeed;
-			WrapMode aMode = mWrapMode != WrapMode.Default ? mWrapMode : mOwner.wrapMode;
-			bool aOnce = aMode == WrapMode.Default || aMode == WrapMode.Once;
-			if (aOnce && (mTime >= length || mTime < 0.0f))
+			if (mTime >= length || mTime < 0.0f)
 			{
 				Stop();
 			}
@@ -55,7 +47,6 @@ namespace UnityEngine
 		internal void Stop()
 		{
 			mEnabled = false;
-			mWeight = 0.0f;
 			mTime = 0.0f;
 		}
 	}

@@ -89,12 +89,10 @@ namespace UnityEngine
 			sRunning.Remove(iCoroutine);
 		}
 
-		private static bool IsReady(Coroutine iCoroutine, int iPhase)
+		private static bool IsReady(Coroutine iCoroutine)
 		{
 			object aWait = iCoroutine.mWait;
-			if (aWait is WaitForEndOfFrame) { return iPhase == kEndOfFrame && iCoroutine.mYieldFrame <= Time.frameCount; }
-			if (aWait is WaitForFixedUpdate) { return iPhase == kFixed; }
-			if (iPhase != kUpdate || iCoroutine.mYieldFrame >= Time.frameCount) { return false; }
+			if (iCoroutine.mYieldFrame >= Time.frameCount) { return false; }
 			if (aWait is WaitForSeconds) { return Time.time >= iCoroutine.mWaitUntil; }
 			if (aWait is Coroutine) { return ((Coroutine)aWait).mDone; }
 			if (aWait is AsyncOperation) { return ((AsyncOperation)aWait).isDone; }
@@ -102,19 +100,15 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal const int kUpdate = 0;
-		internal const int kFixed = 1;
-		internal const int kEndOfFrame = 2;
-
-		// One pass of the coroutines of live, active owners that are ready in this phase.
-		internal static void Step(int iPhase)
+		// One pass of the coroutines of live, active owners that are ready.
+		internal static void Step()
 		{
 			foreach (Coroutine aCoroutine in sRunning.ToArray())
 			{
 				if (aCoroutine.mDone) { continue; }
 				MonoBehaviour aOwner = aCoroutine.mOwner;
 				if (aOwner.mDestroyed || !aOwner.gameObject.activeInHierarchy) { Finish(aCoroutine); continue; }
-				if (IsReady(aCoroutine, iPhase)) { Advance(aCoroutine); }
+				if (IsReady(aCoroutine)) { Advance(aCoroutine); }
 			}
 		}
 

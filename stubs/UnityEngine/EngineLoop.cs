@@ -116,13 +116,12 @@ namespace UnityEngine
 				Time.sDeltaTime = Time.sFixedDeltaTime;
 				CallAll("FixedUpdate");
 				Physics.Simulate(Time.sFixedDeltaTime);
-				Coroutines.Step(Coroutines.kFixed);
 			}
 			Time.sDeltaTime = aDelta;
 
 			CallAll("Update");
 			Coroutines.StepInvokes();
-			Coroutines.Step(Coroutines.kUpdate);
+			Coroutines.Step();
 			foreach (Component aComponent in sComponents.ToArray())
 			{
 				if (!aComponent.mDestroyed && HasTick(aComponent.GetType()) && aComponent.mGameObject.activeInHierarchy)
@@ -133,7 +132,6 @@ namespace UnityEngine
 			}
 			CallAll("LateUpdate");
 			CallAll("OnGUI");
-			Coroutines.Step(Coroutines.kEndOfFrame);
 			RunDestroys();
 		}
 		#endregion

@@ -33,7 +33,6 @@ namespace UnityEngine
 						if(aOld.fingerId == aT.fingerId) { aT.deltaPosition = aT.position - aOld.position; }
 					}
 				}
-				aT.deltaTime = Time.deltaTime;
 				aNew.Add(aT);
 			}
 			sTouches = aNew;
@@ -61,7 +60,6 @@ namespace UnityEngine
 					Touch aT = aTouch;
 					aT.phase = TouchPhase.Stationary;
 					aT.deltaPosition = Vector2.zero;
-					aT.deltaTime = Time.deltaTime;
 					aNext.Add(aT);
 				}
 				sTouches = aNext;

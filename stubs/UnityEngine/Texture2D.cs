@@ -5,15 +5,10 @@ namespace UnityEngine
 	{
 		private Color[] mPixels;
 
-		public TextureFormat format { get; private set; }
-		public int mipmapCount { get; private set; }
-
 		public Texture2D(int iWidth, int iHeight, TextureFormat iFormat, bool iMipmap)
 		{
 			mWidth = iWidth;
 			mHeight = iHeight;
-			format = iFormat;
-			mipmapCount = iMipmap ? 1 + (int)System.Math.Floor(System.Math.Log(System.Math.Max(1, System.Math.Max(iWidth, iHeight)), 2)) : 1;
 			mPixels = new Color[iWidth * iHeight];
 		}
 

@@ -5,10 +5,7 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 
 		/// <summary>Stand-in extra for the driver: a finger at a screen position in a phase.</summary>
@@ -16,10 +13,7 @@ namespace UnityEngine
 		{
 			fingerId = iFingerId;
 			position = iPosition;
-			rawPosition = iPosition;
 			deltaPosition = Vector2.zero;
-			deltaTime = 0f;
-			tapCount = 1;
 			phase = iPhase;
 		}
 	}

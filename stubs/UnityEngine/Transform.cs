@@ -156,16 +156,8 @@ namespace UnityEngine
 		#endregion
 
 		#region Movement
-		public void Rotate(Vector3 iEulerAngles) { Rotate(iEulerAngles, Space.Self); }
-
-		public void Rotate(Vector3 iEulerAngles, Space iRelativeTo)
-		{
-			Quaternion aDelta = Quaternion.Euler(iEulerAngles);
-			if (iRelativeTo == Space.Self) { mLocalRotation = mLocalRotation * aDelta; }
-			else { rotation = aDelta * rotation; }
-		}
-
-		public void Rotate(float iX, float iY, float iZ) { Rotate(new Vector3(iX, iY, iZ)); }
+		// Turns by these Euler angles in its own frame.
+		public void Rotate(float iX, float iY, float iZ) { mLocalRotation = mLocalRotation * Quaternion.Euler(new Vector3(iX, iY, iZ)); }
 		#endregion
 	}
 }
