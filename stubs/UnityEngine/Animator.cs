@@ -170,7 +170,8 @@ namespace UnityEngine
 						continue;
 					}
 					bool aFromAny = string.IsNullOrEmpty(aTransition.From);
-					if (aFromAny ? aTransition.To == aState : aTransition.From != aState)
+					// From any state a trigger may re-enter the current state (Unity's "can transition to self"); a bool may not.
+					if (aFromAny ? aTransition.To == aState && !mTriggers.Contains(aTransition.Parameter) : aTransition.From != aState)
 					{
 						continue;
 					}

@@ -285,7 +285,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<Object, float> aEntry in sDestroys.ToArray())
 			{
 				if (aEntry.Value > Time.sTime + 1e-5f) { continue; }
-				sDestroys.Remove(aEntry);
+				sDestroys.RemoveAt(sDestroys.FindIndex(iEach => ReferenceEquals(iEach.Key, aEntry.Key) && iEach.Value == aEntry.Value));
 				if (!aEntry.Key.mDestroyed) { DestroyNow(aEntry.Key); }
 			}
 		}
@@ -339,13 +339,14 @@ namespace UnityEngine
 
 		private static void MarkDestroyed(GameObject iObject)
 		{
+			// Removed before they are marked: a destroyed object no longer equals itself.
 			foreach (Component aComponent in iObject.mComponents)
 			{
-				aComponent.mDestroyed = true;
 				sComponents.Remove(aComponent);
+				aComponent.mDestroyed = true;
 			}
-			iObject.mDestroyed = true;
 			sObjects.Remove(iObject);
+			iObject.mDestroyed = true;
 		}
 		#endregion
 
