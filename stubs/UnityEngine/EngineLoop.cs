@@ -101,6 +101,7 @@ namespace UnityEngine
 		/// <summary>One frame: Start, fixed steps, Update, Invoke, coroutines, engine ticks, LateUpdate, OnGUI, Destroy.</summary>
 		public static void Step()
 		{
+			WWW.Pace();
 			Input.NextFrame();
 			float aDelta = FrameSeconds * Time.sTimeScale;
 			Time.sFrameCount++;

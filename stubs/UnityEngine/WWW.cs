@@ -11,6 +11,10 @@ namespace UnityEngine
 	{
 		private static readonly HttpClient sClient = new HttpClient() { Timeout = TimeSpan.FromSeconds(30) };
 
+		// Requests still out. While any is, a frame takes at least a millisecond of real time (a real frame takes far more), so a
+		// request to the local server answers within the frames Unity would give it however fast the frames run.
+		private static int sOpen;
+
 		private volatile bool mIsDone;
 		private byte[] mBytes = new byte[0];
 		private string mError;
@@ -28,7 +32,13 @@ namespace UnityEngine
 				Finish(null, aException.Message);
 				return;
 			}
+			System.Threading.Interlocked.Increment(ref sOpen);
 			Task.Run(() => Send(aRequest));
+		}
+
+		internal static void Pace()
+		{
+			if (sOpen > 0) { System.Threading.Thread.Sleep(1); }
 		}
 
 		private static HttpRequestMessage BuildRequest(string iUrl, byte[] iPostData, Dictionary<string, string> iHeaders)
@@ -66,6 +76,7 @@ namespace UnityEngine
 				Finish(null, aMessage);
 			} finally {
 				iRequest.Dispose();
+				System.Threading.Interlocked.Decrement(ref sOpen);
 			}
 		}
 
