@@ -492,8 +492,9 @@ public class CameraController : ST_Singleton<CameraController> {
 			}
 
 			// Scaling by remaining/total fades the shake linearly to zero. Example: 0.5 s left of
-			// 2 s gives 25% of the full offset.
-			mOffset *= mRemainingSeconds / mSeconds;
+			// 2 s gives 25% of the full offset; a shake of no length (a knockback at the edge of its
+			// radius) gives none.
+			mOffset *= (mSeconds > 0.0f) ? mRemainingSeconds / mSeconds : 0.0f;
 			mRemainingSeconds = Mathf.Max(mRemainingSeconds - lDeltaTime, 0.0f);
 
 			mUpdateTime = lTime;
