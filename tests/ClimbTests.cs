@@ -4,13 +4,15 @@ using Xunit;
 // Issue 10: the climb, from a stage's start to its result.
 public class ClimbTests
 {
-	// Boots straight into the climb with the main tutorial done and stage iStageID selected, as Menu_Stage_Mission's Start would leave it.
+	// Boots straight into the climb with the main tutorial done (and the fever hint seen) and stage iStageID selected, as
+	// Menu_Stage_Mission's Start would leave it.
 	static ClimbDownManager StartStage(int iStageID)
 	{
 		TestWorld.NewRun();
 		Boot.Start(Scene.CLIMB_DOWN);
 		EngineLoop.Step();
 		TutorialManager.GetInstance().SkipMainTutorial();
+		TutorialManager.GetInstance().SetFinish(TutorialPhase.FEVER, true);
 		Stages aStages = Stages.GetInstance();
 		aStages.SetCurrent(aStages.GetStage(iStageID));
 		Assert.True(EngineLoop.RunUntil(() => ClimbDownManager.GetInstance() != null && ClimbDownManager.GetInstance().isPlaying, 30.0f));
@@ -122,26 +124,34 @@ public class ClimbTests
 		return aMenu != null && aMenu.IsBoot() && aMenu.gameObject.activeInHierarchy;
 	}
 
-	// Three PERFECT jumps take the player from the spawn point into the goal area.
-	static void PlayToGoal(ClimbDownManager iManager)
+	// PERFECT jumps straight down the middle take the player from the spawn point through the coins and treasure into the goal area:
+	// 2.5 below while the guide is small, 3.2 once two PERFECTs have grown it, iStep apart once past iSlowFrom.
+	static void PlayToGoal(ClimbDownManager iManager, float iSlowFrom = 0.0f, float iStep = 3.2f)
 	{
-		for (int i = 0; i < 3 && !iManager.isGoal; ++i)
+		for (int i = 0; i < 60 && !iManager.isGoal; ++i)
 		{
-			WaitReady(iManager);
-			Aim(iManager, 2.6f, 0.5f);
-			EngineLoop.RunUntil(() => iManager.isGoal || (iManager.player.GetCurrentState() != PlayerState.IDLE), 1.0f);
+			float aDown = iManager.jumpController.GetAreaIndex() < 2 ? 2.5f : iManager.player.transform.position.y < iSlowFrom ? iStep : 3.2f;
+			HazardTests.JumpDown(iManager, aDown);
+			Assert.True(EngineLoop.RunUntil(() => iManager.isGoal || iManager.player.GetCurrentState() != PlayerState.JUMP, 5.0f));
 		}
 		Assert.True(EngineLoop.RunUntil(() => iManager.isGoal, 5.0f));
 	}
 
+	// Stage 1 played to its goal by chained PERFECTs: the chain fills the fever gauge on the way (the combo table's special values
+	// per PERFECT reach 100 within the stage) and fever's jumps are counted; the coins and the three treasure boxes below are taken.
 	[Fact]
 	public void GoalShowsTheResultsThenSavesThem()
 	{
 		ClimbDownManager aManager = StartStage(1);
 		Stage aStage = Stages.GetInstance().GetCurrent();
-		PlayToGoal(aManager);
-		Assert.Equal(3, aManager.GetGaugeAreaCount(RingGaugeArea.PERFECT));
-		Assert.True(aManager.GetTimeRecord() > 100.0f);
+		PlayToGoal(aManager, 921.0f, 2.0f);
+		int aPerfects = aManager.GetGaugeAreaCount(RingGaugeArea.PERFECT);
+		Assert.Equal(aManager.player.GetJumpCount(), aPerfects);
+		Assert.True(aManager.jumpController.GetSpecialModeCount() >= 1);
+		Assert.True(aManager.player.GetJumpCountSpecial() >= Players.GetInstance().GetCurrent().SpecialModeCountLimit);
+		Assert.Equal(1000, aManager.GetCoinCount());
+		Assert.Equal(3, aManager.GetTreasureCount());
+		Assert.True(aManager.GetTimeRecord() > 60.0f);
 		Assert.Equal(aManager.GetTimeRecord(), aStage.GetBestTime());
 		Assert.True(aManager.IsNewTimeRecord());
 
@@ -149,22 +159,23 @@ public class ClimbTests
 		Menu_Result aResult = ST_UIManager.GetInstance().GetMenu<Menu_Result>("Menu_Result", false);
 		Assert.True(EngineLoop.RunUntil(() => aResult.Next.activeSelf && !aResult.IsProduction(), 10.0f));
 		UI_ScoreJump aPerfect = aResult.PerfectLocator.GetComponentInChildren<UI_ScoreJump>();
-		Assert.Equal(3, (int)typeof(UI_ScoreJump).GetField("mTotal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(aPerfect));
+		Assert.Equal(aPerfects, (int)typeof(UI_ScoreJump).GetField("mTotal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(aPerfect));
 		Assert.Equal("UI_Production_Rank" + Stages.GetInstance().GetRankString(aManager.GetRank()), aResult.RankLocator.GetChild(0).name);
 
 		int aPoints = StatusPoints.GetInstance().GetTotalPoint();
 		Press("Menu_Result", "Next");
 		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Result_Mission"), 5.0f));
 		Menu_Result_Mission aMissions = ST_UIManager.GetInstance().GetMenu<Menu_Result_Mission>("Menu_Result_Mission", false);
-		Assert.True(EngineLoop.RunUntil(() => aMissions.StageSelect.activeSelf, 20.0f));
-		Assert.True(aStage.GetClearMissionCount() > 0);
+		Assert.True(EngineLoop.RunUntil(() => aMissions.StageSelect.activeSelf, 30.0f));
+		// All five missions, the last two swapped in and met on the same run: time, coin bags, no miss, rank B, a treasure.
+		Assert.True(aStage.IsCompleteMissions());
 		Assert.Equal(aPoints + aStage.GetClearMissionCount(), StatusPoints.GetInstance().GetTotalPoint());
 
 		int aCoins = Coins.GetInstance().GetPossessCount();
 		Treasure aTreasure = Treasures.GetInstance().GetTreasure(aStage.TreasureID);
 		Press("Menu_Result_Mission", "StageSelect");
-		Assert.Equal(aCoins + aStage.ClearBonus + aManager.GetCoinCount() + aTreasure.Price, Coins.GetInstance().GetPossessCount());
-		Assert.Equal(1, aTreasure.GetAccumulatedCount());
+		Assert.Equal(aCoins + aStage.ClearBonus + aManager.GetCoinCount() + 3 * aTreasure.Price, Coins.GetInstance().GetPossessCount());
+		Assert.Equal(3, aTreasure.GetAccumulatedCount());
 		Assert.True(aStage.IsCleared());
 		Assert.True(EngineLoop.RunUntil(() => ST_SceneManager.GetInstance().IsCurrentScene(Scene.STAGE), 10.0f));
 
@@ -177,7 +188,7 @@ public class ClimbTests
 		Assert.Equal(aSaved, Coins.GetInstance().GetPossessCount());
 		Assert.True(Stages.GetInstance().GetStage(1).IsCleared());
 		Assert.Equal(aBest, Stages.GetInstance().GetStage(1).GetBestTime());
-		Assert.True(Stages.GetInstance().GetStage(1).GetClearMissionCount() > 0);
+		Assert.Equal(5, Stages.GetInstance().GetStage(1).GetClearMissionCount());
 		Assert.True(Stages.GetInstance().GetStage(2).IsUnlockRequest());
 	}
 
@@ -226,9 +237,8 @@ public class ClimbTests
 	public void TimeUpFailsAndHomeSavesTheCoins()
 	{
 		ClimbDownManager aManager = StartStage(1);
-		WaitReady(aManager);
-		Aim(aManager, 2.6f, 0.5f);
-		Assert.True(EngineLoop.RunUntil(() => aManager.GetCoinCount() == 5, 3.0f));
+		HazardTests.DescendTo(aManager, 919.0f, 0.0f, 0.0f);
+		Assert.True(EngineLoop.RunUntil(() => aManager.GetCoinCount() == 200, 3.0f));
 		aManager.AddRemainingTime(1.0f - aManager.GetRemainingTime());
 		Assert.True(EngineLoop.RunUntil(() => !aManager.isPlaying, 2.0f));
 		Assert.Equal(0.0f, aManager.GetRemainingTime());
@@ -236,7 +246,7 @@ public class ClimbTests
 
 		int aCoins = Coins.GetInstance().GetPossessCount();
 		Press("Menu_Result_Failed", "Home");
-		Assert.Equal(aCoins + 5, Coins.GetInstance().GetPossessCount());
+		Assert.Equal(aCoins + 200, Coins.GetInstance().GetPossessCount());
 		Assert.False(Stages.GetInstance().GetCurrent().IsCleared());
 		Assert.True(EngineLoop.RunUntil(() => ST_SceneManager.GetInstance().IsCurrentScene(Scene.HOME), 10.0f));
 	}
@@ -248,20 +258,24 @@ public class ClimbTests
 		PlayerController aPlayer = WaitReady(aManager);
 		Assert.NotNull(Object.FindObjectOfType<AidObject>());
 		aPlayer.AddCondition(new PlayerController.Damage(aPlayer.GetDamageMax() * 0.5f, DamageType.HP));
-		Aim(aManager, 2.6f, 0.5f);
-		Assert.True(EngineLoop.RunUntil(() => aManager.GetCoinCount() == 5, 3.0f));
+		HazardTests.DescendTo(aManager, 985.0f, 0.0f, 0.0f);
+		Assert.True(EngineLoop.RunUntil(() => aManager.GetAidCount() == 1, 3.0f));
 		WaitReady(aManager);
-		Assert.Equal(5, aManager.GetCoinCount());
-		Assert.Null(GameObject.Find("Coin"));
 		Assert.Equal(1, aManager.GetAidCount());
 		Assert.True(aPlayer.GetDamageRate() < 0.5f);
 		Assert.Null(Object.FindObjectOfType<AidObject>());
 
-		Aim(aManager, 2.6f, 0.5f);
+		// The first coin bag (200) and, just below, the first treasure box, each landed by.
+		HazardTests.DescendTo(aManager, 919.0f, 0.0f, 0.0f);
+		Assert.True(EngineLoop.RunUntil(() => aManager.GetCoinCount() == 200, 3.0f));
+		WaitReady(aManager);
+		Assert.Equal(200, aManager.GetCoinCount());
+		Assert.Equal(4, Object.FindObjectsOfType<Coin>().Length);
+		HazardTests.DescendTo(aManager, 917.0f, 0.0f, 0.0f);
 		Assert.True(EngineLoop.RunUntil(() => aManager.GetTreasureCount() == 1, 3.0f));
 		WaitReady(aManager);
 		Assert.Equal(1, aManager.GetTreasureCount());
-		Assert.Equal(5, aManager.GetCoinCount());
+		Assert.Equal(200, aManager.GetCoinCount());
 		Assert.Equal(1, aManager.GetAidCount());
 	}
 
@@ -307,4 +321,53 @@ public class ClimbTests
 		Press("Dialog_Common", "Yes");
 		Assert.True(EngineLoop.RunUntil(() => ST_SceneManager.GetInstance().IsCurrentScene(Scene.STAGE), 10.0f));
 	}
+
+	// Plays the stage set current from the stage select as a careful climber plays it for its missions: down the free lane past the
+	// hazards, then down the middle through the coin bags and treasure, every jump a PERFECT; then its results, saved on the way back.
+	static Stage PlayForTheMissions(int iStageID)
+	{
+		ClimbDownManager aLast = ClimbDownManager.GetInstance();
+		Stages.GetInstance().SetCurrent(Stages.GetInstance().GetStage(iStageID));
+		Assert.True(ST_SceneManager.GetInstance().RequestScene(Scene.CLIMB_DOWN, true));
+		Assert.True(EngineLoop.RunUntil(() => ClimbDownManager.GetInstance() != null && ClimbDownManager.GetInstance() != aLast && ClimbDownManager.GetInstance().isPlaying, 30.0f));
+		ClimbDownManager aManager = ClimbDownManager.GetInstance();
+		HazardTests.DescendTo(aManager, 921.0f);
+		PlayToGoal(aManager, 921.0f, 2.0f);
+		Menu_Result aResult = null;
+		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Result") && (aResult = ST_UIManager.GetInstance().GetMenu<Menu_Result>("Menu_Result", false)).Next.activeSelf && !aResult.IsProduction(), 20.0f));
+		Press("Menu_Result", "Next");
+		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Result_Mission") && ST_UIManager.GetInstance().GetMenu<Menu_Result_Mission>("Menu_Result_Mission", false).StageSelect.activeSelf, 40.0f));
+		Press("Menu_Result_Mission", "StageSelect");
+		Assert.True(EngineLoop.RunUntil(() => ST_SceneManager.GetInstance().IsCurrentScene(Scene.STAGE) && !ST_SceneManager.GetInstance().IsChangeScene(), 20.0f));
+		return Stages.GetInstance().GetStage(iStageID);
+	}
+
+	// Each mission of stages 2-5 is met by play, one run each (stage 4 once with each player; the woman is bought at the costume
+	// menu, see HomeTests): the coin bags, treasure boxes, PERFECTs, combos, fever and time the missions name are all in a run, its
+	// hazards can be passed unhurt and the slip and aid left alone. The stars of stages 2-4 alone then unlock stage 5.
+	[Fact]
+	public void EveryMissionOfStages2To5IsMetByPlay()
+	{
+		StartStage(1);
+		TutorialManager aTutorial = TutorialManager.GetInstance();
+		foreach (TutorialPhase aPhase in new[] { TutorialPhase.ACCIDENT, TutorialPhase.WIND, TutorialPhase.SLIP }) { aTutorial.SetFinish(aPhase, true); }
+		foreach (Stage aStage in Stages.GetInstance().GetStages()) { aStage.SetFirstPlay(false); }
+		foreach (int aStageID in new[] { 2, 3, 4 })
+		{
+			Assert.True(PlayForTheMissions(aStageID).GetClearMissionCount() >= 4, "stage " + aStageID);
+		}
+		Player aWoman = Players.GetInstance().GetPlayer(Gender.WOMAN);
+		Assert.True(Coins.GetInstance().GetPossessCount() >= aWoman.GetDefaultSkin().Price);
+		aWoman.SetUnlocked(true);
+		aWoman.GetDefaultSkin().SetUnlocked(true);
+		Players.GetInstance().SetCurrent(aWoman);
+		PlayForTheMissions(4);
+		foreach (int aStageID in new[] { 2, 3, 4 })
+		{
+			Assert.True(Stages.GetInstance().GetStage(aStageID).IsCompleteMissions(), "stage " + aStageID);
+		}
+		Assert.True(Stages.GetInstance().GetStage(5).IsUnlockRequest());
+		Assert.True(PlayForTheMissions(5).IsCompleteMissions());
+	}
+
 }

@@ -581,10 +581,12 @@ public class ExtrasTests
 		Assert.True(EngineLoop.RunUntil(() => ClimbDownManager.GetInstance() != aManager && ClimbDownManager.GetInstance() != null && ClimbDownManager.GetInstance().isPlaying, 30f));
 		Assert.Null(Menu<Dialog_Tutorial>("Dialog_Tutorial"));
 
-		// The first accident (stage 2's, under the start) is explained as it strikes.
+		// The first accident (stage 2's rockfall, met past its traps) is explained as it strikes.
 		aManager = StartStage(2);
 		aTutorial = TutorialManager.GetInstance();
 		aTutorial.SetFinish(TutorialPhase.ACCIDENT, false);
+		HazardTests.DescendTo(aManager, 963.8f);
+		Jump(aManager);
 		Assert.True(EngineLoop.RunUntil(() => aManager.IsGameState(GameState.ACCIDENT), 15f));
 		AssertMessages("Accident", 0, 1);
 		Assert.True(EngineLoop.RunUntil(() => aTutorial.IsFinish(TutorialPhase.ACCIDENT), 3f));

@@ -2,11 +2,18 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Issue 11: the hazards of a stage in play (stages 2-5 hold them; see Resources/Singletons/MapLayouts.xml).
+// Issues 11, 16 and 17: the hazards of stages 2-5, met where the stage's own layout puts them on the way down from the spawn point
+// (Resources/Singletons/MapLayouts.xml: the hazards down the middle line, x = 0, the coins and treasure below them).
 public class HazardTests
 {
-	// Boots into the climb of stage iStageID as a player who has seen every tutorial; iData and iStage may change its gimmick rows and its own row first.
-	static ClimbDownManager StartStage(int iStageID, System.Action<Gimmicks> iData = null, System.Action<Stage> iStage = null)
+	// The free lane beside the hazards' line, where a climber passes the hazards not sought.
+	const float LANE = 6.0f;
+
+	// A jump lands about this much below its mark (the body's fall in the step it meets the wall).
+	const float LANDING_SLIDE = 0.2f;
+
+	// Boots into the climb of stage iStageID as a player who has seen every tutorial; iStage may change its row first.
+	static ClimbDownManager StartStage(int iStageID, System.Action<Stage> iStage = null)
 	{
 		TestWorld.NewRun();
 		Boot.Start(Scene.CLIMB_DOWN);
@@ -16,10 +23,6 @@ public class HazardTests
 		foreach (TutorialPhase aPhase in new[] { TutorialPhase.ACCIDENT, TutorialPhase.FEVER, TutorialPhase.WIND, TutorialPhase.SLIP })
 		{
 			aTutorial.SetFinish(aPhase, true);
-		}
-		if (iData != null)
-		{
-			iData(Gimmicks.GetInstance());
 		}
 		Stages aStages = Stages.GetInstance();
 		if (iStage != null)
@@ -31,6 +34,94 @@ public class HazardTests
 		Assert.True(EngineLoop.RunUntil(() => ClimbDownManager.GetInstance() != null && ClimbDownManager.GetInstance().isPlaying, 30.0f));
 		return ClimbDownManager.GetInstance();
 	}
+
+	// Stage 5 with only what a test looks at: no wind, and lightning, rubble and thunderbolts held off unless iKeep brings them back.
+	static ClimbDownManager StartStage5(System.Action<Stage> iKeep = null)
+	{
+		return StartStage(5, iStage =>
+		{
+			iStage.WindProbability = 0;
+			iStage.LightningCoolTimeMax = iStage.RubbleCoolTimeMax = iStage.ThunderboltCoolTimeMax = 600.0f;
+			if (iKeep != null) { iKeep(iStage); }
+		});
+	}
+
+	// Waits until the player is ready, then aims iDown below and iRight to the right and jumps, as a finger on the wall would:
+	// held until the ring is PERFECT, or briefly in fever.
+	public static void JumpDown(ClimbDownManager iManager, float iDown = 1.5f, float iRight = 0.0f)
+	{
+		Assert.True(EngineLoop.RunUntil(() => iManager.IsGameState(GameState.JUMP) && iManager.player.IsIdle() && !iManager.jumpController.IsInReset(), 10.0f));
+		Vector2 aScreen = iManager.cameraController.GetCamera().WorldToScreenPoint(iManager.player.transform.position + Vector3.down * iDown + Vector3.right * iRight);
+		Input.SetTouches(new Touch(0, aScreen, TouchPhase.Began));
+		UI_JumpGauge aGauge = Object.FindObjectOfType<UI_JumpGauge>();
+		if (iManager.jumpController.IsSpecialMode())
+		{
+			EngineLoop.Run(0.2f);
+		}
+		else
+		{
+			Assert.True(EngineLoop.RunUntil(() => aGauge.IsPlaying(), 1.0f));
+			Assert.True(EngineLoop.RunUntil(() => aGauge.GetRingScale() <= 0.5f, 2.0f));
+		}
+		Input.SetTouches(new Touch(0, aScreen, TouchPhase.Ended));
+		Assert.True(EngineLoop.RunUntil(() => iManager.player.GetCurrentState() == PlayerState.JUMP, 1.0f));
+	}
+
+	// Jumps down from where the player is as a climber passing the other hazards does: down iLane (the free lane, or the middle line
+	// where nothing lies above), then across at the height sought, to land with the feet near (iX, iY); returns as the player lands there.
+	public static PlayerController DescendTo(ClimbDownManager iManager, float iY, float iX = 0.0f, float iLane = LANE)
+	{
+		PlayerController aPlayer = iManager.player;
+		for (int i = 0; i < 60; ++i)
+		{
+			Vector3 aAt = aPlayer.transform.position;
+			float aDown = aAt.y - iY;
+			float aSide = iX - aAt.x;
+			if (aDown < 0.5f && Mathf.Abs(aSide) < 0.5f)
+			{
+				return aPlayer;
+			}
+			if (aDown > 2.3f)
+			{
+				JumpDown(iManager, Mathf.Clamp(aDown - 1.5f, 0.75f, iManager.jumpController.GetAreaIndex() < 2 ? 2.5f : 3.3f) - LANDING_SLIDE, Mathf.Clamp(iLane - aAt.x, -2.5f, 2.5f));
+			}
+			else
+			{
+				int aJumps = Mathf.Abs(aSide) > 3.5f ? 2 : 1;
+				JumpDown(iManager, Mathf.Max(aDown / aJumps - LANDING_SLIDE, 0.55f), aSide / aJumps);
+			}
+			Assert.True(EngineLoop.RunUntil(() => aPlayer.GetCurrentState() != PlayerState.JUMP, 5.0f));
+		}
+		throw new Xunit.Sdk.XunitException("No descent to " + iY + " from " + aPlayer.transform.position);
+	}
+
+	// Descends to the free height 2.1 above the hazard at iY, then jumps down into it: the feet land about 0.5 above its point.
+	static PlayerController JumpInto(ClimbDownManager iManager, float iY, float iLane = LANE)
+	{
+		DescendTo(iManager, iY + 2.1f, 0.0f, iLane);
+		JumpDown(iManager, 1.4f);
+		Assert.True(EngineLoop.RunUntil(() => iManager.player.GetCurrentState() != PlayerState.JUMP, 5.0f));
+		return iManager.player;
+	}
+
+	static float HealthDamage(PlayerController iPlayer)
+	{
+		return iPlayer.GetDamageRate() * iPlayer.GetDamageMax();
+	}
+
+	static PlayerState StateOrRequest(PlayerController iPlayer)
+	{
+		return iPlayer.GetRequestState() == PlayerState.NONE ? iPlayer.GetCurrentState() : iPlayer.GetRequestState();
+	}
+
+	// A knockdown or knockback, with its effect on the player, ends in a landing (or in death if health runs out).
+	static void LandsAgainOrDies(PlayerController iPlayer)
+	{
+		Assert.True(EngineLoop.RunUntil(() => iPlayer.GetComponent<PlayerEffectController>() != null, 1.0f));
+		Assert.True(EngineLoop.RunUntil(() => iPlayer.IsIdle() || iPlayer.IsDead(), 10.0f));
+	}
+
+	#region Accidents
 
 	// Swipes iInputs times to iSide (-1 left, 1 right), or taps them (0).
 	static void Dodge(int iSide, int iInputs)
@@ -62,14 +153,13 @@ public class HazardTests
 		EngineLoop.Step();
 	}
 
-	// Plays stage 2 with its accident gimmick (under the spawn point) set to iAccident, up to the running mini-game; returns the gauge's side (-1 left, 1 right, 0 taps).
-	static ClimbDownManager StartAccident(Accident iAccident, out MonoBehaviour oGauge, out int oSide)
+	// Descends to just above the range of the accident at iY on stage iStageID, jumps into it and waits for its running mini-game;
+	// returns the gauge's side (-1 left, 1 right, 0 taps).
+	static ClimbDownManager StartAccident(int iStageID, float iY, out int oSide)
 	{
-		return RunAccident(StartStage(2, iGimmicks => iGimmicks.Get(10).AccidentType = iAccident), out oGauge, out oSide);
-	}
-
-	static ClimbDownManager RunAccident(ClimbDownManager aManager, out MonoBehaviour oGauge, out int oSide)
-	{
+		ClimbDownManager aManager = iStageID == 5 ? StartStage5() : StartStage(iStageID);
+		DescendTo(aManager, iY + 3.8f);
+		JumpDown(aManager, 2.8f);
 		Assert.True(EngineLoop.RunUntil(() => aManager.accidentController.HasAccident(), 5.0f));
 		Assert.True(EngineLoop.RunUntil(() => aManager.IsGameState(GameState.ACCIDENT), 10.0f));
 		MonoBehaviour aGauge = null;
@@ -81,107 +171,93 @@ public class HazardTests
 			aGauge = (aSwipe != null && aSwipe.IsPlaying()) ? aSwipe : (aLot != null && aLot.IsPlaying()) ? aLot : (aTap != null && aTap.IsPlaying()) ? (MonoBehaviour)aTap : null;
 			return aGauge != null;
 		}, 10.0f));
-		oGauge = aGauge;
 		oSide = aGauge is UI_AccidentTap_Roll ? 0 : aGauge.transform.Find(aGauge is UI_AccidentSwipe ? "UI_Production_HappeningSwipeLeft" : "UI_Production_HappeningContinuousSwipeLeft") != null ? -1 : 1;
 		return aManager;
 	}
 
-	// Touching an accident gimmick queues it; at the next ready moment its mini-game runs, and the right swipe, enough swipes or enough taps dodge it.
-	// The gas laid with it is paused meanwhile and works again after.
+	// Landing in an accident gimmick's range queues it; at the next ready moment its mini-game runs, and the right swipe, enough
+	// swipes or enough taps dodge it. The stage's other gimmicks pause meanwhile and work again after: the gas laid with the rockfall
+	// hurts again.
 	[Theory]
-	[InlineData(Accident.ROCKFALL, 1)]
-	[InlineData(Accident.FIREJET, 1)]
-	[InlineData(Accident.SNAKE_ATTACK, 3)]
-	[InlineData(Accident.SCORPION, 3)]
-	[InlineData(Accident.SCORPION_CRYSTAL, 4)]
-	[InlineData(Accident.GUSTING, 5)]
-	public void AccidentDodged(Accident iAccident, int iInputs)
+	[InlineData(Accident.ROCKFALL, 1, 2, 960.0f)]
+	[InlineData(Accident.FIREJET, 1, 2, 951.0f)]
+	[InlineData(Accident.SNAKE_ATTACK, 3, 2, 941.0f)]
+	[InlineData(Accident.SCORPION_CRYSTAL, 4, 4, 965.0f)]
+	[InlineData(Accident.GUSTING, 5, 5, 937.0f)]
+	public void AccidentDodged(Accident iAccident, int iInputs, int iStageID, float iY)
 	{
-		MonoBehaviour aGauge;
 		int aSide;
-		ClimbDownManager aManager = StartAccident(iAccident, out aGauge, out aSide);
-		Gimmick_Gas aGas = Object.FindObjectOfType<Gimmick_Gas>();
+		ClimbDownManager aManager = StartAccident(iStageID, iY, out aSide);
+		Assert.True(aManager.accidentController.Is(iAccident));
+		Gimmick_Base[] aPaused = System.Array.FindAll(Object.FindObjectsOfType<Gimmick_Base>(), iGimmick => !iGimmick.IsAlwaysActive && !(iGimmick is Gimmick_Accident));
 		float aDamage = HealthDamage(aManager.player);
 		EngineLoop.Run(0.2f);
-		Assert.False(aGas.enabled || aGas.collider.enabled);
+		Assert.NotEmpty(aPaused);
+		Assert.All(aPaused, iGimmick => Assert.False(iGimmick.enabled));
 		Assert.Equal(aDamage, HealthDamage(aManager.player));
 		Dodge(aSide, iInputs);
 		Assert.True(EngineLoop.RunUntil(() => !aManager.accidentController.IsActive(), 10.0f));
 		Assert.False(aManager.player.IsDead());
-		Assert.DoesNotContain(Object.FindObjectsOfType<Gimmick_Accident>(), iGimmick => iGimmick.GetParameter().LayoutID == 10);
+		Assert.DoesNotContain(Object.FindObjectsOfType<Gimmick_Accident>(), iGimmick => iGimmick.GetParameter().AccidentType == iAccident);
 		Assert.True(EngineLoop.RunUntil(() => aManager.IsGameState(GameState.JUMP) && aManager.player.IsReadyJump(), 5.0f));
-		Assert.True(aGas.enabled && aGas.collider.enabled);
-		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aManager.player) > aDamage, 1.0f));
+		Assert.All(aPaused, iGimmick => Assert.True(iGimmick == null || iGimmick.enabled));
+		if (iAccident == Accident.ROCKFALL)
+		{
+			Assert.True(Object.FindObjectOfType<Gimmick_Gas>().collider.enabled);
+			Assert.True(EngineLoop.RunUntil(() => HealthDamage(aManager.player) > aDamage, 1.0f));
+		}
 	}
 
 	// A swipe the wrong way, or no input until the entry time runs out, fails it: the player dies of the accident.
 	[Theory]
-	[InlineData(Accident.ROCKFALL, true)]
-	[InlineData(Accident.SNAKE_ATTACK, false)]
-	public void AccidentFailed(Accident iAccident, bool iWrongSwipe)
+	[InlineData(Accident.ROCKFALL, 960.0f, true)]
+	[InlineData(Accident.SNAKE_ATTACK, 941.0f, false)]
+	public void AccidentFailed(Accident iAccident, float iY, bool iWrongSwipe)
 	{
-		MonoBehaviour aGauge;
 		int aSide;
-		ClimbDownManager aManager = StartAccident(iAccident, out aGauge, out aSide);
+		ClimbDownManager aManager = StartAccident(2, iY, out aSide);
+		Assert.True(aManager.accidentController.Is(iAccident));
 		if (iWrongSwipe) { Swipe(-aSide * 200.0f); }
 		Assert.True(EngineLoop.RunUntil(() => aManager.player.IsDead(), 5.0f));
 		Assert.Equal(DamageType.ACCIDENT, aManager.player.GetFailed());
 		Assert.True(EngineLoop.RunUntil(() => aManager.player.GetCurrentState() == PlayerState.DEAD && !aManager.accidentController.IsActive(), 5.0f));
 	}
 
-	// Puts row iFrom's gimmick and parameters into row iTo, so iTo's place on the wall holds that gimmick.
-	static void Copy(Gimmicks iGimmicks, int iTo, int iFrom)
-	{
-		Gimmick aTo = iGimmicks.Get(iTo);
-		Gimmick aFrom = iGimmicks.Get(iFrom);
-		aTo.GimmickID = aFrom.GimmickID;
-		aTo.ParameterType1 = aFrom.ParameterType1; aTo.Parameter1 = aFrom.Parameter1;
-		aTo.ParameterType2 = aFrom.ParameterType2; aTo.Parameter2 = aFrom.Parameter2;
-		aTo.ParameterType3 = aFrom.ParameterType3; aTo.Parameter3 = aFrom.Parameter3;
-		aTo.ParameterType4 = aFrom.ParameterType4; aTo.Parameter4 = aFrom.Parameter4;
-		aTo.MonsterID = aFrom.MonsterID;
-	}
+	#endregion
 
-	static float HealthDamage(PlayerController iPlayer)
-	{
-		return iPlayer.GetDamageRate() * iPlayer.GetDamageMax();
-	}
+	#region Traps
 
-	// Waits until the player is ready, then aims 1.5 below and jumps, as a finger on the wall would.
-	static void JumpDown(ClimbDownManager iManager, float iDown = 1.5f, float iRight = 0.0f)
-	{
-		Assert.True(EngineLoop.RunUntil(() => iManager.IsGameState(GameState.JUMP) && iManager.player.IsIdle() && !iManager.jumpController.IsInReset(), 10.0f));
-		Vector2 aScreen = iManager.cameraController.GetCamera().WorldToScreenPoint(iManager.player.transform.position + Vector3.down * iDown + Vector3.right * iRight);
-		Input.SetTouches(new Touch(0, aScreen, TouchPhase.Began));
-		UI_JumpGauge aGauge = Object.FindObjectOfType<UI_JumpGauge>();
-		Assert.True(EngineLoop.RunUntil(() => aGauge.IsPlaying(), 1.0f));
-		Assert.True(EngineLoop.RunUntil(() => aGauge.GetRingScale() <= 0.5f, 2.0f));
-		Input.SetTouches(new Touch(0, aScreen, TouchPhase.Ended));
-		Assert.True(EngineLoop.RunUntil(() => iManager.player.GetCurrentState() == PlayerState.JUMP, 1.0f));
-	}
-
-	static Vector3 LandingOfAJumpDown(ClimbDownManager iManager)
-	{
-		JumpDown(iManager);
-		Assert.True(EngineLoop.RunUntil(() => iManager.player.IsIdle() && iManager.player.GetCurrentState() != PlayerState.JUMP, 5.0f));
-		return iManager.player.transform.position;
-	}
-
-	// Stage 3: the gas under the spawn point hurts by its damage per second while the player stands in it.
+	// Stage 3's first play, with its slip hint: nothing lies on the spawn point, so the player is still unhurt once the timer moves.
 	[Fact]
-	public void GasHurtsPerSecond()
+	public void FirstPlayOfStage3StartsUnhurt()
 	{
-		PlayerController aPlayer = StartStage(3).player;
-		float aBefore = HealthDamage(aPlayer);
-		EngineLoop.Run(2.0f);
-		Assert.InRange(HealthDamage(aPlayer) - aBefore, 18.0f, 22.0f);
+		TestWorld.NewRun();
+		Boot.Start(Scene.CLIMB_DOWN);
+		EngineLoop.Step();
+		TutorialManager.GetInstance().SkipMainTutorial();
+		Stages.GetInstance().SetCurrent(Stages.GetInstance().GetStage(3));
+		Assert.True(Stages.GetInstance().GetCurrent().IsFirstPlay());
+		Assert.True(EngineLoop.RunUntil(() => ClimbDownManager.GetInstance() != null && ClimbDownManager.GetInstance().IsStartProduction(), 30.0f));
+		ClimbDownManager aManager = ClimbDownManager.GetInstance();
+		for (int i = 0; i < 5 && !aManager.isPlaying; ++i)
+		{
+			Dialog_Tutorial aHint = null;
+			Assert.True(EngineLoop.RunUntil(() => aManager.isPlaying || (aHint = TestWorld.Menu<Dialog_Tutorial>("Dialog_Tutorial")) != null && aHint.IsBoot() && aHint.Buttons[0].gameObject.activeInHierarchy, 20.0f));
+			EngineLoop.Run(0.2f);
+			if (aHint != null) { aHint.Buttons[0].GetComponent<UIButton>().SimulatePress(); }
+			EngineLoop.Run(0.5f);
+		}
+		Assert.True(TutorialManager.GetInstance().IsFinish(TutorialPhase.SLIP));
+		Assert.True(EngineLoop.RunUntil(() => aManager.GetRemainingTime() < Stages.GetInstance().GetCurrent().TimeLimit - 1.0f, 2.0f));
+		Assert.False(aManager.player.IsDead());
+		Assert.Equal(0.0f, aManager.player.GetDamageRate());
 	}
 
 	// A stun trap stuns for its seconds and hurts by its damage, then lets the player go.
 	[Fact]
 	public void StunTrapStuns()
 	{
-		PlayerController aPlayer = StartStage(3, iGimmicks => Copy(iGimmicks, 2, 3)).player;
+		PlayerController aPlayer = JumpInto(StartStage(3), 984.0f);
 		Assert.True(EngineLoop.RunUntil(() => aPlayer.GetCurrentState() == PlayerState.STAN, 2.0f));
 		float aStunned = Time.time;
 		Assert.True(EngineLoop.RunUntil(() => aPlayer.GetCurrentState() != PlayerState.STAN, 5.0f));
@@ -189,26 +265,34 @@ public class HazardTests
 		Assert.InRange(HealthDamage(aPlayer), 4.9f, 5.1f);
 	}
 
-	// A recovery gimmick drops an aid at its chance (100 %); picking it up heals by its recovery.
+	// Stage 1's recovery gimmick drops an aid at its chance (100 %) as play starts; picking it up heals by its recovery.
 	[Fact]
 	public void RecoveryHeals()
 	{
-		ClimbDownManager aManager = StartStage(3, iGimmicks => Copy(iGimmicks, 2, 5));
+		ClimbDownManager aManager = StartStage(1);
+		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<AidObject>() != null, 1.0f));
 		aManager.player.SetDamage(25.0f);
-		Assert.True(EngineLoop.RunUntil(() => aManager.GetAidCount() == 1, 2.0f), aManager.player.GetFailed() + " " + HealthDamage(aManager.player) + " " + aManager.player.GetDamageMax() + " " + (Object.FindObjectOfType<AidController>() != null));
+		DescendTo(aManager, 985.5f, 0.0f, 0.0f);
+		Assert.True(EngineLoop.RunUntil(() => aManager.GetAidCount() == 1, 2.0f));
 		EngineLoop.Step();
 		Assert.InRange(HealthDamage(aManager.player), 4.9f, 5.1f);
 	}
 
-	// Jumping onto a trap below: spikes hurt once by their damage, a pusher knocks the player back.
+	// Jumping onto a trap below: stage 3's spikes, the first trap down its middle, hurt once by their damage; its pusher knocks the
+	// player back. Pushers work only near the player, so its collider is off while the player is far.
 	[Theory]
-	[InlineData(1)]
-	[InlineData(4)]
-	public void TrapsJumpedInto(int iTrap)
+	[InlineData(989.0f)]
+	[InlineData(966.0f)]
+	public void TrapsJumpedInto(float iY)
 	{
-		ClimbDownManager aManager = StartStage(3, iGimmicks => { iGimmicks.Get(2).Parameter1 = 0.0f; Copy(iGimmicks, 1, iTrap); });
-		JumpDown(aManager);
-		if (iTrap == 1)
+		ClimbDownManager aManager = StartStage(3);
+		Gimmick_Pusher aPusher = Object.FindObjectOfType<Gimmick_Pusher>();
+		EngineLoop.Step();
+		Assert.False(aPusher.collider.enabled);
+		DescendTo(aManager, iY + 2.1f, 0.0f, iY > 985.0f ? 0.0f : LANE);
+		aManager.player.SetDamage(0.0f);
+		JumpDown(aManager, 1.4f);
+		if (iY > 985.0f)
 		{
 			Assert.True(EngineLoop.RunUntil(() => HealthDamage(aManager.player) > 0.0f, 3.0f));
 			EngineLoop.Run(1.0f);
@@ -218,21 +302,142 @@ public class HazardTests
 		{
 			Assert.True(EngineLoop.RunUntil(() => aManager.player.GetCurrentState() == PlayerState.KNOCKBACK, 3.0f));
 			LandsAgainOrDies(aManager.player);
-			// Pushers work only near the player: the far one's collider stays off.
-			Gimmick_Pusher aFar = System.Array.Find(Object.FindObjectsOfType<Gimmick_Pusher>(), iPusher => iPusher.GetParameter().LayoutID == 4);
-			Assert.False(aFar.collider.enabled);
 		}
 	}
 
-	// Stage 4: jumping into the nest below sends its bird; it waits out the accident queued there, then chases and hits by its damage.
+	// Per-hit traps of stage 2 hurt by their damage at each hit: a blade swinging through every 1.5 s (each swing takes range 3 over
+	// speed 2; the first trap, met straight down the middle), arrows every cool time, a propeller at most once a second. Each run
+	// first clears the damage taken on the way.
+	[Theory]
+	[InlineData(986.0f, 10.0f, 1.5f)]
+	[InlineData(980.0f, 10.0f, 2.0f)]
+	[InlineData(974.0f, 5.0f, 1.0f)]
+	public void PerHitTrapsHurt(float iY, float iDamage, float iPeriod)
+	{
+		PlayerController aPlayer = JumpInto(StartStage(2), iY, iY > 985.0f ? 0.0f : LANE);
+		EngineLoop.Run(0.3f);
+		aPlayer.SetDamage(0.0f);
+		float[] aTimes = new float[2];
+		for (int i = 0; i < 2; ++i)
+		{
+			float aBefore = HealthDamage(aPlayer);
+			Assert.True(EngineLoop.RunUntil(() => HealthDamage(aPlayer) > aBefore, iPeriod + 0.5f));
+			aTimes[i] = Time.time;
+			Assert.InRange(HealthDamage(aPlayer) - aBefore, iDamage - 0.1f, iDamage + 0.1f);
+		}
+		Assert.InRange(aTimes[1] - aTimes[0], iPeriod - 0.1f, iPeriod + 0.1f);
+	}
+
+	// Stage 3's per-second hazards hurt by their damage per second (10; 5 for the insects) while on; stays come at the 50 Hz physics
+	// step, so 10 per second gives about 8.3 in each second here. Its gas, pond and laser hurt always, spears and steam for their 1 s
+	// in each 2 s, spores puffed every 3 s for 2 s once their cloud reaches the player, gold insects while a swarm is out (0.5 s in
+	// each 1.5 s).
+	[Theory]
+	[InlineData(978.0f, 15.0f, 17.5f)]
+	[InlineData(972.0f, 15.0f, 17.5f)]
+	[InlineData(956.5f, 15.0f, 17.5f)]
+	[InlineData(961.0f, 7.0f, 9.0f)]
+	[InlineData(952.5f, 7.0f, 9.0f)]
+	[InlineData(939.0f, 5.0f, 14.0f)]
+	[InlineData(945.0f, 2.0f, 4.5f)]
+	public void PerSecondHazardsHurt(float iY, float iMin, float iMax)
+	{
+		PlayerController aPlayer = JumpInto(StartStage(3), iY);
+		EngineLoop.Run(0.3f);
+		aPlayer.SetDamage(0.0f);
+		float aBefore = HealthDamage(aPlayer);
+		EngineLoop.Run(2.0f);
+		Assert.InRange(HealthDamage(aPlayer) - aBefore, iMin, iMax);
+	}
+
+	// Stage 2's time bomb, jumped onto, blows 2 s after the touch: it hurts by its damage and knocks the player back.
+	[Fact]
+	public void TimeBombBlowsAfterATouch()
+	{
+		ClimbDownManager aManager = StartStage(2);
+		JumpInto(aManager, 967.0f);
+		Gimmick_TimeBomb aBomb = Object.FindObjectOfType<Gimmick_TimeBomb>();
+		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aManager.player) > 0.0f, 5.0f));
+		Assert.Equal(PlayerState.KNOCKBACK, StateOrRequest(aManager.player));
+		Assert.False(aBomb.enabled);
+		EngineLoop.Run(0.5f);
+		Assert.InRange(HealthDamage(aManager.player), 14.9f, 15.1f);
+		LandsAgainOrDies(aManager.player);
+	}
+
+	// Stage 3's freezing wind blows for its stun seconds in each cool time and stuns by its seconds and damage; stage 4's plant, jumped
+	// into, catches the player for its stun seconds, hurts by its damage and pulls the player to itself.
+	[Theory]
+	[InlineData(3, 948.5f, 1.0f)]
+	[InlineData(4, 983.0f, 2.0f)]
+	public void StunningTrapsHold(int iStageID, float iY, float iSeconds)
+	{
+		bool aIsPlant = iStageID == 4;
+		ClimbDownManager aManager = StartStage(iStageID);
+		PlayerController aPlayer = DescendTo(aManager, iY + 2.1f);
+		// The wind is met standing: the jump into it follows the end of a blow, and the next blow is awaited.
+		Collider aWind = aIsPlant ? null : Object.FindObjectOfType<Gimmick_IceWind>().collider;
+		if (!aIsPlant) { Assert.True(EngineLoop.RunUntil(() => aWind.enabled, 5.0f)); Assert.True(EngineLoop.RunUntil(() => !aWind.enabled, 5.0f)); }
+		float aBefore = HealthDamage(aPlayer);
+		// Into the wind with the chest only: the feet about 0.45 above its point (higher, the legs meet it too).
+		JumpDown(aManager, aIsPlant ? 1.4f : aPlayer.transform.position.y - iY - 0.45f);
+		if (!aIsPlant) { Assert.True(EngineLoop.RunUntil(() => aWind.enabled, 5.0f)); }
+		Assert.True(EngineLoop.RunUntil(() => aPlayer.GetCurrentState() == PlayerState.STAN, 5.0f));
+		float aStunned = Time.time;
+		Assert.True(EngineLoop.RunUntil(() => aPlayer.GetCurrentState() != PlayerState.STAN, 5.0f));
+		Assert.InRange(Time.time - aStunned, iSeconds - 0.5f, iSeconds + 0.5f);
+		EngineLoop.Run(0.2f);
+		Assert.InRange(HealthDamage(aPlayer) - aBefore, 4.9f, 5.1f);
+		if (aIsPlant) { Assert.InRange((aPlayer.transform.position - Object.FindObjectOfType<Gimmick_Plant>().transform.position).magnitude, 0.0f, 0.1f); }
+	}
+
+	// Stage 4's honeycomb, the first thing down its middle, sends a bee after the player that touches it: the bee follows the head
+	// and stings by the comb's damage once a second.
+	[Fact]
+	public void BeeFromHoneycombStings()
+	{
+		PlayerController aPlayer = JumpInto(StartStage(4), 989.0f, 0.0f);
+		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<Bee>() != null, 1.0f));
+		Bee aBee = Object.FindObjectOfType<Bee>();
+		aPlayer.SetDamage(0.0f);
+		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aPlayer) > 0.0f, 1.5f));
+		EngineLoop.Run(2.5f);
+		Assert.InRange(HealthDamage(aPlayer), 14.9f, 15.1f);
+		Assert.InRange((aBee.transform.position - aPlayer.GetAnimator().GetBoneTransform(HumanBodyBones.Head).position).magnitude, 0.0f, 0.1f);
+	}
+
+	// Stage 5's cloud drifts right over its range at its speed and starts over; its smoke switch, the first thing down its middle,
+	// puffs its smoke once under the feet.
+	[Fact]
+	public void SmokePuffsAndCloudDrifts()
+	{
+		ClimbDownManager aManager = StartStage5();
+		Gimmick_Cloud aCloud = Object.FindObjectOfType<Gimmick_Cloud>();
+		float aLeft = aCloud.transform.position.x;
+		float aRight = aLeft;
+		for (int i = 0; i < 50; ++i)
+		{
+			EngineLoop.Run(0.1f);
+			aLeft = Mathf.Min(aLeft, aCloud.transform.position.x);
+			aRight = Mathf.Max(aRight, aCloud.transform.position.x);
+		}
+		Assert.InRange(aRight - aLeft, 3.8f, 4.0f);
+		JumpInto(aManager, 989.0f, 0.0f);
+		EngineLoop.Run(0.5f);
+		Assert.True(Object.FindObjectOfType<Gimmick_Smoke>().isActive);
+		Assert.Single(Object.FindObjectsOfType<ParticleSystem>(), iParticle => iParticle.name == "Smoke(Clone)");
+	}
+
+	#endregion
+
+	#region Monsters
+
+	// Stage 4: landing in the nest sends its bird; it waits out the accident queued there, then chases and hits by its damage.
 	[Fact]
 	public void BirdFromNestPausesThenAttacks()
 	{
-		ClimbDownManager aManager = StartStage(4);
-		JumpDown(aManager, 2.0f);
-		MonoBehaviour aGauge;
 		int aSide;
-		RunAccident(aManager, out aGauge, out aSide);
+		ClimbDownManager aManager = StartAccident(4, 965.0f, out aSide);
 		MonsterController aBird = System.Array.Find(Object.FindObjectsOfType<MonsterController>(), iMonster => iMonster.GetBasePoint() is Gimmick_BirdNest);
 		Assert.Equal(MonsterState.PAUSE, aBird.GetCurrentState());
 		Vector3 aWaiting = aBird.transform.position;
@@ -241,53 +446,113 @@ public class HazardTests
 		Dodge(aSide, 4);
 		Assert.True(EngineLoop.RunUntil(() => aBird.GetCurrentState() == MonsterState.CLOSE, 10.0f));
 		Assert.Same(aManager.player, aBird.GetTarget());
+		aManager.player.SetDamage(0.0f);
 		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aManager.player) > 0.0f, 10.0f));
 		Assert.Equal(MonsterState.ATTACK, aBird.GetCurrentState());
 		Assert.InRange(HealthDamage(aManager.player), 10.0f * (1.0f - Players.GetInstance().GetCurrent().GetMonsterResist()), 10.1f);
 	}
 
-	// A lizard patrolling by its nest picks up the player within reach and stuns by its seconds and damage.
+	// Stage 4's lizard, patrolling by its nest left of the middle line, picks up the player within reach and stuns by its seconds and
+	// damage.
 	[Fact]
 	public void LizardStuns()
 	{
-		ClimbDownManager aManager = StartStage(4, iGimmicks => { Copy(iGimmicks, 6, 7); iGimmicks.Get(14).AccidentType = Accident.NONE; });
-		MonsterController aLizard = System.Array.Find(Object.FindObjectsOfType<MonsterController>(), iMonster => iMonster.GetBasePoint().GetParameter().LayoutID == 6);
+		ClimbDownManager aManager = StartStage(4);
+		MonsterController aLizard = System.Array.Find(Object.FindObjectsOfType<MonsterController>(), iMonster => iMonster.GetBasePoint() is Gimmick_Lizard);
+		DescendTo(aManager, 938.0f, -1.0f);
+		aManager.player.SetDamage(0.0f);
 		Assert.True(EngineLoop.RunUntil(() => aManager.player.GetCurrentState() == PlayerState.STAN, 15.0f));
 		Assert.InRange(HealthDamage(aManager.player), 4.9f, 5.1f);
 		Assert.True(EngineLoop.RunUntil(() => aLizard.GetCurrentState() == MonsterState.MOVE, 3.0f));
 	}
 
-	// Stage 5 blows from the start, at its chance (100 %) and with a strength between its minimum and maximum, never upward; the wind carries a jump along.
+	// Stage 4's spider, met from above, goes for the player within its radius (4), closes in and bites by its damage, then waits out
+	// its cool time.
+	[Fact]
+	public void SpiderClosesInAndBites()
+	{
+		ClimbDownManager aManager = StartStage(4);
+		PlayerController aPlayer = DescendTo(aManager, 979.2f);
+		MonsterController aSpider = System.Array.Find(Object.FindObjectsOfType<MonsterController>(), iMonster => iMonster.GetBasePoint() is Gimmick_Spider);
+		Assert.Null(aSpider.GetTarget());
+		JumpDown(aManager);
+		float aFar = (aSpider.transform.position - aPlayer.transform.position).magnitude;
+		aPlayer.SetDamage(0.0f);
+		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aPlayer) > 0.0f, 5.0f));
+		float aBitten = Time.time;
+		Assert.Same(aPlayer, aSpider.GetTarget());
+		Assert.True((aSpider.transform.position - aPlayer.transform.position).magnitude < aFar - 1.0f);
+		Assert.InRange(HealthDamage(aPlayer), 5.0f * (1.0f - Players.GetInstance().GetCurrent().GetMonsterResist()), 5.1f);
+		float aOnce = HealthDamage(aPlayer);
+		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aPlayer) > aOnce, 5.0f));
+		Assert.InRange(Time.time - aBitten, 2.0f, 2.3f);
+		Assert.InRange(HealthDamage(aPlayer), 2.0f * aOnce - 0.01f, 2.0f * aOnce + 0.01f);
+	}
+
+	#endregion
+
+	#region Stage 5's weather, warps and walls
+
+	// Stage 5 blows from the start, at its chance (100 %) and with a strength between its minimum and maximum, never upward; the wind
+	// carries a jump along.
 	[Fact]
 	public void WindBlowsAndPushesAJump()
 	{
-		Vector3 aCalm = LandingOfAJumpDown(StartStage(5, null, iStage => iStage.WindProbability = 0));
-		ClimbDownManager aManager = StartStage(5);
+		ClimbDownManager aManager = StartStage5();
+		JumpDown(aManager);
+		Assert.True(EngineLoop.RunUntil(() => aManager.player.IsIdle(), 5.0f));
+		Vector3 aCalm = aManager.player.transform.position;
+		aManager = StartStage(5);
 		Vector3 aWind = aManager.windController.GetWindVelocity();
 		Assert.InRange(aWind.magnitude, 2.99f, 5.01f);
 		Assert.True(aWind.y <= 0.0f);
-		Vector3 aDrift = LandingOfAJumpDown(aManager) - aCalm;
+		JumpDown(aManager);
+		Assert.True(EngineLoop.RunUntil(() => aManager.player.IsIdle(), 5.0f));
+		Vector3 aDrift = aManager.player.transform.position - aCalm;
 		Assert.True(aDrift.magnitude > 0.05f && Vector3.Dot(aDrift, aWind) > 0.0f, aDrift + " " + aWind);
 	}
 
-	// Jumping into an A warp moves the player to the nearest B warp below.
+	// Landing in stage 5's A warp moves the player to the nearest B warp below.
 	[Fact]
 	public void WarpMovesToTheOtherKindBelow()
 	{
-		ClimbDownManager aManager = StartStage(5, null, iStage => iStage.WindProbability = 0);
-		Gimmick_Warp[] aWarps = Object.FindObjectsOfType<Gimmick_Warp>();
-		Gimmick_Warp aTo = System.Array.Find(aWarps, iWarp => iWarp.WarpArea == WarpArea.B);
-		JumpDown(aManager, 1.5f, 3.0f);
+		ClimbDownManager aManager = StartStage5();
+		Gimmick_Warp aTo = System.Array.Find(Object.FindObjectsOfType<Gimmick_Warp>(), iWarp => iWarp.WarpArea == WarpArea.B);
+		JumpInto(aManager, 952.0f);
 		Assert.True(EngineLoop.RunUntil(() => (aManager.player.transform.position - aTo.transform.position).magnitude < 0.01f, 3.0f));
 		Assert.True(EngineLoop.RunUntil(() => aManager.player.IsReadyJump(), 3.0f));
 		Assert.InRange((aManager.player.transform.position - aTo.transform.position).magnitude, 0.0f, 0.2f);
 	}
 
-	// Stage 5 strikes near the player after its lightning cool time: a pointer first, the bolt 1.8 s later, hurting by its damage (thunderbolts held off).
+	// Stage 5's slip wall, and its power-down wall below it: landing on either from a jump slides the player (a slip counted), standing
+	// on it shows the power-down effect with a guide cut by the wall's rate, and the player jumps on from it and lands below.
+	[Theory]
+	[InlineData(964.0f, 0.2f)]
+	[InlineData(958.0f, 0.4f)]
+	public void SlipAndPowerDownWalls(float iY, float iPowerDown)
+	{
+		ClimbDownManager aManager = StartStage5();
+		PlayerController aPlayer = DescendTo(aManager, iY + 2.6f);
+		JumpDown(aManager, 1.4f);
+		Assert.True(EngineLoop.RunUntil(() => aPlayer.GetCurrentState() == PlayerState.SLIP, 1.0f));
+		Assert.Equal(1, aManager.GetSlipCount());
+		Assert.True(EngineLoop.RunUntil(() => aPlayer.IsIdle(), 3.0f));
+		Assert.True(EngineLoop.RunUntil(() => aPlayer.GetComponent<PlayerEffectController>() != null, 0.5f));
+		Assert.Equal(iPowerDown, aManager.LoadWallCondition(aPlayer.transform.position).GetWall().PowerDownRate);
+		EngineLoop.Run(0.5f);
+		Guide_JumpArea aGuide = Object.FindObjectOfType<Guide_JumpArea>();
+		Assert.Equal(aPlayer.jumpDistMax * aPlayer.GetJumpRate(1) * (1.0f - iPowerDown), aGuide.Areas[0].localScale.x, 3);
+		float aOn = aPlayer.transform.position.y;
+		JumpDown(aManager, 1.0f);
+		Assert.True(EngineLoop.RunUntil(() => aPlayer.IsIdle(), 5.0f));
+		Assert.True(aPlayer.transform.position.y < aOn - 0.5f);
+	}
+
+	// Stage 5 strikes near the player after its lightning cool time: a pointer first, the bolt 1.8 s later, hurting by its damage.
 	[Fact]
 	public void LightningStrikesNearThePlayer()
 	{
-		ClimbDownManager aManager = StartStage(5, null, iStage => iStage.ThunderboltCoolTimeMax = 60.0f);
+		ClimbDownManager aManager = StartStage5(iStage => iStage.LightningCoolTimeMax = 5.0f);
 		float aStart = Time.time;
 		Transform aPointer = null;
 		Assert.True(EngineLoop.RunUntil(() => (aPointer = GameObject.Find("LightningPointer(Clone)") != null ? GameObject.Find("LightningPointer(Clone)").transform : null) != null, 6.0f));
@@ -304,32 +569,27 @@ public class HazardTests
 	[Fact]
 	public void RubbleKnocksDown()
 	{
-		ClimbDownManager aManager = StartStage(5);
+		ClimbDownManager aManager = StartStage5(iStage => iStage.RubbleCoolTimeMax = 7.0f);
 		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<Attack_Rubble>() != null, 8.0f));
 		Attack_Rubble aRubble = Object.FindObjectOfType<Attack_Rubble>();
 		Assert.True(aRubble.transform.position.y > aManager.player.transform.position.y + 25.0f);
 		Assert.NotNull(Object.FindObjectOfType<UI_RubbleWarning>());
 		Assert.True(EngineLoop.RunUntil(() => aRubble.IsDone(), 5.0f));
-		Assert.Equal(PlayerState.KNOCKDOWN, aManager.player.GetRequestState() == PlayerState.NONE ? aManager.player.GetCurrentState() : aManager.player.GetRequestState());
+		Assert.Equal(PlayerState.KNOCKDOWN, StateOrRequest(aManager.player));
 		LandsAgainOrDies(aManager.player);
 	}
 
-	// A knockdown or knockback, with its effect on the player, ends in a landing (or in death if health runs out).
-	static void LandsAgainOrDies(PlayerController iPlayer)
-	{
-		Assert.True(EngineLoop.RunUntil(() => iPlayer.GetComponent<PlayerEffectController>() != null, 1.0f));
-		Assert.True(EngineLoop.RunUntil(() => iPlayer.IsIdle() || iPlayer.IsDead(), 10.0f));
-	}
-
-	// Stage 5 strikes one of its electric rails after its thunderbolt cool time; the current runs down the rail (a strike on the lowest rail, with none below it, fizzles)
-	// and hurts the player it passes by the rail's damage. Lightning and rubble are held off here.
+	// Stage 5 strikes one of its electric rails after its thunderbolt cool time; the current runs down the rail (a strike on the lowest
+	// rail, with none below it, fizzles) and hurts the player standing on the rails, met straight down the middle, by the rail's damage.
 	[Fact]
 	public void ThunderboltRunsDownARail()
 	{
-		ClimbDownManager aManager = StartStage(5, null, iStage => { iStage.LightningCoolTimeMax = 60.0f; iStage.RubbleCoolTimeMax = 60.0f; });
+		ClimbDownManager aManager = StartStage5(iStage => iStage.ThunderboltCoolTimeMax = 3.0f);
 		float aStart = Time.time;
 		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<Attack_Thunder>() != null, 4.0f));
 		Assert.InRange(Time.time - aStart, 2.0f, 3.1f);
+		DescendTo(aManager, 975.5f, 0.0f, 0.0f);
+		aManager.player.SetDamage(0.0f);
 		Dictionary<Attack_Thunder, float> aTops = new Dictionary<Attack_Thunder, float>();
 		Assert.True(EngineLoop.RunUntil(() =>
 		{
@@ -344,137 +604,5 @@ public class HazardTests
 		Assert.InRange(HealthDamage(aManager.player), 4.9f, 5.1f);
 	}
 
-	// Per-hit traps under the spawn point hurt by their damage at each hit: arrows every cool time, a blade swinging through every 1.5 s
-	// (each swing takes range 3 over speed 2), a propeller at most once a second. Each run first clears the damage taken while the stage got ready.
-	[Theory]
-	[InlineData(18, 10.0f, 2.0f)]
-	[InlineData(19, 10.0f, 1.5f)]
-	[InlineData(25, 5.0f, 1.0f)]
-	public void PerHitTrapsHurt(int iRow, float iDamage, float iPeriod)
-	{
-		PlayerController aPlayer = StartStage(3, iGimmicks => Copy(iGimmicks, 2, iRow)).player;
-		EngineLoop.Run(0.3f);
-		aPlayer.SetDamage(0.0f);
-		float[] aTimes = new float[2];
-		for (int i = 0; i < 2; ++i)
-		{
-			float aBefore = HealthDamage(aPlayer);
-			Assert.True(EngineLoop.RunUntil(() => HealthDamage(aPlayer) > aBefore, iPeriod + 0.5f));
-			aTimes[i] = Time.time;
-			Assert.InRange(HealthDamage(aPlayer) - aBefore, iDamage - 0.1f, iDamage + 0.1f);
-		}
-		Assert.InRange(aTimes[1] - aTimes[0], iPeriod - 0.1f, iPeriod + 0.1f);
-	}
-
-	// Per-second hazards under the spawn point hurt by their damage per second (10; 5 for the insects) while on; stays come at the 50 Hz physics
-	// step, so 10 per second gives about 8.3 in each second here. A laser and a pond hurt always, spears and steam for their 1 s in each 2 s,
-	// spores puffed every 3 s for 2 s once their cloud reaches the player, gold insects while a swarm is out (0.5 s in each 1.5 s).
-	[Theory]
-	[InlineData(21, 15.0f, 17.5f)]
-	[InlineData(28, 15.0f, 17.5f)]
-	[InlineData(20, 7.0f, 9.0f)]
-	[InlineData(27, 7.0f, 9.0f)]
-	[InlineData(29, 5.0f, 14.0f)]
-	[InlineData(32, 2.0f, 4.5f)]
-	public void PerSecondHazardsHurt(int iRow, float iMin, float iMax)
-	{
-		PlayerController aPlayer = StartStage(3, iGimmicks => Copy(iGimmicks, 2, iRow)).player;
-		EngineLoop.Run(0.3f);
-		aPlayer.SetDamage(0.0f);
-		float aBefore = HealthDamage(aPlayer);
-		EngineLoop.Run(2.0f);
-		Assert.InRange(HealthDamage(aPlayer) - aBefore, iMin, iMax);
-	}
-
-	// A time bomb jumped onto blows 2 s after the touch: it hurts by its damage and knocks the player back.
-	[Fact]
-	public void TimeBombBlowsAfterATouch()
-	{
-		ClimbDownManager aManager = StartStage(3, iGimmicks => { iGimmicks.Get(2).Parameter1 = 0.0f; Copy(iGimmicks, 1, 22); });
-		JumpDown(aManager);
-		Gimmick_TimeBomb aBomb = Object.FindObjectOfType<Gimmick_TimeBomb>();
-		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aManager.player) > 0.0f, 5.0f));
-		Assert.Equal(PlayerState.KNOCKBACK, aManager.player.GetRequestState() == PlayerState.NONE ? aManager.player.GetCurrentState() : aManager.player.GetRequestState());
-		Assert.False(aBomb.enabled);
-		EngineLoop.Run(0.5f);
-		Assert.InRange(HealthDamage(aManager.player), 14.9f, 15.1f);
-		LandsAgainOrDies(aManager.player);
-	}
-
-	// Freezing wind under the spawn point blows for its stun seconds in each cool time and stuns by its seconds and damage; a plant jumped into
-	// catches the player for its stun seconds, hurts by its damage and pulls the player to itself.
-	[Theory]
-	[InlineData(24, 1.0f)]
-	[InlineData(30, 2.0f)]
-	public void StunningTrapsHold(int iRow, float iSeconds)
-	{
-		bool aIsPlant = iRow == 30;
-		ClimbDownManager aManager = StartStage(3, iGimmicks => { if (aIsPlant) { iGimmicks.Get(2).Parameter1 = 0.0f; Copy(iGimmicks, 1, iRow); } else { Copy(iGimmicks, 2, iRow); } });
-		PlayerController aPlayer = aManager.player;
-		// The wind blew already while the stage got ready: the next blow is awaited.
-		Collider aWind = aIsPlant ? null : Object.FindObjectOfType<Gimmick_IceWind>().collider;
-		if (aIsPlant) { JumpDown(aManager); } else { Assert.True(EngineLoop.RunUntil(() => !aWind.enabled, 5.0f)); Assert.True(EngineLoop.RunUntil(() => aWind.enabled, 5.0f)); }
-		float aBefore = HealthDamage(aPlayer);
-		Assert.True(EngineLoop.RunUntil(() => aPlayer.GetCurrentState() == PlayerState.STAN, 5.0f));
-		float aStunned = Time.time;
-		Assert.True(EngineLoop.RunUntil(() => aPlayer.GetCurrentState() != PlayerState.STAN, 5.0f));
-		Assert.InRange(Time.time - aStunned, iSeconds - 0.5f, iSeconds + 0.5f);
-		EngineLoop.Run(0.2f);
-		Assert.InRange(HealthDamage(aPlayer) - aBefore, 4.9f, 5.1f);
-		if (aIsPlant) { Assert.InRange((aPlayer.transform.position - Object.FindObjectOfType<Gimmick_Plant>().transform.position).magnitude, 0.0f, 0.1f); }
-	}
-
-	// A honeycomb touched sends a bee after the player: it follows the head and stings by the comb's damage once a second.
-	[Fact]
-	public void BeeFromHoneycombStings()
-	{
-		PlayerController aPlayer = StartStage(3, iGimmicks => Copy(iGimmicks, 2, 31)).player;
-		Bee aBee = Object.FindObjectOfType<Bee>();
-		aPlayer.SetDamage(0.0f);
-		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aPlayer) > 0.0f, 1.5f));
-		EngineLoop.Run(2.5f);
-		Assert.InRange(HealthDamage(aPlayer), 14.9f, 15.1f);
-		Assert.InRange((aBee.transform.position - aPlayer.GetAnimator().GetBoneTransform(HumanBodyBones.Head).position).magnitude, 0.0f, 0.1f);
-	}
-
-	// A smoke switch under the feet puffs its smoke once; stage 5's cloud drifts right over its range at its speed and starts over.
-	[Fact]
-	public void SmokePuffsAndCloudDrifts()
-	{
-		StartStage(3, iGimmicks => Copy(iGimmicks, 2, 26));
-		EngineLoop.Run(0.5f);
-		Gimmick_Smoke aSmoke = Object.FindObjectOfType<Gimmick_Smoke>();
-		Assert.True(aSmoke.isActive);
-		Assert.Single(Object.FindObjectsOfType<ParticleSystem>(), iParticle => iParticle.name == "Smoke(Clone)");
-		StartStage(5, null, iStage => iStage.WindProbability = 0);
-		Gimmick_Cloud aCloud = Object.FindObjectOfType<Gimmick_Cloud>();
-		float aLeft = aCloud.transform.position.x;
-		float aRight = aLeft;
-		for (int i = 0; i < 50; ++i)
-		{
-			EngineLoop.Run(0.1f);
-			aLeft = Mathf.Min(aLeft, aCloud.transform.position.x);
-			aRight = Mathf.Max(aRight, aCloud.transform.position.x);
-		}
-		Assert.InRange(aRight - aLeft, 3.8f, 4.0f);
-	}
-
-	// A spider waiting 2.5 below goes for the player within its radius, closes in and bites by its damage, then waits out its cool time.
-	[Fact]
-	public void SpiderClosesInAndBites()
-	{
-		ClimbDownManager aManager = StartStage(3, iGimmicks => { iGimmicks.Get(2).Parameter1 = 0.0f; Copy(iGimmicks, 1, 33); });
-		PlayerController aPlayer = aManager.player;
-		MonsterController aSpider = System.Array.Find(Object.FindObjectsOfType<MonsterController>(), iMonster => iMonster.GetBasePoint().GetParameter().LayoutID == 1);
-		float aFar = (aSpider.transform.position - aPlayer.transform.position).magnitude;
-		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aPlayer) > 0.0f, 5.0f));
-		float aBitten = Time.time;
-		Assert.Same(aPlayer, aSpider.GetTarget());
-		Assert.True((aSpider.transform.position - aPlayer.transform.position).magnitude < aFar - 1.0f);
-		Assert.InRange(HealthDamage(aPlayer), 5.0f * (1.0f - Players.GetInstance().GetCurrent().GetMonsterResist()), 5.1f);
-		float aOnce = HealthDamage(aPlayer);
-		Assert.True(EngineLoop.RunUntil(() => HealthDamage(aPlayer) > aOnce, 5.0f));
-		Assert.InRange(Time.time - aBitten, 2.0f, 2.3f);
-		Assert.InRange(HealthDamage(aPlayer), 2.0f * aOnce - 0.01f, 2.0f * aOnce + 0.01f);
-	}
+	#endregion
 }
