@@ -101,6 +101,7 @@ namespace UnityEngine
 		/// <summary>One frame: Start, fixed steps, Update, Invoke, coroutines, engine ticks, LateUpdate, OnGUI, Destroy.</summary>
 		public static void Step()
 		{
+			WWW.Pace();
 			Input.NextFrame();
 			float aDelta = FrameSeconds * Time.sTimeScale;
 			Time.sFrameCount++;
@@ -283,7 +284,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<Object, float> aEntry in sDestroys.ToArray())
 			{
 				if (aEntry.Value > Time.sTime + 1e-5f) { continue; }
-				sDestroys.Remove(aEntry);
+				sDestroys.RemoveAt(sDestroys.FindIndex(iEach => ReferenceEquals(iEach.Key, aEntry.Key) && iEach.Value == aEntry.Value));
 				if (!aEntry.Key.mDestroyed) { DestroyNow(aEntry.Key); }
 			}
 		}
@@ -337,13 +338,14 @@ namespace UnityEngine
 
 		private static void MarkDestroyed(GameObject iObject)
 		{
+			// Removed before they are marked: a destroyed object no longer equals itself.
 			foreach (Component aComponent in iObject.mComponents)
 			{
-				aComponent.mDestroyed = true;
 				sComponents.Remove(aComponent);
+				aComponent.mDestroyed = true;
 			}
-			iObject.mDestroyed = true;
 			sObjects.Remove(iObject);
+			iObject.mDestroyed = true;
 		}
 		#endregion
 
