@@ -346,6 +346,10 @@ public class ClimbTests
 		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Result") && (aResult = ST_UIManager.GetInstance().GetMenu<Menu_Result>("Menu_Result", false)).Next.activeSelf && !aResult.IsProduction(), 20.0f));
 		Press("Menu_Result", "Next");
 		Assert.True(EngineLoop.RunUntil(() => IsBooted("Menu_Result_Mission") && ST_UIManager.GetInstance().GetMenu<Menu_Result_Mission>("Menu_Result_Mission", false).StageSelect.activeSelf, 40.0f));
+		// The missions met are replaced in their slots by the next ones; one not met stays where it was.
+		UI_Missions aMissions = ST_UIManager.GetInstance().GetMenu<Menu_Result_Mission>("Menu_Result_Mission", false).GetComponentInChildren<UI_Missions>();
+		Mission[] aCurrent = Stages.GetInstance().GetStage(iStageID).GetCurrentMissions();
+		for (int i = 0; i < aCurrent.Length; ++i) { Assert.Same(aCurrent[i], aMissions.MissionUIs[i].GetMission()); }
 		Press("Menu_Result_Mission", "StageSelect");
 		Assert.True(EngineLoop.RunUntil(() => ST_SceneManager.GetInstance().IsCurrentScene(Scene.STAGE) && !ST_SceneManager.GetInstance().IsChangeScene(), 20.0f));
 		return Stages.GetInstance().GetStage(iStageID);
