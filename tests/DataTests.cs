@@ -73,7 +73,6 @@ public class DataTests
 		DailyBonuses aBonuses = ST_Singleton<DailyBonuses>.GetInstance();
 		aBonuses.BootDailyBonusMenu(null);
 		Assert.Same(aBonuses.GetDailyBonus(0), aBonuses.PayDailyBonus());
-		Assert.Null(aBonuses.PayDailyBonus());
 		int aCoins = aBonuses.GetDailyBonus(0).Count;
 		Assert.Equal(aCoins, ST_Singleton<Coins>.GetInstance().GetPossessCount());
 

@@ -48,7 +48,7 @@ public class HazardTests
 
 	// Waits until the player is ready, then aims iDown below and iRight to the right and jumps, as a finger on the wall would:
 	// held until the ring is PERFECT, or briefly in fever.
-	public static void JumpDown(ClimbDownManager iManager, float iDown = 1.5f, float iRight = 0.0f)
+	internal static void JumpDown(ClimbDownManager iManager, float iDown = 1.5f, float iRight = 0.0f)
 	{
 		Assert.True(EngineLoop.RunUntil(() => iManager.IsGameState(GameState.JUMP) && iManager.player.IsIdle() && !iManager.jumpController.IsInReset(), 10.0f));
 		Vector2 aScreen = iManager.cameraController.GetCamera().WorldToScreenPoint(iManager.player.transform.position + Vector3.down * iDown + Vector3.right * iRight);
@@ -69,7 +69,7 @@ public class HazardTests
 
 	// Jumps down from where the player is as a climber passing the other hazards does: down iLane (the free lane, or the middle line
 	// where nothing lies above), then across at the height sought, to land with the feet near (iX, iY); returns as the player lands there.
-	public static PlayerController DescendTo(ClimbDownManager iManager, float iY, float iX = 0.0f, float iLane = LANE)
+	internal static PlayerController DescendTo(ClimbDownManager iManager, float iY, float iX = 0.0f, float iLane = LANE)
 	{
 		PlayerController aPlayer = iManager.player;
 		for (int i = 0; i < 60; ++i)
