@@ -9,20 +9,6 @@ using static TestWorld;
 // Issue 12: the debug menu, achievements, ads and tutorials, booted as the real start boots.
 public class ExtrasTests
 {
-	static string Dir([System.Runtime.CompilerServices.CallerFilePath] string iPath = "") { return Path.GetDirectoryName(iPath); }
-
-	static void Launch(Scene iStartScene, bool iIsNewSave = true)
-	{
-		TestWorld.Reset();
-		if (iIsNewSave)
-		{
-			EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "extras-" + Guid.NewGuid().ToString("N") + ".prefs");
-		}
-		Directory.SetCurrentDirectory(Path.Combine(Dir(), ".."));
-		Boot.Start(iStartScene);
-		EngineLoop.Step();
-	}
-
 	// A tap on the control at that path under the root, then a few frames.
 	static void Tap(Component iRoot, string iPath)
 	{
@@ -537,16 +523,6 @@ public class ExtrasTests
 		Assert.False(aTutorial.IsFinish(TutorialPhase.FINISH));
 		Assert.True(EngineLoop.RunUntil(() => Scenes().IsCurrentScene(Scene.HOME), 20f));
 		AssertMessages("Briefing2", 0);
-	}
-
-	// A tap anywhere on the screen (pressed, then released).
-	static void TapScreen()
-	{
-		Vector2 aAt = new Vector2(Screen.width / 2, Screen.height / 2);
-		Input.SetTouches(new Touch(0, aAt, TouchPhase.Began));
-		EngineLoop.Step();
-		Input.SetTouches(new Touch(0, aAt, TouchPhase.Ended));
-		EngineLoop.Step();
 	}
 
 	[Fact]

@@ -128,7 +128,7 @@ public class HazardTests
 	{
 		for (int i = 0; i < iInputs; ++i)
 		{
-			if (iSide == 0) { Tap(); } else { Swipe(iSide * 200.0f); }
+			if (iSide == 0) { TestWorld.TapScreen(); } else { Swipe(iSide * 200.0f); }
 		}
 	}
 
@@ -141,15 +141,6 @@ public class HazardTests
 		Input.SetTouches(new Touch(0, aTo, TouchPhase.Moved));
 		EngineLoop.Step();
 		Input.SetTouches(new Touch(0, aTo, TouchPhase.Ended));
-		EngineLoop.Step();
-	}
-
-	static void Tap()
-	{
-		Vector2 aAt = new Vector2(Screen.width / 2, Screen.height / 2);
-		Input.SetTouches(new Touch(0, aAt, TouchPhase.Began));
-		EngineLoop.Step();
-		Input.SetTouches(new Touch(0, aAt, TouchPhase.Ended));
 		EngineLoop.Step();
 	}
 

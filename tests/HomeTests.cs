@@ -9,21 +9,6 @@ using static TestWorld;
 // Issue 8: the home scene and its menus, booted as the real start boots.
 public class HomeTests
 {
-	static string Dir([System.Runtime.CompilerServices.CallerFilePath] string iPath = "") { return Path.GetDirectoryName(iPath); }
-
-	// A new run of the game on the save left by the last one (or an empty save).
-	static void Launch(Scene iStartScene, bool iIsNewSave)
-	{
-		TestWorld.Reset();
-		if (iIsNewSave)
-		{
-			EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "home-" + Guid.NewGuid().ToString("N") + ".prefs");
-		}
-		Directory.SetCurrentDirectory(Path.Combine(Dir(), ".."));
-		Boot.Start(iStartScene);
-		EngineLoop.Step();
-	}
-
 	// A first run from the start: the language's OK, the tutorial offer's No, Game Start and the
 	// gender pick's man with Yes, which goes HOME; iCoins and iSetUp give the save what earlier
 	// play would have left (the pick saves it). The first home visit of the day adds the

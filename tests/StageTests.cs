@@ -9,22 +9,6 @@ using static TestWorld;
 // Issue 9: the stage select and its mission view, booted as the real start boots.
 public class StageTests
 {
-	static string Dir([System.Runtime.CompilerServices.CallerFilePath] string iPath = "") { return Path.GetDirectoryName(iPath); }
-
-	// A new run of the game on the save left by the last one (or an empty save).
-	static void Launch(Scene iStartScene, bool iIsNewSave, Action iBooted = null)
-	{
-		TestWorld.Reset();
-		if (iIsNewSave)
-		{
-			EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "stage-" + Guid.NewGuid().ToString("N") + ".prefs");
-		}
-		Directory.SetCurrentDirectory(Path.Combine(Dir(), ".."));
-		Boot.Start(iStartScene);
-		if (iBooted != null) { iBooted(); }
-		EngineLoop.Step();
-	}
-
 	// The save a player has after the tutorial, the man picked; iSetUp changes the progress;
 	// then the game is started again straight into the stage select.
 	static Menu_Stage StartStage(Action iSetUp = null, Action iBooted = null)

@@ -14,6 +14,33 @@ static class TestWorld
 		EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "fw-" + System.Guid.NewGuid().ToString("N") + ".prefs");
 	}
 
+	// A new run of the game from the boot scene, on a new save or on the save the last run left;
+	// iBooted runs before its first frame.
+	public static void Launch(Scene iStartScene, bool iIsNewSave = true, System.Action iBooted = null)
+	{
+		Reset();
+		if (iIsNewSave)
+		{
+			EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "run-" + System.Guid.NewGuid().ToString("N") + ".prefs");
+		}
+		Directory.SetCurrentDirectory(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())));
+		Boot.Start(iStartScene);
+		if (iBooted != null) { iBooted(); }
+		EngineLoop.Step();
+	}
+
+	static string SourceFile([CallerFilePath] string iPath = "") { return iPath; }
+
+	// A tap anywhere on the screen (pressed, then released).
+	public static void TapScreen()
+	{
+		Vector2 aAt = new Vector2(Screen.width / 2, Screen.height / 2);
+		Input.SetTouches(new Touch(0, aAt, TouchPhase.Began));
+		EngineLoop.Step();
+		Input.SetTouches(new Touch(0, aAt, TouchPhase.Ended));
+		EngineLoop.Step();
+	}
+
 	public static ST_Core StartCore()
 	{
 		Boot.MakeUICamera();

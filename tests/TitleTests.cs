@@ -11,20 +11,14 @@ public class TitleTests
 {
 	static readonly System.Collections.Generic.List<string> sServerLog = new System.Collections.Generic.List<string>();
 
-	static string Dir([System.Runtime.CompilerServices.CallerFilePath] string iPath = "") { return Path.GetDirectoryName(iPath); }
-
 	// A new run of the game on a new save, or on the save the last run left.
 	static void Launch(bool iIsNewSave = true)
 	{
-		TestWorld.Reset();
-		if (iIsNewSave)
+		TestWorld.Launch(Scene.TITLE, iIsNewSave, () =>
 		{
-			EngineLoop.PrefsPath = Path.Combine(Path.GetTempPath(), "title-" + Guid.NewGuid().ToString("N") + ".prefs");
-		}
-		Directory.SetCurrentDirectory(Path.Combine(Dir(), ".."));
-		Boot.Start();
-		sServerLog.Clear();
-		Boot.Server.Log = iLine => { lock (sServerLog) { sServerLog.Add(iLine); } };
+			sServerLog.Clear();
+			Boot.Server.Log = iLine => { lock (sServerLog) { sServerLog.Add(iLine); } };
+		});
 		Assert.True(EngineLoop.RunUntil(() => Booted("Menu_Title"), 20.0f));
 	}
 
