@@ -26,7 +26,7 @@ public class ClimbTests
 		Assert.NotNull(GameObject.FindWithTag("SpawnPoint"));
 		Assert.Equal(900.0f, Object.FindObjectOfType<GimmickActiveChecker>().transform.position.y);
 		WallCondition[] aWalls = Object.FindObjectsOfType<WallCondition>();
-		Assert.Equal(2, aWalls.Length);
+		Assert.Equal(4, aWalls.Length);
 		Assert.All(aWalls, iWall => Assert.NotNull(iWall.GetRingGauge()));
 		Assert.Equal(3.0f, aManager.player.jumpDistMax);
 		Assert.Equal(0.0f, aManager.player.GetDamageRate());
@@ -240,6 +240,18 @@ public class ClimbTests
 		aPlayer.AddCondition(new PlayerController.Damage(aPlayer.GetDamageMax() * 0.5f, DamageType.HP));
 		Assert.True(EngineLoop.RunUntil(() => aPlayer.IsDead(), 1.0f));
 		WaitFailedResult(aManager, DamageType.HP);
+	}
+
+	// Issue 23: a jump that leaves the 20-wide wall's side lands on the map chip's dead area beside it, which kills at once (NG).
+	[Fact]
+	public void AJumpOffTheWallsSideDiesOnTheDeadArea()
+	{
+		ClimbDownManager aManager = StartStage(1);
+		HazardTests.DescendTo(aManager, 990.0f, 8.5f, 8.5f);
+		HazardTests.JumpDown(aManager, 1.5f, 2.5f);
+		Assert.True(EngineLoop.RunUntil(() => aManager.player.IsDead(), 5.0f));
+		Assert.True(aManager.player.transform.position.x > 10.0f);
+		WaitFailedResult(aManager, DamageType.NG);
 	}
 
 	[Fact]
