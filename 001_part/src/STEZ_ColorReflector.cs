@@ -29,6 +29,9 @@ public class STEZ_ColorReflector : MonoBehaviour {
 	public void SetColor( Color iColor ) {
 		// material gives this renderer its own copy. sharedMaterial changes every renderer that
 		// uses the material.
+		if( mRenderer == null ) {
+			mRenderer = GetComponent<Renderer>();
+		}
 		Material lMaterial = IsShared ? mRenderer.sharedMaterial : mRenderer.material;
 		lMaterial.color = iColor;
 	}
@@ -53,7 +56,7 @@ public class STEZ_ColorReflector : MonoBehaviour {
 	/// <exception cref="">なし</exception>
 	/// <see cref="UnityEngine.MonoBehaviour.Awake()">Awake</see>
 	void Awake() {
-		// SetColor and GetColor need this, so they must not be called before Awake.
+		// GetColor needs this, so it must not be called before Awake.
 		mRenderer = GetComponent<Renderer>();
 	}
 }
