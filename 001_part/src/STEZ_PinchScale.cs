@@ -219,7 +219,7 @@ public class STEZ_PinchScale : MonoBehaviour
 				if(mIsSampling == true)
 				{
 					// スケールの比率を合わせる。
-					float lScaleDistance = FixedMove ? mScaleMax - mScaleMin : mScale;
+					float lScaleDistance = (FixedMove || mScale == 0) ? mScaleMax - mScaleMin : mScale;
 					// rLength is the change in finger distance in screen units since the last
 					// frame.
 					mScale = Mathf.Clamp(mScale + (rLength -mPreviousLength) *(ScaleRate * lScaleDistance), mScaleMin, mScaleMax);
