@@ -12,6 +12,8 @@ public class STEZ_UIBase : MonoBehaviour {
 	 */
 	public STEZ_UIState GetState()
 	{
+		if (mFSM == null) Awake();
+
 		return mFSM.GetRequestState();
 	}
 
