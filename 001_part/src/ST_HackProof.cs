@@ -22,24 +22,32 @@ public abstract class ST_HackProof
 
 		public void Register(ST_HackProof iValue)
 		{
-			mList.AddLast(iValue);
-			this.UpdateHash();
+			lock(mList) {
+				mList.AddLast(iValue);
+				this.UpdateHash();
+			}
 		}
 
 		public void Unregister(ST_HackProof iValue)
 		{
-			mList.Remove(iValue);
-			this.UpdateHash();
+			lock(mList) {
+				mList.Remove(iValue);
+				this.UpdateHash();
+			}
 		}
 
 		public void UpdateHash()
 		{
-			mHash = this.ComputeHash();
+			lock(mList) {
+				mHash = this.ComputeHash();
+			}
 		}
 
 		public bool Validate()
 		{
-			return (mHash == ComputeHash());
+			lock(mList) {
+				return (mHash == ComputeHash());
+			}
 		}
 
 		private void Initialize()
