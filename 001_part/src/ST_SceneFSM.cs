@@ -29,8 +29,7 @@ public class ST_SceneFSM : MonoBehaviour
 
     public void Terminate()
     {
-        // Terminates every scene component under this object, including ones that were replaced by
-        // SwapScene.
+        // Terminates every scene component under this object.
         ST_Scene[] tScenes = GetComponentsInChildren<ST_Scene>();
         foreach (ST_Scene tScene in tScenes)
         {
@@ -61,20 +60,30 @@ public class ST_SceneFSM : MonoBehaviour
 
     public void SwapScene<T_TYPE>(string iSceneID, Transform iSceneRoot) where T_TYPE : ST_Scene
     {
-        if (GetScene(iSceneID) == null)
+        ST_Scene tOldScene = GetScene(iSceneID);
+        if (tOldScene == null)
         {
             AddScene<T_TYPE>(iSceneID, iSceneRoot);
             return;
         }
 
-        // The old scene component stays on the root object and is not terminated, so GetScene may
-        // still find it first.
+        // The old scene component is terminated and removed; if it is the current scene, that
+        // happens once UpdateScene has exited it.
         ST_Scene tScene = iSceneRoot.gameObject.AddComponent<T_TYPE>();
         tScene.Initialize(iSceneID, this);
 
         if ((mCurrentScene != null) && (iSceneID == mCurrentScene.GetID()))
         {
             mRequestScene = tScene;
+        }
+        else
+        {
+            if (mRequestScene == tOldScene)
+            {
+                mRequestScene = tScene;
+            }
+            tOldScene.Terminate();
+            Destroy(tOldScene);
         }
     }
 
@@ -142,6 +151,13 @@ public class ST_SceneFSM : MonoBehaviour
 
             mPreviousScene = mCurrentScene;
             mCurrentScene = mRequestScene;
+
+            if ((mPreviousScene != null) && (mCurrentScene != null) && (mPreviousScene != mCurrentScene) && (mPreviousScene.GetID() == mCurrentScene.GetID()))
+            {
+                mPreviousScene.Terminate();
+                Destroy(mPreviousScene);
+                mPreviousScene = mCurrentScene;
+            }
 
             if (mCurrentScene != null)
             {
