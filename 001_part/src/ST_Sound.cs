@@ -122,6 +122,11 @@ public class ST_Sound : MonoBehaviour
             mVolumeFrom = mVolumeTo;
             mIsChangeVolume = false;
             UpdateVolume();
+            if (mIsStop)
+            {
+                mAudio.Stop();
+                mIsStop = false;
+            }
         }
     }
 
