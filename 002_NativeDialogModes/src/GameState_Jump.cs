@@ -124,7 +124,7 @@ public class GameState_Jump : GameStateBase
         JumpController anController = GetThis().jumpController;
 
         // ジャンプ無効化
-        if (GetFSM().GetPreviousState() != GameState.ACCIDENT)
+        if (GetFSM().GetRequestState() != GameState.ACCIDENT)
         {
             anController.Reset();
         }
