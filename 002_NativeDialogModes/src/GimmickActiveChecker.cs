@@ -109,11 +109,11 @@ public class GimmickActiveChecker : MonoBehaviour
                     {
                         anAnimator.enabled = mIsActive;
                     }
-                    foreach (Collider aCollider in GetComponentsInChildren<Collider>())
+                    foreach (Collider aCollider in aGimmick.GetComponentsInChildren<Collider>())
                     {
                         aCollider.enabled = mIsActive;
                     }
-                    foreach (Renderer aRenderer in GetComponentsInChildren<Renderer>())
+                    foreach (Renderer aRenderer in aGimmick.GetComponentsInChildren<Renderer>())
                     {
                         aRenderer.enabled = mIsActive;
                     }
