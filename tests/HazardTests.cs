@@ -356,6 +356,17 @@ public class HazardTests
 		LandsAgainOrDies(aManager.player);
 	}
 
+	// A bomb whose fuse runs out after the player who lit it died blows once and stops.
+	[Fact]
+	public void TimeBombOverADeadPlayerBlowsOnce()
+	{
+		ClimbDownManager aManager = StartStage(2);
+		PlayerController aPlayer = JumpInto(aManager, 967.0f);
+		Gimmick_TimeBomb aBomb = Object.FindObjectOfType<Gimmick_TimeBomb>();
+		Assert.True(aPlayer.AddDamage(aPlayer.GetDamageMax(), false, DamageType.HP));
+		Assert.True(EngineLoop.RunUntil(() => !aBomb.enabled, 3.0f));
+	}
+
 	// Stage 3's freezing wind blows for its stun seconds in each cool time and stuns by its seconds and damage; stage 4's plant, jumped
 	// into, catches the player for its stun seconds, hurts by its damage and pulls the player to itself.
 	[Theory]

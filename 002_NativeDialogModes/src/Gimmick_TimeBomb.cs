@@ -50,6 +50,7 @@ public class Gimmick_TimeBomb : Gimmick_Base
 		{
 			if (mPlayer.IsDead())
 			{
+				base.enabled = false;
 				return;
 			}
 			LayerMask layerMask = ST_Unity.GetLayerMask(Layer.PLAYER);
