@@ -19,7 +19,7 @@ public class GrayScaleController : MonoBehaviour
 
 	private void Update()
 	{
-		float num = Speed + ST_Singleton<ST_Time>.GetInstance().GetDeltaTime();
+		float num = Speed * ST_Singleton<ST_Time>.GetInstance().GetDeltaTime();
 		if (Gray)
 		{
 			mCurrentScale -= num;
