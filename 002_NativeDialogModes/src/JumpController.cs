@@ -272,11 +272,17 @@ public class JumpController : MonoBehaviour
 			yield return null;
 		}
 
+		while ( mIsInStart )
+			yield return null;
+
 		var cdmanager = ST_Singleton<ClimbDownManager>.GetInstance();
 		var player = cdmanager.player;
 
 		while ( player == null )
+		{
 			yield return null;
+			player = cdmanager.player;
+		}
 		while( player.IsKnockbacking() )
 			yield return null;
 
@@ -646,7 +652,7 @@ public class JumpController : MonoBehaviour
             // The queued jump and the landing list always gain one entry together, which
             // GetLatestLandingPoint relies on.
             mJumpQueues.Enqueue( new JumpQueue( markerPoint, combo,
-                mIsSpecialMode, area.Type ) );
+                mIsSpecialMode, area != null ? area.Type : RingGaugeArea.MISS ) );
             mLandingPointList.Add( markerPoint );
 
             mCurrentLandingMarker = null;
