@@ -266,8 +266,9 @@ public class MapManager : ST_Singleton< MapManager >
 				int					aPatternID				= 0;
 				MapLayout.Pattern	aPattern				= null;
 				// Rerolls until the group differs from the last chip's group. If every pattern of
-				// a chip shares that group, this never ends.
-				while( aPattern == null || aPattern.GroupID == aPastGroupID )
+				// a chip shares that group, any pattern is accepted.
+				bool				aHasOtherGroup			= Array.Exists( aPatterns, aCandidate => aCandidate != null && aCandidate.GroupID != aPastGroupID );
+				while( aPattern == null || ( aHasOtherGroup && aPattern.GroupID == aPastGroupID ) )
 				{
 					aPatternID								= UnityEngine.Random.Range(0, aPatterns.Length) + 1;
 					aPattern								= aMapLayouts.GetPattern( iLayoutID, aChipID, aPatternID );
