@@ -362,7 +362,7 @@ public class Menu_Main : STEZ_Menu
 					}
 					
 					//オプション
-					if (_UIManager.BootMenu("Menu_Option",mActiveMenu.gameObject))
+					if ((mActiveMenu != null) ? _UIManager.BootMenu("Menu_Option",mActiveMenu.gameObject) : _UIManager.BootMenu("Menu_Option"))
 					{
 					}
 					mIsPressedInFrame = true;
