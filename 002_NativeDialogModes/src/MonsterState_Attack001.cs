@@ -79,7 +79,7 @@ public class MonsterState_Attack001 : MonsterState_AttackBase
                 this.mIsAttacked = true;
             }
         }
-        else
+        else if ( false == pAnimator.GetNextAnimatorStateInfo(0).IsName( "Base Layer.Attack" ) )
         {
             // 攻撃失敗した
             this.mIsAttacked = true;
