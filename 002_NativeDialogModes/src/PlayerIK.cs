@@ -51,6 +51,8 @@ public class PlayerIK : MonoBehaviour {
 
 		Vector3 IKUp = rotation * Vector3.up;//足のマッスルの持つ現在のアップベクトル
 		rotation = Quaternion.FromToRotation(IKUp,hit.normal) * rotation;
+		mAnimator.SetIKRotation (footGoal, rotation);
+		mAnimator.SetIKRotationWeight (footGoal, weight);
 	}
 
 	// 足設置セットアップ
@@ -69,15 +71,15 @@ public class PlayerIK : MonoBehaviour {
 		//ブレンド中の処理
 		if (mAnimator.IsInTransition (0)) {
 			//遷移先が足固定モーションだったら0から1に補間
-			if (IsFootPlantMotion (state)) {
-				if (!IsFootPlantMotion (next)) {
+			if (IsFootPlantMotion (next)) {
+				if (!IsFootPlantMotion (state)) {
 					// Fourth power of transition time: 0 at the start, 0.0625 halfway, 1 at the
 					// end.
 					leftWeight = rightWeight = Mathf.Pow (mAnimator.GetAnimatorTransitionInfo (0).normalizedTime, 4f);
 				}
 			}
 			//遷移先が足固定モーションでなかったら1から0に補間
-			else if (IsFootPlantMotion (next)) {
+			else if (IsFootPlantMotion (state)) {
 				// Fourth power of the remaining time: 1 at the start, 0.0625 halfway, 0 at the
 				// end.
 				leftWeight = rightWeight = Mathf.Pow (1f-mAnimator.GetAnimatorTransitionInfo (0).normalizedTime, 4f);

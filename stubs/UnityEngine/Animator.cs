@@ -23,6 +23,7 @@ namespace UnityEngine
 		private Dictionary<string, float> mFloats = new Dictionary<string, float>();
 		private HashSet<string> mTriggers = new HashSet<string>();
 		private Dictionary<AvatarIKGoal, Vector3> mIKPositions = new Dictionary<AvatarIKGoal, Vector3>();
+		private Dictionary<AvatarIKGoal, Quaternion> mIKRotations = new Dictionary<AvatarIKGoal, Quaternion>();
 
 		public float speed { get { return mSpeed; } set { mSpeed = value; } }
 		public bool applyRootMotion { get { return mApplyRootMotion; } set { mApplyRootMotion = value; } }
@@ -115,13 +116,20 @@ namespace UnityEngine
 
 		public Quaternion GetIKRotation(AvatarIKGoal iGoal)
 		{
+			Quaternion aRotation;
+			if (mIKRotations.TryGetValue(iGoal, out aRotation))
+			{
+				return aRotation;
+			}
 			Transform aBone = FindChild(transform, iGoal.ToString());
 			return aBone != null ? aBone.rotation : transform.rotation;
 		}
 
 		public void SetIKPosition(AvatarIKGoal iGoal, Vector3 iPosition) { mIKPositions[iGoal] = iPosition; }
-		// No poses are solved, so the weight has no effect.
+		// No poses are solved, so the weights have no effect.
 		public void SetIKPositionWeight(AvatarIKGoal iGoal, float iValue) { }
+		public void SetIKRotation(AvatarIKGoal iGoal, Quaternion iRotation) { mIKRotations[iGoal] = iRotation; }
+		public void SetIKRotationWeight(AvatarIKGoal iGoal, float iValue) { }
 
 		private static Transform FindChild(Transform iParent, string iName)
 		{
