@@ -24,14 +24,14 @@ public class PlayerState_Jump : PlayerStateBase {
 	// 開始
 	public override void Enter() {
 		// Origin and target still hold the previous jump's values here, so the check below
-		// compares the last jump's points.
+		// looks only at the queue.
 		JumpQueue jumpQueue = GetThis ().GetJumpQueue ();
 
 		mRigidbody = GetThis ().rigidbody;
 
 		//*********
 		// ジャンプ情報が読み込まれなかったら
-		if (jumpQueue == null && mOriginPoint.y <= mTargetPoint.y) {
+		if (jumpQueue == null) {
 			// 着地
 			GetThis().SetJumpQueue (null);
 			GetThis ().ChangeState (PlayerState.LANDING);
