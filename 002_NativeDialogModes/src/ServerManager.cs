@@ -44,10 +44,9 @@ public class ServerManager : APIManager< ServerManager >
 	/// <param name="iHeaders">ヘッダー.</param>
 	public void ReceiveResponseHeaders( Dictionary< string, string > iHeaders )
 	{
-		// Incoming headers are ignored; this only drops the references to the locator and the
-		// icon, so a later icon has no parent locator.
-		mLocator = null;
-		mConnecting = null;
+		// Incoming headers are ignored; this only removes the connecting icon, and the locator is
+		// kept for later icons.
+		ST_Unity.DestroyGameObject( ref mConnecting );
 	}
 
 	/// <summary>
