@@ -7,6 +7,8 @@ public class TreasureSight : MonoBehaviour
 
     private Vector3 mTarget;
 
+    private Vector3 mVelocity;
+
     public void SetTarget(Vector3 iTarget)
     {
         this.mTarget = iTarget;
@@ -20,12 +22,11 @@ public class TreasureSight : MonoBehaviour
             return;
         }
 
-        // Velocity restarts at zero every frame, so the damping state does not carry over between
-        // frames. Speed is capped at 80.
-        Vector3 lVelocity = Vector3.zero;
+        // Velocity is kept between frames, so the damping state carries over. Speed is capped at
+        // 80.
         this.transform.position = Vector3.SmoothDamp(this.transform.position
             , this.mTarget
-            , ref lVelocity
+            , ref this.mVelocity
             , this.SmoothTime
             , 80.0f
             , ST_Singleton<ST_Time>.GetInstance().GetDeltaTime());
