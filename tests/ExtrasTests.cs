@@ -503,11 +503,18 @@ public class ExtrasTests
 		Assert.True(EngineLoop.RunUntil(() => !aPlayer.IsDead() && IsReady(aManager), 5f));
 		Assert.False(aManager.isGoal);
 
-		// Three jumps, the rope gauge, then the NG line is shown with the camera.
+		// Three jumps (a fall counts them anew), the rope gauge, then the NG line is shown with the camera.
 		Jump(aManager);
 		Assert.False(HasGuide("TapLong"));
 		Jump(aManager);
-		Jump(aManager);
+		// A fall after two landings puts the player back beside the first.
+		Assert.True(EngineLoop.RunUntil(() => IsReady(aManager), 5f));
+		float aFallY = aPlayer.transform.position.y;
+		aPlayer.AddCondition(new PlayerController.Damage(aPlayer.GetDamageMax(), DamageType.HP));
+		Assert.True(EngineLoop.RunUntil(() => aPlayer.IsDead(), 1f));
+		Assert.True(EngineLoop.RunUntil(() => !aPlayer.IsDead() && IsReady(aManager), 5f));
+		Assert.InRange(aPlayer.transform.position.y - aFallY, 2f, 3f);
+		for (int i = 0; i < 3; ++i) { Jump(aManager); }
 		AssertMessages("Main1", 4, 5, 6);
 		Assert.True(EngineLoop.RunUntil(() => HasGuide("TapArrowRight"), 2f));
 		AssertMessages("Main1", 7);

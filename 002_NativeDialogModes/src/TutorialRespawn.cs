@@ -43,9 +43,8 @@ public class TutorialRespawn : MonoBehaviour
 
         List<Vector3> aList = ST_Singleton<ClimbDownManager>.GetInstance().jumpController.GetLandingPointList();
         Vector3 aRespawnPoint = mPlayer.transform.position;
-        // With three or more points the second-to-last is used; with exactly two neither branch
-        // applies and the current position is kept.
-        if (aList.Count > 2)
+        // With two or more points the second-to-last is used.
+        if (aList.Count >= 2)
         {
             aRespawnPoint = aList[aList.Count - 2];
         }
