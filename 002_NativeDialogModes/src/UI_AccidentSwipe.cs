@@ -60,6 +60,7 @@ public class UI_AccidentSwipe : MonoBehaviour {
         // メッセージ背景をアクティブに
         MessageBG.SetActive( true );
 
+        mIsSuccess = false;
         mIsPlaying = true;
 	}
 
@@ -107,10 +108,10 @@ public class UI_AccidentSwipe : MonoBehaviour {
 
                 // タッチの移動量は、デバイスの解像度に依存する
 				Vector2 aResolution = ST_Singleton<ST_Core>.GetInstance().UIManagerParameters.BasedResolution;
-				// Rescales by screen size over the based resolution, e.g. a 1080 wide screen on a
-				// 540 based layout doubles x.
-				mSwipe.x *= Screen.width / aResolution.x;
-				mSwipe.y *= Screen.height / aResolution.y;
+				// Rescales by the based resolution over screen size, e.g. a 1080 wide screen on a
+				// 540 based layout halves x.
+				mSwipe.x *= aResolution.x / Screen.width;
+				mSwipe.y *= aResolution.y / Screen.height;
 
 				// One swipe decides the result: once the threshold is reached, the wrong direction
 				// fails immediately with no retry.
