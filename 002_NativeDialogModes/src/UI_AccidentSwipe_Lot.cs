@@ -67,6 +67,7 @@ public class UI_AccidentSwipe_Lot : MonoBehaviour
         UpdateProgress( 0f );
         // Reset on every Play so progress from an earlier challenge does not carry over.
         mSwipeCount    = 0;
+        mIsSuccess     = false;
 
         mIsPlaying = true;
     }
