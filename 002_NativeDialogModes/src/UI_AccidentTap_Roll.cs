@@ -60,6 +60,7 @@ public class UI_AccidentTap_Roll : MonoBehaviour
 
         // タップ回数の初期化
         mTapCount = 0;
+        mIsSuccess = false;
 
         mIsPlaying = true;
     }
