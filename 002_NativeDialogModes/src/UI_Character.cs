@@ -146,6 +146,10 @@ public class UI_Character : STEZ_ButtonGroupButton
 		{
 			Destroy( ModelLocator.gameObject );
 		}
+		if ( mModelCamera != null )
+		{
+			Destroy( mModelCamera.gameObject );
+		}
 	}
 	
 	/// <summary>
