@@ -45,6 +45,7 @@ public class UI_WindSignal : MonoBehaviour
 		yield return new WaitForSeconds( aAnimation["UI_Production_WindWhiffleAlert"].length );
 
 		yield return null;
+		if( aAnimation == null ) { yield break; }
 		aAnimation.Play("UI_Production_WindAlert");
 	}
 }
