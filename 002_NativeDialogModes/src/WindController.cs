@@ -63,9 +63,15 @@ public class WindController : MonoBehaviour
 
 			int aIsPerfect = Random.Range(0, 100);
 			// WindProbability is a percent; e.g. 30 gives wind in 30 of 100 rolls.
-			if( aIsPerfect >= mStage.WindProbability ) { return; }	//無風である
+			if( aIsPerfect >= mStage.WindProbability ) {	//無風である
+				mIsChangeState	= true;
+				mWindVelocity	= Vector3.zero;
+				mDirection		= Vector3.zero;
+				mPower			= 0.0f;
+				return;
+			}
 
-			UpdateWindVelocity( false );
+			UpdateWindVelocity( true );
 		}
 	}
 
