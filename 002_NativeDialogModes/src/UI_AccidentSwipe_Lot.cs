@@ -124,8 +124,8 @@ public class UI_AccidentSwipe_Lot : MonoBehaviour
                  
                 // タッチの移動量は、デバイスの解像度に依存する
                 Vector2 aResolution = ST_Singleton<ST_Core>.GetInstance().UIManagerParameters.BasedResolution;
-                aMove.x *= Screen.width / aResolution.x;
-                aMove.y *= Screen.height / aResolution.y;
+                aMove.x *= aResolution.x / Screen.width;
+                aMove.y *= aResolution.y / Screen.height;
                 // This compares the squared length with 50, so the minimum is about 7 scaled
                 // units, not 50 as in the single swipe.
                 if( aMove.sqrMagnitude < SWIPE ){
