@@ -7,6 +7,7 @@ public class Bee : MonoBehaviour
 	//	ターゲット
 	PlayerController mTarget;
 	Transform mTargetLocator;
+	Vector3 mVelocity;
 
 	int mJumpCount;
 
@@ -49,8 +50,7 @@ public class Bee : MonoBehaviour
 			}
 
 			//	ターゲットを追う
-			Vector3 tVelocity = Vector3.zero;
-			transform.position = Vector3.SmoothDamp(transform.position,mTargetLocator.position,ref tVelocity,0.1f,30.0f,ST_Time.GetInstance().GetDeltaTime());
+			transform.position = Vector3.SmoothDamp(transform.position,mTargetLocator.position,ref mVelocity,0.1f,30.0f,ST_Time.GetInstance().GetDeltaTime());
 		}
 	}
 
