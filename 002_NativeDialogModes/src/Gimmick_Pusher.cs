@@ -26,30 +26,30 @@ public class Gimmick_Pusher : Gimmick_Base
 		{
 			if (iCollider.gameObject.layer == 8)
 			{
-				ClimbDownManager instance = ST_Singleton<ClimbDownManager>.GetInstance();
+				ClimbDownManager climbDown = ST_Singleton<ClimbDownManager>.GetInstance();
 				// Only the toes count, so brushing the body alone does not trigger a push.
-				if (instance.player.IsHit(iCollider, HumanBodyBones.LeftToes) || instance.player.IsHit(iCollider, HumanBodyBones.RightToes))
+				if (climbDown.player.IsHit(iCollider, HumanBodyBones.LeftToes) || climbDown.player.IsHit(iCollider, HumanBodyBones.RightToes))
 				{
-					if (!instance.accidentController.IsActive())
+					if (!climbDown.accidentController.IsActive())
 					{
-						PlayerController player = instance.player;
+						PlayerController player = climbDown.player;
 						// DoKnockback can refuse, and then nothing is played or flagged, so a
 						// later stay retries.
 						if (!player.IsDead() && player.DoKnockback(15f, base.transform.position, 5f))
 						{
 							mIsAttacking = true;
-							Animator componentInChildren = GetComponentInChildren<Animator>();
-							if (componentInChildren != null)
+							Animator animator = GetComponentInChildren<Animator>();
+							if (animator != null)
 							{
-								componentInChildren.Play("Action");
+								animator.Play("Action");
 							}
 							ST_Singleton<ST_SoundManager>.GetInstance().PlaySE(SE);
 							if (Effect != 0)
 							{
 								// Effect 0 means no effect; the spawned one is removed after 3
 								// seconds.
-								Transform original = CreateEffect((int)Effect, base.transform.position);
-								UnityEngine.Object.Destroy(original.gameObject, 3f);
+								Transform effect = CreateEffect((int)Effect, base.transform.position);
+								UnityEngine.Object.Destroy(effect.gameObject, 3f);
 							}
 						}
 					}
@@ -64,12 +64,12 @@ public class Gimmick_Pusher : Gimmick_Base
 		// first frames.
 		if (mPlayer == null)
 		{
-			ClimbDownManager instance = ST_Singleton<ClimbDownManager>.GetInstance();
-			if (instance == null)
+			ClimbDownManager climbDown = ST_Singleton<ClimbDownManager>.GetInstance();
+			if (climbDown == null)
 			{
 				return;
 			}
-			PlayerController player = instance.player;
+			PlayerController player = climbDown.player;
 			if (player == null)
 			{
 				return;
@@ -80,16 +80,16 @@ public class Gimmick_Pusher : Gimmick_Base
 		}
 		if (mIsAttacking)
 		{
-			Animator componentInChildren = GetComponentInChildren<Animator>();
-			if (componentInChildren != null)
+			Animator animator = GetComponentInChildren<Animator>();
+			if (animator != null)
 			{
-				AnimatorStateInfo currentAnimatorStateInfo = componentInChildren.GetCurrentAnimatorStateInfo(0);
+				AnimatorStateInfo currentAnimatorStateInfo = animator.GetCurrentAnimatorStateInfo(0);
 				// normalizedTime reaches 1 when one pass of the clip is done, which re-arms the
 				// pusher.
 				if (currentAnimatorStateInfo.IsName("Base Layer.Action") && currentAnimatorStateInfo.normalizedTime >= 1f)
 				{
 					mIsAttacking = false;
-					componentInChildren.Play("Idle");
+					animator.Play("Idle");
 					return;
 				}
 			}
