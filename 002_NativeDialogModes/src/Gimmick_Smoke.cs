@@ -7,14 +7,14 @@ public class Gimmick_Smoke : Gimmick_Switch
 	/// </summary>
 	protected override void Activate(Collider iCollider)
 	{
-		ST_SceneManager instance = ST_Singleton<ST_SceneManager>.GetInstance();
-		ST_Resources instance2 = ST_Singleton<ST_Resources>.GetInstance();
-		Transform original = instance2.Get<Transform>("GimmickObjects/Smoke");
-		Transform transform = instance.Instantiate<Transform>(original, base.transform.position, Quaternion.identity);
+		ST_SceneManager sceneManager = ST_Singleton<ST_SceneManager>.GetInstance();
+		ST_Resources resources = ST_Singleton<ST_Resources>.GetInstance();
+		Transform original = resources.Get<Transform>("GimmickObjects/Smoke");
+		Transform smoke = sceneManager.Instantiate<Transform>(original, base.transform.position, Quaternion.identity);
 		original = null;
 		// Parented at local zero so the smoke follows this gimmick.
-		transform.parent = base.transform;
-		transform.localPosition = Vector3.zero;
+		smoke.parent = base.transform;
+		smoke.localPosition = Vector3.zero;
 		ST_Singleton<ST_SoundManager>.GetInstance().PlayGetSound(SE.SPRAY);
 	}
 }
