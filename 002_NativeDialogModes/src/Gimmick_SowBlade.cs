@@ -24,16 +24,16 @@ public class Gimmick_SowBlade : Gimmick_Base
 		{
 			return;
 		}
-		PlayerController component = iCollider.attachedRigidbody.GetComponent<PlayerController>();
-		if (component == null || component.IsDead())
+		PlayerController player = iCollider.attachedRigidbody.GetComponent<PlayerController>();
+		if (player == null || player.IsDead())
 		{
 			return;
 		}
-		if (component.IsHit(iCollider, HumanBodyBones.Chest))
+		if (player.IsHit(iCollider, HumanBodyBones.Chest))
 		{
 			PlayerController.Damage damage = new PlayerController.Damage(GetAttackDamage(), DamageType.HP);
 			damage.SetEffectID(GetParameter().HitEffectID);
-			component.AddCondition(damage);
+			player.AddCondition(damage);
 			ST_Singleton<ST_SoundManager>.GetInstance().PlaySE(SE.BLADE_HIT);
 		}
 	}
@@ -64,10 +64,10 @@ public class Gimmick_SowBlade : Gimmick_Base
 
 	private void Start()
 	{
-		ST_SceneManager instance = ST_Singleton<ST_SceneManager>.GetInstance();
-		ST_Resources instance2 = ST_Singleton<ST_Resources>.GetInstance();
-		Attack_SowBlade original = instance2.Get<Attack_SowBlade>("GimmickObjects/Attack_SowBlade");
-		mSowBlade = instance.Instantiate(original, base.transform.position, Quaternion.identity);
+		ST_SceneManager sceneManager = ST_Singleton<ST_SceneManager>.GetInstance();
+		ST_Resources resources = ST_Singleton<ST_Resources>.GetInstance();
+		Attack_SowBlade original = resources.Get<Attack_SowBlade>("GimmickObjects/Attack_SowBlade");
+		mSowBlade = sceneManager.Instantiate(original, base.transform.position, Quaternion.identity);
 		mSowBlade.transform.parent = base.transform;
 		mSowBlade.transform.rotation = Quaternion.LookRotation(Direction, Vector3.back);
 		mSowBlade.SetUp(this);
