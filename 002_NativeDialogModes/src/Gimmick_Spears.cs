@@ -39,20 +39,20 @@ public class Gimmick_Spears : Gimmick_Base
 		{
 			return;
 		}
-		PlayerController component = iCollider.attachedRigidbody.GetComponent<PlayerController>();
-		if (component == null || component.IsDead())
+		PlayerController player = iCollider.attachedRigidbody.GetComponent<PlayerController>();
+		if (player == null || player.IsDead())
 		{
 			return;
 		}
 		// Only feet count for spears.
-		if (!component.IsHit(iCollider, HumanBodyBones.LeftToes) && !component.IsHit(iCollider, HumanBodyBones.RightToes))
+		if (!player.IsHit(iCollider, HumanBodyBones.LeftToes) && !player.IsHit(iCollider, HumanBodyBones.RightToes))
 		{
 			return;
 		}
 		// Damage per second times frame time, so 10 per second over 0.02 seconds is 0.2.
 		PlayerController.Damage damage = new PlayerController.Damage(GetAttackDamagePerSecond() * ST_Singleton<ST_Time>.GetInstance().GetDeltaTime(), DamageType.HP);
 		damage.SetEffectID(GetParameter().HitEffectID);
-		component.AddCondition(damage);
+		player.AddCondition(damage);
 		mIsAttackedInFrame = true;
 	}
 
