@@ -13,8 +13,8 @@ public class Gimmick_Spider : Gimmick_Base
 	/// </summary>
 	private void Update()
 	{
-		ClimbDownManager instance = ST_Singleton<ClimbDownManager>.GetInstance();
-		if (!(instance == null))
+		ClimbDownManager climbDown = ST_Singleton<ClimbDownManager>.GetInstance();
+		if (!(climbDown == null))
 		{
 			if (!(mSpider == null))
 			{
@@ -28,7 +28,7 @@ public class Gimmick_Spider : Gimmick_Base
 				}
 				else if (IsInAttackRange())
 				{
-					mTarget = instance.player;
+					mTarget = climbDown.player;
 					mSpider.SetTarget(mTarget);
 				}
 			}
@@ -37,15 +37,15 @@ public class Gimmick_Spider : Gimmick_Base
 
 	private bool IsInAttackRange()
 	{
-		ClimbDownManager instance = ST_Singleton<ClimbDownManager>.GetInstance();
-		PlayerController player = instance.player;
+		ClimbDownManager climbDown = ST_Singleton<ClimbDownManager>.GetInstance();
+		PlayerController player = climbDown.player;
 		if (player == null)
 		{
 			return false;
 		}
-		float num = Vector3.Distance(player.transform.position, base.transform.position);
+		float distance = Vector3.Distance(player.transform.position, base.transform.position);
 		// Distance exactly equal to Radius still counts as in range.
-		if (num > Radius)
+		if (distance > Radius)
 		{
 			return false;
 		}
@@ -54,11 +54,11 @@ public class Gimmick_Spider : Gimmick_Base
 
 	private void Start()
 	{
-		ST_SceneManager instance = ST_Singleton<ST_SceneManager>.GetInstance();
-		ST_Resources instance2 = ST_Singleton<ST_Resources>.GetInstance();
+		ST_SceneManager sceneManager = ST_Singleton<ST_SceneManager>.GetInstance();
+		ST_Resources resources = ST_Singleton<ST_Resources>.GetInstance();
 		// Prefab path uses the three-digit monster ID, so ID 7 loads "Monsters/Monster_007".
-		MonsterController original = instance2.Get<MonsterController>(string.Format("Monsters/Monster_{0:000}", GetParameter().MonsterID));
-		mSpider = instance.Instantiate(original, base.transform.position, Quaternion.identity);
+		MonsterController original = resources.Get<MonsterController>(string.Format("Monsters/Monster_{0:000}", GetParameter().MonsterID));
+		mSpider = sceneManager.Instantiate(original, base.transform.position, Quaternion.identity);
 		mSpider.SetUp(this);
 		original = null;
 	}
