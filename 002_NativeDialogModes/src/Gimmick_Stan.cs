@@ -11,10 +11,10 @@ public class Gimmick_Stan : Gimmick_Base
 		// mRestTime blocks stunning until the stun and the cool time have both elapsed.
 		if (!(mRestTime > 0f) && iCollider.gameObject.layer == 8)
 		{
-			ClimbDownManager instance = ST_Singleton<ClimbDownManager>.GetInstance();
-			if (!instance.accidentController.IsActive())
+			ClimbDownManager climbDown = ST_Singleton<ClimbDownManager>.GetInstance();
+			if (!climbDown.accidentController.IsActive())
 			{
-				PlayerController player = instance.player;
+				PlayerController player = climbDown.player;
 				if (!player.IsDead() && player.DoStan(GetStanSeconds(), GetAttackDamage()))
 				{
 					// A 2 second stun with 3 seconds cool time locks this trap for 5 seconds.
