@@ -25,19 +25,19 @@ public class Gimmick_Steam : Gimmick_Base
 		{
 			return;
 		}
-		PlayerController component = iCollider.attachedRigidbody.GetComponent<PlayerController>();
-		if (component == null || component.IsDead())
+		PlayerController player = iCollider.attachedRigidbody.GetComponent<PlayerController>();
+		if (player == null || player.IsDead())
 		{
 			return;
 		}
-		if (component.IsHit(iCollider, HumanBodyBones.Chest))
+		if (player.IsHit(iCollider, HumanBodyBones.Chest))
 		{
 			// Chest hits take damage scaled by frame time, so the total follows seconds spent in
 			// the steam.
 			PlayerController.Damage damage = new PlayerController.Damage(GetAttackDamagePerSecond() * ST_Singleton<ST_Time>.GetInstance().GetDeltaTime(), DamageType.HP);
 			damage.SetEffectID(GetParameter().HitEffectID);
-			component.AddCondition(damage);
-			PlayerEffectController playerEffectController = component.AddEffect(2, true);
+			player.AddCondition(damage);
+			PlayerEffectController playerEffectController = player.AddEffect(2, true);
 			// Short effect duration so the effect lapses soon after the player leaves the steam.
 			playerEffectController.Duration = 0.1f;
 			mIsAttackedInFrame = true;
@@ -74,17 +74,17 @@ public class Gimmick_Steam : Gimmick_Base
 
 	private void Start()
 	{
-		string text = "Muzzle";
+		string muzzleName = "Muzzle";
 		mMuzzle = null;
 		mSteam = null;
 		Transform[] componentsInChildren = GetComponentsInChildren<Transform>();
-		foreach (Transform transform in componentsInChildren)
+		foreach (Transform child in componentsInChildren)
 		{
 			// The first child whose name starts with "Muzzle" is the emitter point; a steam
 			// gimmick without one cannot start.
-			if (transform.name.StartsWith(text))
+			if (child.name.StartsWith(muzzleName))
 			{
-				mMuzzle = transform;
+				mMuzzle = child;
 				break;
 			}
 		}
