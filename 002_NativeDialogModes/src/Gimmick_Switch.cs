@@ -24,8 +24,8 @@ public abstract class Gimmick_Switch : Gimmick_Base
 	{
 		if (!mIsActive && iCollider.gameObject.layer == 8)
 		{
-			ClimbDownManager instance = ST_Singleton<ClimbDownManager>.GetInstance();
-			if (instance.player.IsHit(iCollider, HumanBodyBones.LeftToes) || instance.player.IsHit(iCollider, HumanBodyBones.RightToes))
+			ClimbDownManager climbDown = ST_Singleton<ClimbDownManager>.GetInstance();
+			if (climbDown.player.IsHit(iCollider, HumanBodyBones.LeftToes) || climbDown.player.IsHit(iCollider, HumanBodyBones.RightToes))
 			{
 				// Set before Activate so one contact cannot trigger twice.
 				mIsActive = true;
