@@ -18,17 +18,17 @@ public class Gimmick_TimeBomb : Gimmick_Base
 			PlayerController player = ST_Singleton<ClimbDownManager>.GetInstance().player;
 			if (player.IsHit(iCollider, HumanBodyBones.Chest))
 			{
-				ParticleSystem componentInChildren = GetComponentInChildren<ParticleSystem>();
-				if (componentInChildren != null)
+				ParticleSystem particle = GetComponentInChildren<ParticleSystem>();
+				if (particle != null)
 				{
-					componentInChildren.Stop();
+					particle.Stop();
 				}
 				mPlayer = player;
 				mIsActive = true;
 				// Explodes 2 seconds after arming.
 				mTime = 2f;
-				Transform original = CreateEffect(16, base.transform.position);
-				Object.Destroy(original.gameObject, 3f);
+				Transform effect = CreateEffect(16, base.transform.position);
+				Object.Destroy(effect.gameObject, 3f);
 			}
 		}
 	}
@@ -44,8 +44,8 @@ public class Gimmick_TimeBomb : Gimmick_Base
 			mTime -= ST_Singleton<ST_Time>.GetInstance().GetDeltaTime();
 			return;
 		}
-		Transform original = CreateEffect(15, base.transform.position);
-		Object.Destroy(original.gameObject, 3f);
+		Transform effect = CreateEffect(15, base.transform.position);
+		Object.Destroy(effect.gameObject, 3f);
 		if (mPlayer != null)
 		{
 			if (mPlayer.IsDead())
@@ -56,8 +56,8 @@ public class Gimmick_TimeBomb : Gimmick_Base
 			LayerMask layerMask = ST_Unity.GetLayerMask(Layer.PLAYER);
 			// Damage only if a player collider is within 2 units at the blast and the knockback is
 			// accepted.
-			bool flag = Physics.CheckSphere(base.transform.position, 2f, layerMask);
-			if (flag && mPlayer.DoKnockback(15f, base.transform.position, 3f))
+			bool isInBlast = Physics.CheckSphere(base.transform.position, 2f, layerMask);
+			if (isInBlast && mPlayer.DoKnockback(15f, base.transform.position, 3f))
 			{
 				PlayerController.Damage damage = new PlayerController.Damage(GetAttackDamage(), DamageType.HP);
 				damage.SetEffectID(GetParameter().HitEffectID);
