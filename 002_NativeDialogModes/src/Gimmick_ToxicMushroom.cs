@@ -32,16 +32,16 @@ public class Gimmick_ToxicMushroom : Gimmick_Base
 		{
 			return;
 		}
-		PlayerController component = iCollider.attachedRigidbody.GetComponent<PlayerController>();
-		if (component == null || component.IsDead())
+		PlayerController player = iCollider.attachedRigidbody.GetComponent<PlayerController>();
+		if (player == null || player.IsDead())
 		{
 			return;
 		}
 		// Damage is scaled by frame time, so the total follows the seconds spent in the spores.
 		PlayerController.Damage damage = new PlayerController.Damage(GetAttackDamagePerSecond() * ST_Singleton<ST_Time>.GetInstance().GetDeltaTime(), DamageType.HP);
 		damage.SetEffectID(GetParameter().HitEffectID);
-		component.AddCondition(damage);
-		PlayerEffectController playerEffectController = component.AddEffect((int)EffectType.POISON, true);
+		player.AddCondition(damage);
+		PlayerEffectController playerEffectController = player.AddEffect((int)EffectType.POISON, true);
 		// Short effect duration so the effect lapses soon after the player leaves the spores.
 		playerEffectController.Duration = 0.1f;
 		mIsAttackedInFrame = true;
