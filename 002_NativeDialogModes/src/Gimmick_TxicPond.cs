@@ -17,10 +17,10 @@ public class Gimmick_TxicPond : Gimmick_Base
 		{
 			if (iCollider.gameObject.layer == 8)
 			{
-				ClimbDownManager instance = ST_Singleton<ClimbDownManager>.GetInstance();
-				if (instance.isPlaying)
+				ClimbDownManager climbDown = ST_Singleton<ClimbDownManager>.GetInstance();
+				if (climbDown.isPlaying)
 				{
-					if (!instance.isPause)
+					if (!climbDown.isPause)
 					{
 						mTarget = ST_Singleton<ClimbDownManager>.GetInstance().player;
 						PlayerController.Damage damage = new PlayerController.Damage(GetAttackDamagePerSecond() * ST_Singleton<ST_Time>.GetInstance().GetDeltaTime(), DamageType.HP);
@@ -42,12 +42,12 @@ public class Gimmick_TxicPond : Gimmick_Base
 
 	private void Start()
 	{
-		MeshRenderer componentInChildren = GetComponentInChildren<MeshRenderer>();
-		if (componentInChildren != null)
+		MeshRenderer meshRenderer = GetComponentInChildren<MeshRenderer>();
+		if (meshRenderer != null)
 		{
 			// A mesh trigger is added so the pond shape defines the hit area; Trigger passes
 			// contacts to this object.
-			MeshCollider meshCollider = componentInChildren.gameObject.AddComponent<MeshCollider>();
+			MeshCollider meshCollider = meshRenderer.gameObject.AddComponent<MeshCollider>();
 			meshCollider.isTrigger = true;
 			meshCollider.gameObject.AddComponent<Trigger>().SetUp(base.gameObject);
 		}
