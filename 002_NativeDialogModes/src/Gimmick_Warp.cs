@@ -81,28 +81,28 @@ public class Gimmick_Warp : Gimmick_Base
 				return;
 			}
 			// Looks for the opposite area type, picking the nearest one not above this gimmick.
-			WarpArea iArea = ((mCurrentArea == WarpArea.B) ? WarpArea.A : WarpArea.B);
-			string tagName = GetTagName(iArea);
-			GameObject[] array = GameObject.FindGameObjectsWithTag(tagName);
-			Transform transform = null;
-			float num = 10000f;
-			for (int i = 0; i < array.Length; i++)
+			WarpArea oppositeArea = ((mCurrentArea == WarpArea.B) ? WarpArea.A : WarpArea.B);
+			string tagName = GetTagName(oppositeArea);
+			GameObject[] areas = GameObject.FindGameObjectsWithTag(tagName);
+			Transform nearest = null;
+			float nearestDistance = 10000f;
+			for (int i = 0; i < areas.Length; i++)
 			{
-				if (!(array[i].transform.position.y > base.transform.position.y))
+				if (!(areas[i].transform.position.y > base.transform.position.y))
 				{
-					float num2 = Vector3.Distance(array[i].transform.position, base.transform.position);
+					float distance = Vector3.Distance(areas[i].transform.position, base.transform.position);
 					// Distance 0 skips an object at this exact spot.
-					if (num2 > 0f && num2 < num)
+					if (distance > 0f && distance < nearestDistance)
 					{
-						num = num2;
-						transform = array[i].transform;
+						nearestDistance = distance;
+						nearest = areas[i].transform;
 					}
 				}
 			}
-			if (transform != null)
+			if (nearest != null)
 			{
-				Gimmick_Warp component = transform.GetComponent<Gimmick_Warp>();
-				component.Warp(iCollider.attachedRigidbody.GetComponent<PlayerController>());
+				Gimmick_Warp warp = nearest.GetComponent<Gimmick_Warp>();
+				warp.Warp(iCollider.attachedRigidbody.GetComponent<PlayerController>());
 				base.collider.enabled = false;
 				mIsDone = true;
 			}
@@ -122,10 +122,10 @@ public class Gimmick_Warp : Gimmick_Base
 		}
 		base.gameObject.tag = GetTagName(mCurrentArea);
 		mIsDone = false;
-		ST_SceneManager instance = ST_Singleton<ST_SceneManager>.GetInstance();
-		ST_Resources instance2 = ST_Singleton<ST_Resources>.GetInstance();
-		Transform original = instance2.Get<Transform>((mCurrentArea != 0) ? "GimmickObjects/WarpArea_B" : "GimmickObjects/WarpArea_A");
-		mAreaA = instance.Instantiate(original, base.transform.position, Quaternion.identity);
+		ST_SceneManager sceneManager = ST_Singleton<ST_SceneManager>.GetInstance();
+		ST_Resources resources = ST_Singleton<ST_Resources>.GetInstance();
+		Transform original = resources.Get<Transform>((mCurrentArea != 0) ? "GimmickObjects/WarpArea_B" : "GimmickObjects/WarpArea_A");
+		mAreaA = sceneManager.Instantiate(original, base.transform.position, Quaternion.identity);
 		mAreaA.parent = base.transform;
 		original = null;
 	}
