@@ -8,9 +8,9 @@ public class GoalAnimation : MonoBehaviour
 
 	public void Play()
 	{
-		Animator component = GetComponent<Animator>();
+		Animator animator = GetComponent<Animator>();
 		// Clip name follows the current map, so map 3 plays "Goal_003".
-		component.Play(string.Format("Goal_{0:000}", ST_Singleton<Stages>.GetInstance().GetCurrent().MapID));
+		animator.Play(string.Format("Goal_{0:000}", ST_Singleton<Stages>.GetInstance().GetCurrent().MapID));
 	}
 
 	/// <summary>
@@ -18,10 +18,10 @@ public class GoalAnimation : MonoBehaviour
 	/// </summary>
 	public void AnimationEvent_CreateLandingEffect()
 	{
-		ST_Resources instance = ST_Singleton<ST_Resources>.GetInstance();
-		ST_SceneManager instance2 = ST_Singleton<ST_SceneManager>.GetInstance();
-		Transform original = instance.Get<Transform>("LandEffects/LandEffect_Goal");
-		Transform original2 = instance2.Instantiate(original, Locator.position, Quaternion.identity);
-		Object.Destroy(original2.gameObject, 3f);
+		ST_Resources resources = ST_Singleton<ST_Resources>.GetInstance();
+		ST_SceneManager sceneManager = ST_Singleton<ST_SceneManager>.GetInstance();
+		Transform original = resources.Get<Transform>("LandEffects/LandEffect_Goal");
+		Transform effect = sceneManager.Instantiate(original, Locator.position, Quaternion.identity);
+		Object.Destroy(effect.gameObject, 3f);
 	}
 }
