@@ -8,18 +8,18 @@ public class GoalArea : MonoBehaviour
 	{
 		if (iCollider.gameObject.layer == 8)
 		{
-			ClimbDownManager instance = ST_Singleton<ClimbDownManager>.GetInstance();
-			if (!(instance == null))
+			ClimbDownManager climbDown = ST_Singleton<ClimbDownManager>.GetInstance();
+			if (!(climbDown == null))
 			{
 				// isGoal makes the goal fire only once.
-				if (instance.isGoal)
+				if (climbDown.isGoal)
 				{
 					return;
 				}
-				PlayerController component = iCollider.attachedRigidbody.GetComponent<PlayerController>();
-				if (component != null)
+				PlayerController player = iCollider.attachedRigidbody.GetComponent<PlayerController>();
+				if (player != null)
 				{
-					instance.Goal();
+					climbDown.Goal();
 				}
 			}
 		}
