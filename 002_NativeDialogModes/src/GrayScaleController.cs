@@ -19,14 +19,14 @@ public class GrayScaleController : MonoBehaviour
 
 	private void Update()
 	{
-		float num = Speed * ST_Singleton<ST_Time>.GetInstance().GetDeltaTime();
+		float step = Speed * ST_Singleton<ST_Time>.GetInstance().GetDeltaTime();
 		if (Gray)
 		{
-			mCurrentScale -= num;
+			mCurrentScale -= step;
 		}
 		else
 		{
-			mCurrentScale += num;
+			mCurrentScale += step;
 		}
 		mCurrentScale = Mathf.Clamp01(mCurrentScale);
 		// Only writes saturation when it changes.
