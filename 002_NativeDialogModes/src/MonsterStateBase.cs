@@ -21,10 +21,10 @@ public class MonsterStateBase : ST_FSMState<MonsterState,MonsterController>
 	// -------------------------------------------------
 	public bool IsInAttackRange( Vector3 iTarget )
 	{
-		Vector3	vector = iTarget - GetThis().transform.position;
+		Vector3	toTarget = iTarget - GetThis().transform.position;
 		// The attack reach is the distance from the monster to its AttackLocator, so moving the
 		// locator changes the range.
 		Vector3	sight = GetThis().AttackLocator.position - GetThis().transform.position;
-		return vector.sqrMagnitude <= sight.sqrMagnitude;
+		return toTarget.sqrMagnitude <= sight.sqrMagnitude;
 	}
 }
