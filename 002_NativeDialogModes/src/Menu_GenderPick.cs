@@ -50,11 +50,11 @@ public class Menu_GenderPick : STEZ_Menu
 		// Builds a prefab name with a zero-padded three-digit icon ID, for example
 		// SkillIcons/SkillIcon_012.
 		string skillIconName = String.Format("{0}{1:000}", "SkillIcons/SkillIcon_", skillIconID);
-		Transform obj = ST_UIManager.GetInstance().Create<Transform>(skillIconName, SkillLocator_Man);
-		obj.localPosition = Vector3.zero;
-		UIButton button = obj.GetComponent<UIButton>();
+		Transform skillIcon = ST_UIManager.GetInstance().Create<Transform>(skillIconName, SkillLocator_Man);
+		skillIcon.localPosition = Vector3.zero;
+		UIButton button = skillIcon.GetComponent<UIButton>();
 		button.SetSize(button.width * SkillIconScale, button.height * SkillIconScale);
-		Animation anim = obj.GetComponentInChildren<Animation>();
+		Animation anim = skillIcon.GetComponentInChildren<Animation>();
 		if(anim != null)
 		{
 			// The icon's animation is stopped so it stays a static preview.
@@ -64,11 +64,11 @@ public class Menu_GenderPick : STEZ_Menu
 		player = Players.GetInstance().GetPlayer(Gender.WOMAN);
 		skillIconID = Skills.GetInstance().GetSkill(player.DefaultSkillID).IconID;
 		skillIconName = String.Format("{0}{1:000}", "SkillIcons/SkillIcon_", skillIconID);
-		obj = ST_UIManager.GetInstance().Create<Transform>(skillIconName, SkillLocator_Woman);
-		obj.localPosition = Vector3.zero;
-		button = obj.GetComponent<UIButton>();
+		skillIcon = ST_UIManager.GetInstance().Create<Transform>(skillIconName, SkillLocator_Woman);
+		skillIcon.localPosition = Vector3.zero;
+		button = skillIcon.GetComponent<UIButton>();
 		button.SetSize(button.width * SkillIconScale, button.height * SkillIconScale);
-		anim = obj.GetComponentInChildren<Animation>();
+		anim = skillIcon.GetComponentInChildren<Animation>();
 		if(anim != null)
 		{
 			anim.enabled = false;
