@@ -43,11 +43,11 @@ public class MonsterState_Patrol003 : MonsterStateBase
 		mTargetPosition.z = monster.position.z;
 		
 		// 指定位置に向かう
-		Vector3	vector = mTargetPosition - monster.position;
+		Vector3	toTarget = mTargetPosition - monster.position;
 		// Squared distance; 0.3 is about 0.55 units.
-		if( vector.sqrMagnitude > 0.3f )
+		if( toTarget.sqrMagnitude > 0.3f )
 		{
-			GetThis().rigidbody.MoveRotation( Quaternion.LookRotation( vector, Vector3.back ) );
+			GetThis().rigidbody.MoveRotation( Quaternion.LookRotation( toTarget, Vector3.back ) );
 			GetThis().rigidbody.velocity = monster.forward * GetThis().GetSpeed();
 			// This impulse along +Z is added after the velocity is set on every physics step.
 			GetThis().rigidbody.AddForce( Vector3.forward, ForceMode.Impulse );
