@@ -44,7 +44,7 @@ public class Menu_Result_Failed : STEZ_Menu
 		bool iIsDisableAds = ST_Singleton<Game>.GetInstance().IsDisableAds();
 		// Shifts the anchors down by half the ad banner height so content stays centred above the
 		// banner; with ads disabled the offset is zero. Example: a 100 px banner gives y = -50.
-		float y = 0f - (float)((!iIsDisableAds) ? iParameters.AdViewSize.y : 0) * 0.5f;
+		float y = 0f - ((!iIsDisableAds) ? iParameters.AdViewSize.y : 0) * 0.5f;
 		Transform[] anchorCenters = AnchorCenters;
 		foreach (Transform root in anchorCenters)
 		{
@@ -199,7 +199,7 @@ public class Menu_Result_Failed : STEZ_Menu
 		{
 			// Linear count-up. Example: 200 coins over 0.3 s shows 100 at 0.15 s; the final
 			// assignment makes the last value exact.
-			mCoin = (int)((float)aCoin * (aSeconds / iSeconds));
+			mCoin = (int)(aCoin * (aSeconds / iSeconds));
 			aSeconds += ST_Singleton<ST_Time>.GetInstance().GetDeltaTime();
 			yield return null;
 		}

@@ -92,7 +92,7 @@ public class Menu_Result_Mission : STEZ_Menu
 	{
 		ST_UIManager.Parameters iParameters = ST_Singleton<ST_Core>.GetInstance().UIManagerParameters;
 		bool iIsDisableAds = ST_Singleton<Game>.GetInstance().IsDisableAds();
-		float y = 0f - (float)((!iIsDisableAds) ? iParameters.AdViewSize.y : 0) * 0.5f;
+		float y = 0f - ((!iIsDisableAds) ? iParameters.AdViewSize.y : 0) * 0.5f;
 		Transform[] anchorCenters = AnchorCenters;
 		foreach (Transform root in anchorCenters)
 		{

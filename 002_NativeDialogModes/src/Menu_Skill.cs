@@ -137,7 +137,7 @@ public class Menu_Skill : STEZ_Menu
 	{
 		ST_UIManager.Parameters iParameters = ST_Singleton<ST_Core>.GetInstance().UIManagerParameters;
 		bool iIsDisableAds = ST_Singleton<Game>.GetInstance().IsDisableAds();
-		float y = (float)((!iIsDisableAds) ? iParameters.AdViewSize.y : 0) * -0.5f;
+		float y = ((!iIsDisableAds) ? iParameters.AdViewSize.y : 0) * -0.5f;
 		Transform[] anchorCenters = AnchorCenters;
 		foreach (Transform root in anchorCenters)
 		{
