@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 10: the climb, from a stage's start to its result.
+// The climb, from a stage's start to its result.
 public class ClimbTests
 {
 	// Boots straight into the climb with the main tutorial done (and the fever hint seen) and stage iStageID selected, as
@@ -242,7 +242,7 @@ public class ClimbTests
 		WaitFailedResult(aManager, DamageType.HP);
 	}
 
-	// Issue 23: a jump that leaves the 20-wide wall's side lands on the map chip's dead area beside it, which kills at once (NG).
+	// A jump that leaves the 20-wide wall's side lands on the map chip's dead area beside it, which kills at once (NG).
 	[Fact]
 	public void AJumpOffTheWallsSideDiesOnTheDeadArea()
 	{

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 4: the game's data and progress, booted as the real start boots.
+// The game's data and progress, booted as the real start boots.
 public class DataTests
 {
 	// The boot scene as the real start loads it, one frame on.

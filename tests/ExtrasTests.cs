@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static TestWorld;
 
-// Issue 12: the debug menu, achievements, ads and tutorials, booted as the real start boots.
+// The debug menu, achievements, ads and tutorials, booted as the real start boots.
 public class ExtrasTests
 {
 	// A tap on the control at that path under the root, then a few frames.

@@ -4,7 +4,7 @@ using System.Security;
 using UnityEngine;
 using Xunit;
 
-// Issue 2: the framework's services on the stepped loop.
+// The framework's services on the stepped loop.
 public class FrameworkTests
 {
 	class Handler : ST_ISaveLoad

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Issues 11, 16 and 17: the hazards of stages 2-5, met where the stage's own layout puts them on the way down from the spawn point
+// The hazards of stages 2-5, met where the stage's own layout puts them on the way down from the spawn point
 // (Resources/Singletons/MapLayouts.xml: the hazards down the middle line, x = 0, the coins and treasure below them).
 public class HazardTests
 {

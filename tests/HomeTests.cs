@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using static TestWorld;
 
-// Issue 8: the home scene and its menus, booted as the real start boots.
+// The home scene and its menus, booted as the real start boots.
 public class HomeTests
 {
 	// A first run from the start: the language's OK, the tutorial offer's No, Game Start and the

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 5: the new scene and menu classes' own rules.
+// The new scene and menu classes' own rules.
 public class SceneClassTests
 {
 	[Fact]

@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using static TestWorld;
 
-// Issue 9: the stage select and its mission view, booted as the real start boots.
+// The stage select and its mission view, booted as the real start boots.
 public class StageTests
 {
 	// The save a player has after the tutorial, the man picked; iSetUp changes the progress;

@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using static TestWorld;
 
-// Issue 7: the title scene's jobs, from the start the program makes (Boot.Start).
+// The title scene's jobs, from the start the program makes (Boot.Start).
 public class TitleTests
 {
 	static readonly System.Collections.Generic.List<string> sServerLog = new System.Collections.Generic.List<string>();

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Issue 3: the UI framework started by ST_Core, on the stepped loop.
+// The UI framework started by ST_Core, on the stepped loop.
 public class UIFrameworkTests
 {
 	static List<string> sLog = new List<string>();
