@@ -24,8 +24,7 @@ public class Attack_Lightning : MonoBehaviour
 			return;
 		}
 
-		// Layer 8 is treated as the player layer.
-		if(iCollider.gameObject.layer != 8)		//	プレイヤー衝突以外
+		if(iCollider.gameObject.layer != (int)Layer.PLAYER)		//	プレイヤー衝突以外
 		{
 			return;
 		}

@@ -31,7 +31,7 @@ public class Gimmick_Abatis : Gimmick_Base
         }
 
         // プレイヤー以外は除外
-        if (iCollider.gameObject.layer != 8)
+        if (iCollider.gameObject.layer != (int)Layer.PLAYER)
         {
             return;
         }

@@ -10,7 +10,7 @@ public class Gimmick_BirdNest : Gimmick_Base
 	/// </summary>
 	private void OnTriggerEnter(Collider iCollider)
 	{
-		if (iCollider.gameObject.layer != 8) return; //Player
+		if (iCollider.gameObject.layer != (int)Layer.PLAYER) return;
 
 		var cdm = ST_Singleton<ClimbDownManager>.GetInstance();
 		if (cdm != null && cdm.player != null && cdm.player.IsDead()) return;	//死んでた
@@ -37,7 +37,7 @@ public class Gimmick_BirdNest : Gimmick_Base
 
 	private void OnTriggerExit(Collider iCollider)
 	{
-		if (iCollider.gameObject.layer != 8) return; //Player	
+		if (iCollider.gameObject.layer != (int)Layer.PLAYER) return;
 
 		if (mBird != null && mBird.GetTarget() != null)	//居たら無くなった。
 		{

@@ -36,7 +36,7 @@ public class Gimmick_ElectricCurrent : Gimmick_Base
 
 	public void OnHit (Collider iCollider)
 	{
-		if (iCollider.gameObject.layer != 8) return;
+		if (iCollider.gameObject.layer != (int)Layer.PLAYER) return;
 
 		var player = iCollider.attachedRigidbody.GetComponent<PlayerController>();
 		if (player == null || player.IsDead()) return;

@@ -6,7 +6,7 @@ public class Gimmick_Honeycomb : Gimmick_Base
 
 	private void OnTriggerEnter(Collider iCollider)
 	{
-		if (iCollider.gameObject.layer != 8) return; //Player
+		if (iCollider.gameObject.layer != (int)Layer.PLAYER) return;
 
 		// Only one bee ever exists per comb while it lives.
 		if (mBee != null) return;

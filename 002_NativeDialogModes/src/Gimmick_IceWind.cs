@@ -10,7 +10,7 @@ public class Gimmick_IceWind : Gimmick_Base
 	
 	private void OnTriggerEnter(Collider iCollider)
 	{
-		if (iCollider.gameObject.layer != 8) return; //Player
+		if (iCollider.gameObject.layer != (int)Layer.PLAYER) return;
 
 		var player = iCollider.attachedRigidbody.GetComponent<PlayerController>();
 		if (player == null || player.IsDead()) return;
@@ -36,7 +36,7 @@ public class Gimmick_IceWind : Gimmick_Base
 		//1Mesh3Colliderで同フレームに3回呼ばれるので保険
 		if (mIsAttackedInFrame) return;
 
-		if (iCollider.gameObject.layer != 8) return; //Player
+		if (iCollider.gameObject.layer != (int)Layer.PLAYER) return;
 
 		var player = iCollider.attachedRigidbody.GetComponent<PlayerController>();
 		if (player == null || player.IsDead()) return;

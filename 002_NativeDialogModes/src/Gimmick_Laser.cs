@@ -8,7 +8,7 @@ public class Gimmick_Laser : Gimmick_Base
 		//1Mesh3Colliderで同フレームに3回呼ばれるので保険
 		if (mIsAttackedInFrame) return;
 
-		if (iCollider.gameObject.layer != 8) return; //Player
+		if (iCollider.gameObject.layer != (int)Layer.PLAYER) return;
 
 		var cdm = ST_Singleton<ClimbDownManager>.GetInstance();
 

@@ -15,7 +15,7 @@ public class Gimmick_Plant : Gimmick_Base
 		// Ignores new entries while holding a player.
 		if (mIsActive) return;
 
-		if (iCollider.gameObject.layer != 8) return; //Player
+		if (iCollider.gameObject.layer != (int)Layer.PLAYER) return;
 
 		PlayerController player = ST_Singleton<ClimbDownManager>.GetInstance().player;
 		if (player == null || player.IsDead()) return;

@@ -9,7 +9,7 @@ public class Gimmick_Propeller : Gimmick_Base
 	{
 		if (mIsCoolDown) return;
 
-		if (iCollider.gameObject.layer != 8) return; //Player
+		if (iCollider.gameObject.layer != (int)Layer.PLAYER) return;
 		
 		var player = iCollider.attachedRigidbody.GetComponent<PlayerController>();
 		if (player == null || player.IsDead()) return;

@@ -24,7 +24,7 @@ public class Gimmick_Pusher : Gimmick_Base
 		// during one push.
 		if (!mIsAttacking)
 		{
-			if (iCollider.gameObject.layer == 8)
+			if (iCollider.gameObject.layer == (int)Layer.PLAYER)
 			{
 				ClimbDownManager climbDown = ST_Singleton<ClimbDownManager>.GetInstance();
 				// Only the toes count, so brushing the body alone does not trigger a push.

@@ -20,7 +20,7 @@ public class Gimmick_SowBlade : Gimmick_Base
 	/// </summary>
 	public void OnHit(Collider iCollider)
 	{
-		if (iCollider.gameObject.layer != 8)
+		if (iCollider.gameObject.layer != (int)Layer.PLAYER)
 		{
 			return;
 		}

@@ -35,7 +35,7 @@ public class Gimmick_Spears : Gimmick_Base
 		{
 			return;
 		}
-		if (iCollider.gameObject.layer != 8)
+		if (iCollider.gameObject.layer != (int)Layer.PLAYER)
 		{
 			return;
 		}

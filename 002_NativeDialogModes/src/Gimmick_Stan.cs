@@ -9,7 +9,7 @@ public class Gimmick_Stan : Gimmick_Base
 	private void OnTriggerStay(Collider iCollider)
 	{
 		// mRestTime blocks stunning until the stun and the cool time have both elapsed.
-		if (!(mRestTime > 0f) && iCollider.gameObject.layer == 8)
+		if (!(mRestTime > 0f) && iCollider.gameObject.layer == (int)Layer.PLAYER)
 		{
 			ClimbDownManager climbDown = ST_Singleton<ClimbDownManager>.GetInstance();
 			if (!climbDown.accidentController.IsActive())

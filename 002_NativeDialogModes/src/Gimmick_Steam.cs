@@ -21,7 +21,7 @@ public class Gimmick_Steam : Gimmick_Base
 		{
 			return;
 		}
-		if (iCollider.gameObject.layer != 8)
+		if (iCollider.gameObject.layer != (int)Layer.PLAYER)
 		{
 			return;
 		}

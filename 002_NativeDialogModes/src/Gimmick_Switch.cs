@@ -22,7 +22,7 @@ public abstract class Gimmick_Switch : Gimmick_Base
 
 	private void OnTriggerStay(Collider iCollider)
 	{
-		if (!mIsActive && iCollider.gameObject.layer == 8)
+		if (!mIsActive && iCollider.gameObject.layer == (int)Layer.PLAYER)
 		{
 			ClimbDownManager climbDown = ST_Singleton<ClimbDownManager>.GetInstance();
 			if (climbDown.player.IsHit(iCollider, HumanBodyBones.LeftToes) || climbDown.player.IsHit(iCollider, HumanBodyBones.RightToes))

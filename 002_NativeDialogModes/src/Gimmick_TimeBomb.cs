@@ -13,7 +13,7 @@ public class Gimmick_TimeBomb : Gimmick_Base
 	/// </summary>
 	private void OnTriggerEnter(Collider iCollider)
 	{
-		if (!mIsActive && iCollider.gameObject.layer == 8)
+		if (!mIsActive && iCollider.gameObject.layer == (int)Layer.PLAYER)
 		{
 			PlayerController player = ST_Singleton<ClimbDownManager>.GetInstance().player;
 			if (player.IsHit(iCollider, HumanBodyBones.Chest))

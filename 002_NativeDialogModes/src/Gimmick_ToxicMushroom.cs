@@ -28,7 +28,7 @@ public class Gimmick_ToxicMushroom : Gimmick_Base
 		{
 			return;
 		}
-		if (iCollider.gameObject.layer != 8)
+		if (iCollider.gameObject.layer != (int)Layer.PLAYER)
 		{
 			return;
 		}

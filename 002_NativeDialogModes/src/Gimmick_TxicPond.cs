@@ -15,7 +15,7 @@ public class Gimmick_TxicPond : Gimmick_Base
 	{
 		if (!mIsAttackedInFrame)
 		{
-			if (iCollider.gameObject.layer == 8)
+			if (iCollider.gameObject.layer == (int)Layer.PLAYER)
 			{
 				ClimbDownManager climbDown = ST_Singleton<ClimbDownManager>.GetInstance();
 				if (climbDown.isPlaying)

@@ -76,7 +76,7 @@ public class Gimmick_Warp : Gimmick_Base
 		}
 		else
 		{
-			if (iCollider.gameObject.layer != 8)
+			if (iCollider.gameObject.layer != (int)Layer.PLAYER)
 			{
 				return;
 			}

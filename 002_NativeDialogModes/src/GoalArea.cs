@@ -6,7 +6,7 @@ public class GoalArea : MonoBehaviour
 
 	private void OnTriggerEnter(Collider iCollider)
 	{
-		if (iCollider.gameObject.layer == 8)
+		if (iCollider.gameObject.layer == (int)Layer.PLAYER)
 		{
 			ClimbDownManager climbDown = ST_Singleton<ClimbDownManager>.GetInstance();
 			if (!(climbDown == null))

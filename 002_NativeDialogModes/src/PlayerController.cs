@@ -1241,9 +1241,9 @@ public class PlayerController : MonoBehaviour
 		if (GetCurrentState() == PlayerState.GOAL)							{ return; }
 
 		// ぶつけた対象が壁だったらトラップ発動
-		if (collision.gameObject.layer == 9)
+		if (collision.gameObject.layer == (int)Layer.WALL)
 		{
-			// Objects on layer 9 must carry a WallCondition. GetWall may return null, which is
+			// Objects on the wall layer must carry a WallCondition. GetWall may return null, which is
 			// checked before IsDeadArea.
 			WallCondition		wallCondition = collision.gameObject.GetComponent<WallCondition>();
 

@@ -24,13 +24,13 @@ public class WallCondition : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		// Only these tagged walls get a mesh collider and layer 9.
+		// Only these tagged walls get a mesh collider and the wall layer.
 		if( gameObject.tag == "Wall_001" || gameObject.tag == "Wall_002" ||  gameObject.tag == "Wall_003" ||  gameObject.tag == "Wall_004" )
 		{
 			if( collider == null ) {
 				gameObject.AddComponent<MeshCollider>();
 			}
-			gameObject.layer	= 9;
+			gameObject.layer	= (int)Layer.WALL;
 
 		}
 	}
