@@ -61,9 +61,9 @@ public class WindController : MonoBehaviour
 			// there is no wind.
 			mCoolTime = Random.Range( mCoolTimeMin, mCoolTimeMax );
 
-			int aIsPerfect = Random.Range(0, 100);
+			int aWindRoll = Random.Range(0, 100);
 			// WindProbability is a percent; e.g. 30 gives wind in 30 of 100 rolls.
-			if( aIsPerfect >= mStage.WindProbability ) {	//無風である
+			if( aWindRoll >= mStage.WindProbability ) {	//無風である
 				mIsChangeState	= true;
 				mWindVelocity	= Vector3.zero;
 				mDirection		= Vector3.zero;
@@ -85,8 +85,8 @@ public class WindController : MonoBehaviour
 		//無風にする
 		if( iIsForce == false ) {
 			// With iIsForce the chance roll is skipped, so wind is always made.
-			int aIsWind = Random.Range(0, 100);
-			if( aIsWind >= mStage.WindProbability ) { 
+			int aWindRoll = Random.Range(0, 100);
+			if( aWindRoll >= mStage.WindProbability ) { 
 				return;	//無風である
 			}
 		}
