@@ -45,7 +45,7 @@ public class AccidentController : MonoBehaviour
 			return false;
 		}
 
-		// For MS-833 Senarioに無い
+		// Senarioに無い
 		if (iAccident == Accident.AVALANCHE)
 		{
 			return false;
