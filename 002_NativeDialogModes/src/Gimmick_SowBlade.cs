@@ -40,16 +40,16 @@ public class Gimmick_SowBlade : Gimmick_Base
 
 	private void Update()
 	{
-		Transform transform = mSowBlade.transform;
+		Transform blade = mSowBlade.transform;
 		// Within 0.1 units of the target, the blade turns round and heads to the opposite end
 		// around this object's position.
-		if ((mTargetPosition - transform.position).magnitude <= 0.1f)
+		if ((mTargetPosition - blade.position).magnitude <= 0.1f)
 		{
-			mOriginPosition = transform.position;
+			mOriginPosition = blade.position;
 			// The first leg goes to the negative end, then it alternates between minus and plus
 			// range.
-			Vector3 b = Direction * ((!mToggle) ? (0f - GetMoveRange()) : GetMoveRange());
-			mTargetPosition = base.transform.position + b;
+			Vector3 offset = Direction * ((!mToggle) ? (0f - GetMoveRange()) : GetMoveRange());
+			mTargetPosition = base.transform.position + offset;
 			mToggle = !mToggle;
 			mSeconds = 0f;
 		}
@@ -57,7 +57,7 @@ public class Gimmick_SowBlade : Gimmick_Base
 		{
 			// Progress is time times speed over range; with speed 2 and range 4 a leg takes 2
 			// seconds.
-			transform.position = Vector3.Lerp(mOriginPosition, mTargetPosition, Mathf.Clamp01(mSeconds * GetSpeed() / GetMoveRange()));
+			blade.position = Vector3.Lerp(mOriginPosition, mTargetPosition, Mathf.Clamp01(mSeconds * GetSpeed() / GetMoveRange()));
 		}
 		mSeconds += ST_Singleton<ST_Time>.GetInstance().GetDeltaTime();
 	}

@@ -77,8 +77,8 @@ public class Gimmick_Steam : Gimmick_Base
 		string muzzleName = "Muzzle";
 		mMuzzle = null;
 		mSteam = null;
-		Transform[] componentsInChildren = GetComponentsInChildren<Transform>();
-		foreach (Transform child in componentsInChildren)
+		Transform[] children = GetComponentsInChildren<Transform>();
+		foreach (Transform child in children)
 		{
 			// The first child whose name starts with "Muzzle" is the emitter point; a steam
 			// gimmick without one cannot start.
