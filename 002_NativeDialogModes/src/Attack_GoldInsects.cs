@@ -34,8 +34,8 @@ public class Attack_GoldInsects : MonoBehaviour
 		}
 
 		// Squared distance is compared with 200, so the sound range is about 14.1 units.
-		float tRate = (tPlayer.transform.position - transform.position).sqrMagnitude;
-		if(tRate <= SOUND_RANGE)
+		float tSqrDistance = (tPlayer.transform.position - transform.position).sqrMagnitude;
+		if(tSqrDistance <= SOUND_RANGE)
 		{
 			if(mSE == null)
 			{
@@ -43,7 +43,7 @@ public class Attack_GoldInsects : MonoBehaviour
 				// volume set.
 				mSE = ST_SoundManager.GetInstance().PlayGetSound<SE>(SE.INSECTS);
 			}
-			float tVolume = 1.0f - Mathf.Clamp01(tRate / SOUND_RANGE);
+			float tVolume = 1.0f - Mathf.Clamp01(tSqrDistance / SOUND_RANGE);
 			// Squaring the volume gives a steeper falloff; example: half range gives 0.5, then
 			// 0.25.
 			mSE.SetVolume(tVolume * tVolume,0.0f);

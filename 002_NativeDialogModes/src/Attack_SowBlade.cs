@@ -36,15 +36,15 @@ public class Attack_SowBlade : MonoBehaviour
 		}
 
 		// Squared distance against 200, so sound reaches about 14.1 units.
-		float tRate = (tPlayer.transform.position - transform.position).sqrMagnitude;
-		if(tRate <= SOUND_RANGE)
+		float tSqrDistance = (tPlayer.transform.position - transform.position).sqrMagnitude;
+		if(tSqrDistance <= SOUND_RANGE)
 		{
 			if(mBladeSE == null)
 			{
 				// Started the first time the player comes near and kept afterwards.
 				mBladeSE = ST_SoundManager.GetInstance().PlayGetSound<SE>(SE.BLADE);
 			}
-			float tVolume = 1.0f - Mathf.Clamp01(tRate / SOUND_RANGE);
+			float tVolume = 1.0f - Mathf.Clamp01(tSqrDistance / SOUND_RANGE);
 			// Squared volume; example: rate 100 gives 0.5, then 0.25.
 			mBladeSE.SetVolume(tVolume * tVolume,0.0f);
 		}

@@ -67,14 +67,14 @@ public class Attack_Steam : MonoBehaviour
 		}
 
 		// Squared distance against 200, so about 14.1 units.
-		float tRate = (tPlayer.transform.position - transform.position).sqrMagnitude;
-		if(tRate <= SOUND_RANGE)
+		float tSqrDistance = (tPlayer.transform.position - transform.position).sqrMagnitude;
+		if(tSqrDistance <= SOUND_RANGE)
 		{
 			if(mAttackSE == null)
 			{
 				mAttackSE = ST_SoundManager.GetInstance().PlayGetSound<SE>(SE.SPRAY);
 			}
-			float tVolume = 1.0f - Mathf.Clamp01(tRate / SOUND_RANGE);
+			float tVolume = 1.0f - Mathf.Clamp01(tSqrDistance / SOUND_RANGE);
 			mAttackSE.SetVolume(tVolume * tVolume,0.0f);
 		}
 	}

@@ -60,8 +60,8 @@ public class Attack_ToxicSpore : MonoBehaviour
 			
 			// Unlike the other hazards, this uses plain distance; the sound starts only if the
 			// player is within 50 units at the moment of enabling.
-			float tRate = (tPlayer.transform.position - transform.position).magnitude;
-			if(tRate <= SOUND_RANGE)
+			float tDistance = (tPlayer.transform.position - transform.position).magnitude;
+			if(tDistance <= SOUND_RANGE)
 			{
 				mAttackSE = ST_SoundManager.GetInstance().PlayGetSound<SE>(SE.ABJECTION);
 			}
@@ -97,12 +97,12 @@ public class Attack_ToxicSpore : MonoBehaviour
 				return;
 			}
 
-			float tRate = (tPlayer.transform.position - transform.position).magnitude;
-			if(tRate <= SOUND_RANGE)
+			float tDistance = (tPlayer.transform.position - transform.position).magnitude;
+			if(tDistance <= SOUND_RANGE)
 			{
 				// Distance is doubled, so the volume reaches zero at 25 units although it is
 				// updated up to 50.
-				float tVolume = 1.0f - Mathf.Clamp01(tRate * 2.0f / SOUND_RANGE);
+				float tVolume = 1.0f - Mathf.Clamp01(tDistance * 2.0f / SOUND_RANGE);
 				mAttackSE.SetVolume(tVolume,0.0f);
 			}
 		}

@@ -45,14 +45,14 @@ public class Gimmick_Gas : Gimmick_Base
 		var cdm = ST_Singleton<ClimbDownManager>.GetInstance();
 		var p = cdm.player;
 		if (p == null) return;
-		var distance = (p.transform.position - this.transform.position).sqrMagnitude;
-		if (distance <= SOUND_RANGE)
+		var sqrDistance = (p.transform.position - this.transform.position).sqrMagnitude;
+		if (sqrDistance <= SOUND_RANGE)
 		{
 			if (mAttackSE == null) 
 			{
 				mAttackSE = ST_Singleton<ST_SoundManager>.GetInstance().PlayGetSound<SE>(SE.SPRAY);
 			}
-			float volume = 1f - Mathf.Clamp01(distance / SOUND_RANGE);
+			float volume = 1f - Mathf.Clamp01(sqrDistance / SOUND_RANGE);
 			// Squared falloff quietens the sound quickly away from the gas.
 			mAttackSE.SetVolume(volume * volume,0);
 		}
