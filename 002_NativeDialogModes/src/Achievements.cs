@@ -138,17 +138,17 @@ public class Achievements : ST_XMLSingleton<Achievements>
 			{
 				Player tPlayer = Players.GetInstance().GetCurrent();
 
-				int tAllRankSNum = 0;
+				int tUnlockedSkillNum = 0;
 				foreach(int tLevel in tPlayer.GetSkillLevels().Values)
 				{
 					if(tLevel > 0)
 					{
-						++tAllRankSNum;
+						++tUnlockedSkillNum;
 					}
 				}
 				
 				// Example: 3 of 12 skills with level above 0 gives 25.0.
-				float tProgress = Mathf.Clamp((float)tAllRankSNum/(float)tPlayer.GetSkillLevels().Count * 100.0f,0.0f,100.0f);
+				float tProgress = Mathf.Clamp((float)tUnlockedSkillNum/(float)tPlayer.GetSkillLevels().Count * 100.0f,0.0f,100.0f);
 
 				tGameCenter.ReportAchievement(tAchievement.GetReportID(), tProgress);
 			}			

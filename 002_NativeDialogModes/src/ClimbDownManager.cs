@@ -1249,10 +1249,10 @@ public class ClimbDownManager : ST_Singleton< ClimbDownManager > {
       yield return null;
     }
 
-    JumpController aJumpPoint_Resource = aResources.Get<JumpController>( "Objects/JumpController" );
-    mJumpController = aSceneManager.Instantiate< JumpController >( aJumpPoint_Resource, Vector3.zero, Quaternion.identity );
+    JumpController aJumpController_Resource = aResources.Get<JumpController>( "Objects/JumpController" );
+    mJumpController = aSceneManager.Instantiate< JumpController >( aJumpController_Resource, Vector3.zero, Quaternion.identity );
     mJumpController.SetEnabled( false );
-	aJumpPoint_Resource = null;
+	aJumpController_Resource = null;
     yield return null;
 
     AccidentController aAccidentController_Resource = aResources.Get<AccidentController>( "Objects/AccidentController" );

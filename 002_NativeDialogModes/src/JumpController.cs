@@ -190,10 +190,10 @@ public class JumpController : MonoBehaviour
 			// mid-jump; once all have been taken, the player's position is used.
 			if (mJumpQueues.Count > 0 || player.GetJumpQueue() != null)
 			{
-				var queue = mLandingPointList[mLandingPointList.Count - 1];
+				var latestLandingPoint = mLandingPointList[mLandingPointList.Count - 1];
 				// The latest queued landing point is used only while it is below the player;
 				// otherwise the player's position is the base for the next aim.
-				return queue.y < player.transform.position.y ? queue : player.transform.position;
+				return latestLandingPoint.y < player.transform.position.y ? latestLandingPoint : player.transform.position;
 			}
 		}
         return player.transform.position;
