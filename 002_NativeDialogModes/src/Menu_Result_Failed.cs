@@ -40,17 +40,16 @@ public class Menu_Result_Failed : STEZ_Menu
 
 	public override void UpdateStatus()
 	{
-		ST_UIManager.Parameters iParameters = ST_Singleton<ST_Core>.GetInstance().UIManagerParameters;
-		bool iIsDisableAds = ST_Singleton<Game>.GetInstance().IsDisableAds();
+		ST_UIManager.Parameters aParameters = ST_Singleton<ST_Core>.GetInstance().UIManagerParameters;
+		bool aIsDisableAds = ST_Singleton<Game>.GetInstance().IsDisableAds();
 		// Shifts the anchors down by half the ad banner height so content stays centred above the
 		// banner; with ads disabled the offset is zero. Example: a 100 px banner gives y = -50.
-		float y = 0f - ((!iIsDisableAds) ? iParameters.AdViewSize.y : 0) * 0.5f;
-		Transform[] anchorCenters = AnchorCenters;
-		foreach (Transform root in anchorCenters)
+		float y = 0f - ((!aIsDisableAds) ? aParameters.AdViewSize.y : 0) * 0.5f;
+		foreach (Transform anchor in AnchorCenters)
 		{
-			Vector3 localPosition = root.localPosition;
+			Vector3 localPosition = anchor.localPosition;
 			localPosition.y = y;
-			root.localPosition = localPosition;
+			anchor.localPosition = localPosition;
 		}
 		// The coin label is only refreshed while the coin panel is visible, so the count-up shows
 		// from zero rather than a stale total.
@@ -82,11 +81,11 @@ public class Menu_Result_Failed : STEZ_Menu
 		ClimbDownManager aClimbDownManager = ST_Singleton<ClimbDownManager>.GetInstance();
 		// The failure cause is formatted to three digits, e.g. cause 7 gives "Result_Faild_007";
 		// the icon path below uses the same number.
-		string iMessage = $"Result_Faild_{(int)aClimbDownManager.GetFailed():000}";
-		Message.Text = ST_Singleton<ST_GameStrings>.GetInstance().GetString(iMessage);
+		string aMessageID = $"Result_Faild_{(int)aClimbDownManager.GetFailed():000}";
+		Message.Text = ST_Singleton<ST_GameStrings>.GetInstance().GetString(aMessageID);
 		MovieMessage.Text = ST_Singleton<ST_GameStrings>.GetInstance().GetString("Result_Movie_Play");
-		string iPath = $"FailedIcons/UI_FaildIcon_{(int)aClimbDownManager.GetFailed():000}";
-		ST_Singleton<ST_UIManager>.GetInstance().Create<Transform>(iPath, IconLocator);
+		string aIconPath = $"FailedIcons/UI_FaildIcon_{(int)aClimbDownManager.GetFailed():000}";
+		ST_Singleton<ST_UIManager>.GetInstance().Create<Transform>(aIconPath, IconLocator);
 		Hashtable args = iTween.Hash();
 		args.Add("from", 0f);
 		args.Add("to", 1f);

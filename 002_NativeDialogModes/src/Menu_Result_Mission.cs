@@ -90,15 +90,14 @@ public class Menu_Result_Mission : STEZ_Menu
 
 	public override void UpdateStatus()
 	{
-		ST_UIManager.Parameters iParameters = ST_Singleton<ST_Core>.GetInstance().UIManagerParameters;
-		bool iIsDisableAds = ST_Singleton<Game>.GetInstance().IsDisableAds();
-		float y = 0f - ((!iIsDisableAds) ? iParameters.AdViewSize.y : 0) * 0.5f;
-		Transform[] anchorCenters = AnchorCenters;
-		foreach (Transform root in anchorCenters)
+		ST_UIManager.Parameters aParameters = ST_Singleton<ST_Core>.GetInstance().UIManagerParameters;
+		bool aIsDisableAds = ST_Singleton<Game>.GetInstance().IsDisableAds();
+		float y = 0f - ((!aIsDisableAds) ? aParameters.AdViewSize.y : 0) * 0.5f;
+		foreach (Transform anchor in AnchorCenters)
 		{
-			Vector3 localPosition = root.localPosition;
+			Vector3 localPosition = anchor.localPosition;
 			localPosition.y = y;
-			root.localPosition = localPosition;
+			anchor.localPosition = localPosition;
 		}
 	}
 

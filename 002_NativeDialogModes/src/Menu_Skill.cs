@@ -77,8 +77,8 @@ public class Menu_Skill : STEZ_Menu
 		if (iButton.name == "GradeUp" && mSelectedSkill != null)
 		{
 			int level = ST_Singleton<Players>.GetInstance().GetCurrent().GetSkillLevel(mSelectedSkill.GetID());
-			int iLevel = level + 1;
-			Skill.Level aNextLevel = mSelectedSkill.GetLevel(iLevel);
+			int aNextLevelNumber = level + 1;
+			Skill.Level aNextLevel = mSelectedSkill.GetLevel(aNextLevelNumber);
 			if (aNextLevel != null)
 			{
 				if (aNextLevel.Coin > ST_Singleton<Coins>.GetInstance().GetPossessCount())
@@ -106,8 +106,8 @@ public class Menu_Skill : STEZ_Menu
 				// Level and price are read again because coins or level may have changed while the
 				// dialog was open.
 				int level = ST_Singleton<Players>.GetInstance().GetCurrent().GetSkillLevel(mSelectedSkill.GetID());
-				int iLevel = level + 1;
-				Skill.Level aNextLevel = mSelectedSkill.GetLevel(iLevel);
+				int aNextLevelNumber = level + 1;
+				Skill.Level aNextLevel = mSelectedSkill.GetLevel(aNextLevelNumber);
 				if (aNextLevel.Coin > ST_Singleton<Coins>.GetInstance().GetPossessCount())
 				{
 					ST_Singleton<ST_UIManager>.GetInstance().BootCommonDialogOK(base.gameObject, ST_Singleton<ST_GameStrings>.GetInstance().GetString("Common_MoneyInShortage"));
@@ -135,15 +135,14 @@ public class Menu_Skill : STEZ_Menu
 
 	public override void UpdateStatus()
 	{
-		ST_UIManager.Parameters iParameters = ST_Singleton<ST_Core>.GetInstance().UIManagerParameters;
-		bool iIsDisableAds = ST_Singleton<Game>.GetInstance().IsDisableAds();
-		float y = ((!iIsDisableAds) ? iParameters.AdViewSize.y : 0) * -0.5f;
-		Transform[] anchorCenters = AnchorCenters;
-		foreach (Transform root in anchorCenters)
+		ST_UIManager.Parameters aParameters = ST_Singleton<ST_Core>.GetInstance().UIManagerParameters;
+		bool aIsDisableAds = ST_Singleton<Game>.GetInstance().IsDisableAds();
+		float y = ((!aIsDisableAds) ? aParameters.AdViewSize.y : 0) * -0.5f;
+		foreach (Transform anchor in AnchorCenters)
 		{
-			Vector3 localPosition = root.localPosition;
+			Vector3 localPosition = anchor.localPosition;
 			localPosition.y = y;
-			root.localPosition = localPosition;
+			anchor.localPosition = localPosition;
 		}
 		if (mSelectedSkill == null)
 		{
@@ -166,8 +165,8 @@ public class Menu_Skill : STEZ_Menu
 			mCursor.gameObject.SetActive(value: true);
 		}
 		int level = ST_Singleton<Players>.GetInstance().GetCurrent().GetSkillLevel(mSelectedSkill.GetID());
-		int iLevel = level + 1;
-		Skill.Level aNextLevel = mSelectedSkill.GetLevel(iLevel);
+		int aNextLevelNumber = level + 1;
+		Skill.Level aNextLevel = mSelectedSkill.GetLevel(aNextLevelNumber);
 		// No next level means the skill is at its maximum: GradeUp is disabled and the price
 		// hidden.
 		if (aNextLevel == null)
@@ -189,8 +188,7 @@ public class Menu_Skill : STEZ_Menu
 			Name.Text = Skills.GetName(mSelectedSkill.GetID());
 			Description.Text = Skills.GetDescription(mSelectedSkill.GetID());
 		}
-		UI_Skill[] skillUIs = SkillUIs;
-		foreach (UI_Skill aSkillUI in skillUIs)
+		foreach (UI_Skill aSkillUI in SkillUIs)
 		{
 			aSkillUI.UpdateStatus();
 		}
@@ -235,8 +233,7 @@ public class Menu_Skill : STEZ_Menu
 	protected override void OnBootFinish()
 	{
 		base.OnBootFinish();
-		UI_Skill[] skillUIs = SkillUIs;
-		foreach (UI_Skill aSkillUI in skillUIs)
+		foreach (UI_Skill aSkillUI in SkillUIs)
 		{
 			aSkillUI.UpdateStatus();
 		}
