@@ -324,8 +324,8 @@ public class Menu_Result : STEZ_Menu
         ClimbDownManager aClimbDown = ST_Singleton<ClimbDownManager>.GetInstance();
         Stages aStages = ST_Singleton<Stages>.GetInstance();
 
-        UI_NewRecord aNewRecord1 = null;
-        UI_NewRecord aNewRecord2 = null;
+        UI_NewRecord aNewTimeRecord = null;
+        UI_NewRecord aNewRankRecord = null;
 
         //
         // 初めました
@@ -352,7 +352,7 @@ public class Menu_Result : STEZ_Menu
 
         if (aClimbDown.IsNewTimeRecord() == true)
         {
-            aNewRecord1 = aUIManager.Create<UI_NewRecord>("UI_Production_NewRecord", NewTimeLocator);
+            aNewTimeRecord = aUIManager.Create<UI_NewRecord>("UI_Production_NewRecord", NewTimeLocator);
         }
 
         yield return new WaitForSeconds(0.5f);
@@ -391,7 +391,7 @@ public class Menu_Result : STEZ_Menu
 
         if (aClimbDown.IsNewRank() == true)
         {
-            aNewRecord2 = aUIManager.Create<UI_NewRecord>("UI_Production_NewRecord", NewRankLocator);
+            aNewRankRecord = aUIManager.Create<UI_NewRecord>("UI_Production_NewRecord", NewRankLocator);
         }
 
         yield return new WaitForSeconds(0.5f);
@@ -509,8 +509,8 @@ public class Menu_Result : STEZ_Menu
             iTween.MoveTo(Movie, aMoveMovie);
         }
 		
-        if (aNewRecord1 != null) { aNewRecord1.Play("UI_Production_NewRecord02"); }
-        if (aNewRecord2 != null) { aNewRecord2.Play("UI_Production_NewRecord02"); }
+        if (aNewTimeRecord != null) { aNewTimeRecord.Play("UI_Production_NewRecord02"); }
+        if (aNewRankRecord != null) { aNewRankRecord.Play("UI_Production_NewRecord02"); }
 
         // Waits one frame before stopping recording, so the finished result screen is included in
         // the video.
@@ -556,18 +556,16 @@ public class Menu_Result : STEZ_Menu
 
     private IEnumerator AnimationCoin(float iSeconds, int iCoinCount)
     {
-        int aCoin = iCoinCount;
-
         float aSeconds = 0.0f;
         while (aSeconds < iSeconds)
         {
             // Linear count-up. Example: 1000 coins halfway through a 0.5 s animation shows 500.
             // The final value is set after the loop, since the last step can stop short.
-            mCoin = (int)(aCoin * (aSeconds/iSeconds)); ;
+            mCoin = (int)(iCoinCount * (aSeconds/iSeconds));
             aSeconds += ST_Singleton<ST_Time>.GetInstance().GetDeltaTime();
             yield return null;
         }
-        mCoin = aCoin;
+        mCoin = iCoinCount;
     }
 
     private IEnumerator AnimationSaleTreasure(int iCoin, float iSeconds)
