@@ -20,14 +20,14 @@ public class PlayerEffectController : MonoBehaviour {
 		if (mEffect == null) {
 			PlayerController player = GetComponent<PlayerController> ();
 			Animator animator = player.GetAnimator ();
-			Transform head = animator.GetBoneTransform (HumanBodyBones.Spine);
+			Transform spine = animator.GetBoneTransform (HumanBodyBones.Spine);
 
 			// プレイヤーエフェクト
 			PlayerEffect prefab = ST_Singleton <ST_Resources>.GetInstance ().Get <PlayerEffect> ("PlayerEffects/"+iName);
-			mEffect = ST_Singleton<ST_SceneManager>.GetInstance ().Instantiate<PlayerEffect> (prefab, head.position, Quaternion.identity);
+			mEffect = ST_Singleton<ST_SceneManager>.GetInstance ().Instantiate<PlayerEffect> (prefab, spine.position, Quaternion.identity);
 			// Parented to the spine bone so the effect follows the body, then local position and
 			// rotation are zeroed onto it.
-			mEffect.transform.parent = head;
+			mEffect.transform.parent = spine;
 			mEffect.transform.localPosition = Vector3.zero;
 			mEffect.transform.localRotation = Quaternion.identity;
 

@@ -46,8 +46,8 @@ public class UI_AccidentTap_Roll : MonoBehaviour
 
 
         // Tapオブジェクト生成
-        string aSwipeResourceName = "UI_Production_HappeningContinuousTap";
-        mUITap = aUIManager.Create<Transform>( aSwipeResourceName, transform );
+        string aTapResourceName = "UI_Production_HappeningContinuousTap";
+        mUITap = aUIManager.Create<Transform>( aTapResourceName, transform );
         mUITap.localPosition = Vector3.down * 80f;
 
         // プロセスバーを初期化してアニメ開始
