@@ -52,8 +52,8 @@ public class STEZ_ColorController : MonoBehaviour {
 		iHierarchy++;
 
 		if( Hierarchy == 0 || iHierarchy < Hierarchy ) {
-			foreach( Transform lChildren in iTransform ) {
-				UpdateChildren( lChildren, iHierarchy );
+			foreach( Transform lChild in iTransform ) {
+				UpdateChildren( lChild, iHierarchy );
 			}
 		}
 	}

@@ -84,12 +84,12 @@ public class STEZ_PagingList : STEZ_ScrollList
 		float scroll = IsVertical? -GetScroll().y: -GetScroll().x;
 		float scrollMax = IsVertical? GetScrollMax().y: GetScrollMax().x;
 
-		int lApahCurrentPage = CalculateCurrentPage();
+		int lCurrentPage = CalculateCurrentPage();
 
 		// 現在の速度。
-		ST_InputManager.Touch LTouch;
+		ST_InputManager.Touch lTouch;
 		// iOS上(GetVelocity)でタッチ有効の場合,lVelocityが減速しなかったので	AutoSlipVelocity.x >= 0.5f を追加（減速が遅い初速度対策）
-		if(IsEnabled() && (ST_Singleton<ST_InputManager>.GetInstance().GetTouch(out LTouch) || (AutoSlipVelocity != Vector2.zero && Mathf.Abs(lastVelocity) >= rSlipVelocity)))
+		if(IsEnabled() && (ST_Singleton<ST_InputManager>.GetInstance().GetTouch(out lTouch) || (AutoSlipVelocity != Vector2.zero && Mathf.Abs(lastVelocity) >= rSlipVelocity)))
 		{
 			// The page at the start of the drag is kept, and swipe moves count from it.
 			if(mTapStartPage == -1)
@@ -97,7 +97,7 @@ public class STEZ_PagingList : STEZ_ScrollList
 				mTapStartPage = GetCurrentPage();
 			}
 			// ページをスクロールした位置に変更する
-			mCurrentPage = lApahCurrentPage;
+			mCurrentPage = lCurrentPage;
 		}
 		else
 		{
@@ -143,14 +143,14 @@ public class STEZ_PagingList : STEZ_ScrollList
 		mLastVelocity = -GetVelocity();
 
 		// ページが更新された場合、該当音を再生する。
-		if(lApahCurrentPage != mPreviousPage)
+		if(lCurrentPage != mPreviousPage)
 		{
 			STEZ_IPagingSound sound = GetSound();
 			if(sound != null)
 			{
 				ST_Singleton<ST_SoundManager>.GetInstance().PlaySE(sound.GetPagingSE());
 			}
-			mPreviousPage = lApahCurrentPage;
+			mPreviousPage = lCurrentPage;
 		}
 	}
 
@@ -167,14 +167,14 @@ public class STEZ_PagingList : STEZ_ScrollList
 			size = SizeSeconds.y;
 			span = SpanSeconds.y;
 		}
-		Vector2 lScoll = -GetScroll();
+		Vector2 lScroll = -GetScroll();
 		int result = 0;
 		// Page boundaries sit halfway between items; with size 100 and span 20, scroll 59 is page
 		// 0 and 60 is page 1.
 		float limit = (size +span) *0.5f;
 		for(; result<GetItemCount() -1; result++)
 		{
-			if((IsVertical? lScoll.y: lScoll.x) < (limit))
+			if((IsVertical? lScroll.y: lScroll.x) < (limit))
 			{
 				break;
 			}

@@ -202,9 +202,9 @@ public class STEZ_String : MonoBehaviour {
 	{
 		Transform pool = null;
 
-		Dictionary<string, Transform> mPoolMap = GetPoolMap();
-		if (mPoolMap.ContainsKey(iInstance.name)) {
-			pool = mPoolMap[iInstance.name];
+		Dictionary<string, Transform> poolMap = GetPoolMap();
+		if (poolMap.ContainsKey(iInstance.name)) {
+			pool = poolMap[iInstance.name];
 		} else {
 			pool = new GameObject(string.Format("Pool_{0}", iInstance.name)).transform;
 			// Pools are hidden and never saved with the scene.
@@ -212,7 +212,7 @@ public class STEZ_String : MonoBehaviour {
 			pool.parent    = transform;
 			mPools.Add(pool);
 			
-			mPoolMap.Add(iInstance.name, pool);
+			poolMap.Add(iInstance.name, pool);
 		}
 
 		iInstance.parent = pool;

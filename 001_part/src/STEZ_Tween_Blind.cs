@@ -21,7 +21,7 @@ public class STEZ_Tween_Blind : STEZ_Tween {
 		switch (iActionID) {
 		case "OnBlindActive":
 			// iParameter must be a bool; false makes the fade instant (time 0).
-			bool bAnimation				= (bool)iParameter;
+			bool isFadeInAnimated				= (bool)iParameter;
 
 			// Activated first because FinishFade deactivates the object after a fade out.
 			gameObject.SetActive(true);
@@ -31,7 +31,7 @@ public class STEZ_Tween_Blind : STEZ_Tween {
 
 			Hashtable fadeInParam		= iTween.Hash();
 			fadeInParam.Add("alpha", Alpha);
-			fadeInParam.Add("time", bAnimation ? Seconds : 0.0f);
+			fadeInParam.Add("time", isFadeInAnimated ? Seconds : 0.0f);
 			fadeInParam.Add("delay", 0.0f);
 			fadeInParam.Add("easetype", iTween.EaseType.linear);
 			// The fade keeps running while the time scale is 0.
@@ -41,12 +41,12 @@ public class STEZ_Tween_Blind : STEZ_Tween {
 			oSeconds					= (float)fadeInParam["time"];
 			break;
 		case "OnBlindDeactive":
-			bool bAnimation2			= (bool)iParameter;
+			bool isFadeOutAnimated			= (bool)iParameter;
 			iTween.Stop(gameObject);
 
 			Hashtable fadeOutParam		= iTween.Hash();
 			fadeOutParam.Add("alpha", 0.0f);
-			fadeOutParam.Add("time", bAnimation2 ? Seconds : 0.0f);
+			fadeOutParam.Add("time", isFadeOutAnimated ? Seconds : 0.0f);
 			fadeOutParam.Add("delay", 0.0f);
 			fadeOutParam.Add("easetype", iTween.EaseType.linear);
 			// The object is deactivated only once the fade out ends, when iTween calls FinishFade.
