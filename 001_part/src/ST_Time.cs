@@ -103,8 +103,8 @@ public class ST_Time : ST_Singleton<ST_Time>
     public static void SplitSeconds(ref int oMinutes, ref int oSeconds, float iSeconds)
     {
         oSeconds = (int)iSeconds;
-        oMinutes = (int)(oSeconds / 60);
-        oSeconds = (int)(oSeconds % 60);
+        oMinutes = oSeconds / 60;
+        oSeconds = oSeconds % 60;
     }
 
     /// <summary>
