@@ -12,8 +12,8 @@ public class HazardTests
 	// A jump lands about this much below its mark (the body's fall in the step it meets the wall).
 	const float LANDING_SLIDE = 0.2f;
 
-	// Boots into the climb of stage iStageID as a player who has seen every tutorial; iStage may change its row first.
-	static ClimbDownManager StartStage(int iStageID, System.Action<Stage> iStage = null)
+	// Boots into the climb of stage iStageID as a player who has seen every tutorial; iSetUpStage may change its row first.
+	static ClimbDownManager StartStage(int iStageID, System.Action<Stage> iSetUpStage = null)
 	{
 		TestWorld.NewRun();
 		Boot.Start(Scene.CLIMB_DOWN);
@@ -25,9 +25,9 @@ public class HazardTests
 			aTutorial.SetFinish(aPhase, true);
 		}
 		Stages aStages = Stages.GetInstance();
-		if (iStage != null)
+		if (iSetUpStage != null)
 		{
-			iStage(aStages.GetStage(iStageID));
+			iSetUpStage(aStages.GetStage(iStageID));
 		}
 		aStages.GetStage(iStageID).SetFirstPlay(false);
 		aStages.SetCurrent(aStages.GetStage(iStageID));
