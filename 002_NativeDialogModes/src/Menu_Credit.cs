@@ -40,7 +40,7 @@ public class Menu_Credit : STEZ_Menu
 			if(aGameString != null)
 			{
 				aSpriteText.Hide(false);
-				aSpriteText.Text = (string)(ST_LocalizeString)aGameString;
+				aSpriteText.Text = aGameString;
 			}
 			else
 			{
@@ -98,7 +98,7 @@ public class Menu_Credit : STEZ_Menu
 		if(mScroll.IsEnabled())
 		{
 			STEZ_Area aScrollArea = Scroll.GetComponent<STEZ_Area>();
-			Vector3 aBasedResolution = (Vector3)ST_Singleton<ST_Core>.GetInstance().UIManagerParameters.BasedResolution;
+			Vector3 aBasedResolution = ST_Singleton<ST_Core>.GetInstance().UIManagerParameters.BasedResolution;
 			// With half height 480 and content height 2000, going past 2480 wraps to -480 and
 			// going below -480 wraps to 2480.
 			if(aScrollPosition.y > (aScrollArea.Size.y + aBasedResolution.y * 0.5f))
