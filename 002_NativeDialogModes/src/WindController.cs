@@ -61,17 +61,9 @@ public class WindController : MonoBehaviour
 			// there is no wind.
 			mCoolTime = Random.Range( mCoolTimeMin, mCoolTimeMax );
 
-			int aWindRoll = Random.Range(0, 100);
-			// WindProbability is a percent; e.g. 30 gives wind in 30 of 100 rolls.
-			if( aWindRoll >= mStage.WindProbability ) {	//無風である
-				mIsChangeState	= true;
-				mWindVelocity	= Vector3.zero;
-				mDirection		= Vector3.zero;
-				mPower			= 0.0f;
-				return;
-			}
-
-			UpdateWindVelocity( true );
+			// One roll: WindProbability is a percent, e.g. 30 gives wind in 30 of 100 rolls and
+			// calm in the rest.
+			UpdateWindVelocity( false );
 		}
 	}
 
