@@ -142,4 +142,24 @@ public class FrameworkTests
 		aFloat.Set(0.0f);
 		Assert.Equal(1, aInt.Get());
 	}
+
+	[Fact]
+	public void OneShotWithALinkerCreatesTheEffectOnceAndGoesWhenItEnds()
+	{
+		TestWorld.NewRun();
+		GameObject aEffect = new GameObject("Effect");
+		aEffect.AddComponent<Animation>().Clips = new[] { new AnimationClip { name = "Burst" } };
+		GameObject aTemplate = new GameObject("Shot");
+		aTemplate.SetActive(false);
+		aTemplate.AddComponent<ST_ObjectLinker>().Object = aEffect.transform;
+		aTemplate.AddComponent<ST_OneShot>();
+		GameObject aShot = Object.Instantiate(aTemplate);
+		aShot.SetActive(true);
+		Assert.Equal(1, aShot.transform.childCount);
+		aShot.GetComponentInChildren<Animation>().Play();
+		EngineLoop.Run(0.5f);
+		Assert.True(aShot != null);
+		EngineLoop.Run(1.0f);
+		Assert.True(aShot == null);
+	}
 }

@@ -328,5 +328,21 @@ public class UIFrameworkTests
 		Assert.Equal("7", aString.Locators[0].GetChild(0).name);
 		Assert.Equal(0, aString.Locators[1].childCount);
 	}
-}
 
+	[Fact]
+	public void BlindFadeEndsOnTimeWhileTheGameIsPaused()
+	{
+		TestWorld.NewRun();
+		TestWorld.StartCore();
+		STEZ_Controller aMenu = new GameObject("Menu").AddComponent<STEZ_Controller>();
+		GameObject aBlind = new GameObject("Blind");
+		aBlind.SetActive(false);
+		aBlind.transform.parent = aMenu.transform;
+		aBlind.AddComponent<STEZ_Tween_Blind>().Seconds = 0.5f;
+		aBlind.SetActive(true);
+		ST_Time.GetInstance().SetPause(true);
+		aMenu.ExecuteTween("OnBlindActive", true);
+		Assert.True(aMenu.IsExecutingTween("OnBlindActive"));
+		Assert.True(EngineLoop.RunUntil(() => !aMenu.IsExecutingTween("OnBlindActive"), 2.0f));
+	}
+}

@@ -103,7 +103,8 @@ public class STEZ_Tween : MonoBehaviour {
 			if (mTweenSeconds == 0.0f) {
 				mIsTween = false;
 			};
-			mTweenSeconds = Mathf.Max(mTweenSeconds - Time.deltaTime, 0.0f);
+			// Counted in real time, as the tweens run with ignoretimescale and go on while paused.
+			mTweenSeconds = Mathf.Max(mTweenSeconds - Time.unscaledDeltaTime, 0.0f);
 		}
 	}
 	

@@ -104,7 +104,9 @@ public class ST_ObjectLinker : MonoBehaviour
 
     private void Awake()
     {
-        if (CreateOnAwake == true)
+        // A one-shot on this object creates the linked object itself, to watch its animation.
+        if ((CreateOnAwake == true) &&
+            (GetComponent<ST_OneShot>() == null))
         {
             Create();
         }
